@@ -1,0 +1,39 @@
+namespace IxtaBex.Sites.Attendance
+{
+    public partial class LeaveRecords
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::Ext.Net.ResourcePlaceHolder ResourcePlaceHolder1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource LeaveRecordSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource FiscalYearsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource StaffsSqlDataSource;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.ComboBox FiscalYearsComboBox;
+        protected global::Ext.Net.Store FiscalYearsStore;
+        protected global::Ext.Net.CompositeField NepaliDateCompositeField;
+        protected global::Ext.Net.NumberField NepaliDateBSYear;
+        protected global::Ext.Net.ToolTip ToolTip3;
+        protected global::Ext.Net.Label Label21;
+        protected global::Ext.Net.NumberField NepaliDateBSMonth;
+        protected global::Ext.Net.ToolTip ToolTip4;
+        protected global::Ext.Net.Label Label3;
+        protected global::Ext.Net.NumberField NepaliDateBSDate;
+        protected global::Ext.Net.ToolTip ToolTip7;
+        protected global::Ext.Net.ComboBox StaffsComboBox;
+        protected global::Ext.Net.Store Store1;
+        protected global::Ext.Net.TextField LeaveNameTextField;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.ToolTip ToolTip1;
+        protected global::Ext.Net.GridPanel GridPanel1;
+        protected global::Ext.Net.Store LeaveStore;
+        protected global::Ext.Net.RowSelectionModel RowSelectionModel1;
+        protected global::Ext.Net.KeyMap KeyMapId;
+    }
+}

@@ -1,0 +1,38 @@
+namespace IxtaBex.Sites.Billing.MeterReading
+{
+    public partial class MeterReadingSNEntry
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::Ext.Net.ResourcePlaceHolder ResourcePlaceHolder1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.Hidden CustomerIdHiddenField;
+        protected global::Ext.Net.Hidden NeighbourCustomerIdHiddenField;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.Hidden MeterReadingSNFromHiddenField;
+        protected global::Ext.Net.Hidden MeterReadingSNToHiddenField;
+        protected global::Ext.Net.CompositeField CustomerInfoCF;
+        protected global::Ext.Net.TextField CustomerCodeTextField;
+        protected global::Ext.Net.ToolTip ToolTip5;
+        protected global::Ext.Net.TextField CustomerNameTextField;
+        protected global::Ext.Net.ToolTip ToolTip2;
+        protected global::Ext.Net.TextField CustomerAddressTextField;
+        protected global::Ext.Net.ToolTip ToolTip6;
+        protected global::Ext.Net.CompositeField NeighbourCustomerCF;
+        protected global::Ext.Net.TextField NeighbourCustomerCodeTextField;
+        protected global::Ext.Net.ToolTip ToolTip3;
+        protected global::Ext.Net.TextField NeighbourCustomerNameTextField;
+        protected global::Ext.Net.ToolTip ToolTip4;
+        protected global::Ext.Net.TextField NeighbourCustomerAddressTextField;
+        protected global::Ext.Net.ToolTip ToolTip7;
+        protected global::Ext.Net.Label MessageLabel;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.ToolTip ToolTip1;
+        protected global::Ext.Net.KeyMap KeyMapId;
+    }
+}

@@ -1,0 +1,66 @@
+namespace IxtaBex.Sites.FAMS.DemandForms
+{
+    public partial class DemandFormAddModify
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::Ext.Net.ResourcePlaceHolder ResourcePlaceHolder1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource DemandFormsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource StockItemsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource LocationsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource StaffsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource ItemUsagesSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource FiscalYearSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource ParentStockItemsSqlDataSource;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.ToolTip SaveToolTip;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.Hidden SelectedId;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.Hidden CustomerIdHiddenField;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.Hidden UnitIdHiddenField;
+        protected global::Ext.Net.Hidden FormTypeHiddenField;
+        protected global::Ext.Net.ComboBox FiscalYearComboBox;
+        protected global::Ext.Net.Store FiscalYearStore;
+        protected global::Ext.Net.CompositeField NepaliDateCompositeField;
+        protected global::Ext.Net.NumberField NepaliDateBSYear;
+        protected global::Ext.Net.ToolTip ToolTip3;
+        protected global::Ext.Net.Label Label21;
+        protected global::Ext.Net.NumberField NepaliDateBSMonth;
+        protected global::Ext.Net.ToolTip ToolTip4;
+        protected global::Ext.Net.Label Label3;
+        protected global::Ext.Net.NumberField NepaliDateBSDate;
+        protected global::Ext.Net.ToolTip ToolTip7;
+        protected global::Ext.Net.CompositeField StaffsInfoCF;
+        protected global::Ext.Net.ComboBox StaffNameComboBox;
+        protected global::Ext.Net.Store Store1;
+        protected global::Ext.Net.TextField ContactNumberTextField;
+        protected global::Ext.Net.ToolTip ToolTip6;
+        protected global::Ext.Net.ComboBox ItemUsageComboBox;
+        protected global::Ext.Net.Store ItemUsagesStore;
+        protected global::Ext.Net.ComboBox TypeComboBox;
+        protected global::Ext.Net.CompositeField StockItemsCF;
+        protected global::Ext.Net.ComboBox ParentStockItemComboBox;
+        protected global::Ext.Net.Store ParentStockItemsStore;
+        protected global::Ext.Net.ComboBox StockItemsComboBox;
+        protected global::Ext.Net.Store StockItemsStore;
+        protected global::Ext.Net.NumberField QuantityField;
+        protected global::Ext.Net.TextField UnitTextField;
+        protected global::Ext.Net.TextField StockQuantityTextField;
+        protected global::Ext.Net.ComboBox LocationComboBox;
+        protected global::Ext.Net.Store Store2;
+        protected global::Ext.Net.Button AddToTableButton;
+        protected global::Ext.Net.ToolTip ToolTip1;
+        protected global::Ext.Net.GridPanel GridPanel1;
+        protected global::Ext.Net.Store DemandFormsStore;
+        protected global::Ext.Net.RowSelectionModel RowSelectionModel1;
+        protected global::Ext.Net.TextArea RemarksTextArea;
+        protected global::Ext.Net.KeyMap KeyMapId;
+        protected global::Ext.Net.Window PreviewWindow;
+    }
+}

@@ -1,0 +1,33 @@
+namespace IxtaBex.Sites.FAMS.Locations
+{
+    public partial class AssetsLocationChange
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource StockItemsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource AssetsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource LocationsSqlDataSource;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar2;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.Hidden CurrentFiscalYearIdHiddenField;
+        protected global::Ext.Net.Hidden UnitIdHiddenField;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.CompositeField AssetsCompositeField;
+        protected global::Ext.Net.ComboBox AssetsGroupComboBox;
+        protected global::Ext.Net.Store StockItemsStore;
+        protected global::Ext.Net.ComboBox AssetsComboBox;
+        protected global::Ext.Net.Store AssetsStore;
+        protected global::Ext.Net.TextField CurrentLocationTextField;
+        protected global::Ext.Net.CompositeField LocationCF;
+        protected global::Ext.Net.ComboBox LocationComboBox;
+        protected global::Ext.Net.Store Store1;
+        protected global::Ext.Net.CompositeField QuantityCF;
+        protected global::Ext.Net.NumberField QuantityField;
+        protected global::Ext.Net.TextField UnitTextField;
+        protected global::Ext.Net.Button SaveButton;
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Data.SqlClient;
+using System.Web.UI.WebControls;
+using IxtaBex.ApplicationLogic;
+using IxtaBex.ApplicationLogic.Utility;
+using Ext.Net;
+using IxtaBex.ApplicationLogic.Resources;
+using IxtaBex.ApplicationLogic.DatabaseLayer;
+using IxtaBex.ApplicationLogic.Utility.ReportingProjectController;
+
+namespace IxtaBex.Sites.Users
+{
+    public partial class JobRolesList : BasePageClass
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+
+        protected void AddNewButton_Click(object sender, DirectEventArgs e)
+        {
+            this.AddModifyWindow.Call("load", new JRawValue("{ url: '/Sites/Users/JobRoleAddModify.aspx', params: { formType: 'AddForm'}, nocache: true}"));
+            this.AddModifyWindow.SetTitle("नयाँ दर्जा बनाउनुहोस");
+            this.AddModifyWindow.Reload();
+            this.AddModifyWindow.Show();
+        }
+
+        protected void EditButton_Click(object sender, DirectEventArgs e)
+        {
+            string formType = "EditForm";
+            string selectedId = this.SelectedDataIdHiddenField.Value.ToString();
+
+            this.AddModifyWindow.Call("load", new JRawValue("{ url: '/Sites/Users/JobRoleAddModify.aspx', params: { formType: '" + formType + "', selectedId: '" + selectedId + "'}, nocache: true}"));
+            this.AddModifyWindow.SetTitle("दर्जाको विवरण सम्पादन गर्नुहोस");
+            this.AddModifyWindow.Reload();
+            this.AddModifyWindow.Show();
+        }
+    }
+}
