@@ -8,10 +8,8 @@ using System.Data.SqlClient;
 
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.HelperLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.SecurityLayer;
-using IxtaBex.ApplicationLogic.Logger;
 
 namespace IxtaBex
 {

@@ -1,5 +1,4 @@
 using Ext.Net;
-using IxtaBex.ApplicationLogic.Database;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using IxtaBex.ApplicationLogic.Connector;
 using IxtaBex.ApplicationLogic.Utility;
 
 namespace IxtaBex.ApplicationLogic.DatabaseLayer

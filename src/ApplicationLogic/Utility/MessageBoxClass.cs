@@ -10,11 +10,45 @@ namespace IxtaBex.ApplicationLogic.Utility
     public class MessageBoxClass
     {
         /// <summary>
+        /// Language of the support line that ShowErrorMessage adds (same as its lang argument).
+        /// </summary>
+        public enum ErrorNotificationPosition
+        {
+            NP,
+            EN
+        }
+
+        /// <summary>
+        /// Client function for a box whose OK reloads the page: a plain GET of the same address,
+        /// so that no form is posted again.
+        /// </summary>
+        private const string ReloadFormFn = "function () { window.location.href = window.location.href.split('#')[0]; }";
+
+        public static bool ShowErrorMessage(string message, bool displayLink, ErrorNotificationPosition position)
+        {
+            return ShowErrorMessage(message, displayLink, position.ToString());
+        }
+
+        /// <summary>
         /// Always returns true. When confirmButtonClick is true the focus request is skipped,
         /// because the OK button runs the page's closeWindow function instead.
         /// </summary>
-        public static bool ShowInformationMessage(string message, bool confirmButtonClick, string controlName = "")
+        public static bool ShowInformationMessage(string message, bool confirmButtonClick = false, string controlName = "", bool reloadFormAfterClosing = false)
         {
+            // reloadFormAfterClosing: OK loads the page (the form in its window) afresh.
+            if (reloadFormAfterClosing)
+            {
+                ExtNet.Msg.Show(new MessageBoxConfig
+                {
+                    Title = "पाठशाला",
+                    Message = message,
+                    Buttons = Ext.Net.MessageBox.Button.OK,
+                    Icon = Ext.Net.MessageBox.Icon.INFO,
+                    Width = 400,
+                    Fn = new JFunction { Fn = ReloadFormFn }
+                });
+                return true;
+            }
             // confirmButtonClick takes priority over controlName, so only one callback is ever
             // attached.
             if (confirmButtonClick)
@@ -70,7 +104,7 @@ namespace IxtaBex.ApplicationLogic.Utility
         /// added in bold below the message. lang chooses the language of that line only; the
         /// message itself is shown as given.
         /// </summary>
-        public static bool ShowErrorMessage(string message, bool displayLink, string lang = "NP")
+        public static bool ShowErrorMessage(string message, bool displayLink = false, string lang = "NP", bool reloadFormAfterClosing = false)
         {
             string check = "";
              
@@ -83,6 +117,20 @@ namespace IxtaBex.ApplicationLogic.Utility
             else
             {
                 check = "Please contact at PrivaDor Inc. support department.";
+            }
+            // reloadFormAfterClosing: OK loads the page (the form in its window) afresh.
+            if (reloadFormAfterClosing)
+            {
+                ExtNet.Msg.Show(new MessageBoxConfig
+                {
+                    Title = "पाठशाला",
+                    Width = 350,
+                    Message = displayLink ? string.Format("{0} <br/> <br/> <b> {1} </b>", message, check) : message,
+                    Buttons = Ext.Net.MessageBox.Button.OK,
+                    Icon = Ext.Net.MessageBox.Icon.ERROR,
+                    Fn = new JFunction { Fn = ReloadFormFn }
+                });
+                return true;
             }
             // message is inserted into HTML unchanged, so any markup it holds is rendered by the
             // box.
@@ -148,7 +196,7 @@ namespace IxtaBex.ApplicationLogic.Utility
         /// the focusOnComplete used by the information and error boxes, so the page needs both
         /// functions.
         /// </summary>
-        public static bool ShowWarningMessage(string message, bool displayLink, string controlName = "")
+        public static bool ShowWarningMessage(string message, bool displayLink = false, string controlName = "")
         {
             if (displayLink)
             {
@@ -240,8 +288,13 @@ namespace IxtaBex.ApplicationLogic.Utility
         /// row ... 'CustomersInfo_CustomerCode_ui'". It maps known SQL Server error numbers and
         /// index or constraint names to readable text, then shows that text in a box.
         /// </summary>
-        public static bool ShowUserFriendlyErrorMessage(string exception, bool confirmButtonClick, string controlName = "")
+        public static bool ShowUserFriendlyErrorMessage(string exception, bool confirmButtonClick = false, string controlName = "", string controlId = "")
         {
+            // controlId is another name for controlName.
+            if (controlId != "")
+            {
+                controlName = controlId;
+            }
             string errorNumber, detailMessage;
             string[] errString = new string[2];
             // The limit of 2 splits only at the first '~', so any further '~' stay in the detail.

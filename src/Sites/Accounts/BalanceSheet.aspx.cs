@@ -2,7 +2,6 @@ namespace IxtaBex.Sites.Accounts
 {
     using IxtaBex.ApplicationLogic;
     using IxtaBex.ApplicationLogic.DatabaseLayer;
-    using IxtaBex.ApplicationLogic.Security;
     using IxtaBex.ApplicationLogic.Utility;
     using Microsoft.Reporting.WebForms;
     using System;

@@ -4,10 +4,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
-using DirectAccountingMLM.BussinessLayer;
 
 using ClosedXML.Excel; //for ClosedXML.Excel
-using NepaliDateAPI;
 
 using Ext.Net;
 using IxtaBex.ApplicationLogic.DatabaseLayer;

@@ -435,7 +435,7 @@ namespace IxtaBex.Sites.Accounts
 
                 table.DefaultCell.BorderWidth = 1;
                 table.DefaultCell.BorderColor = new iTextSharp.text.BaseColor(193, 211, 236);
-                table.DefaultCell.BackgroundColor = iTextSharp.text.BaseColor.WHITE;
+                table.DefaultCell.BackgroundColor = iTextSharp.text.BaseColor.White;
 
                 //Write Table Coloumn Headers
                 for (int i = 0; i <= columnCount - 1; i++)

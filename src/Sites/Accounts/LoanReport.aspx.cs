@@ -11,7 +11,6 @@ using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.BusinessLogicLayer;
 using Microsoft.Reporting.WebForms;
 
 

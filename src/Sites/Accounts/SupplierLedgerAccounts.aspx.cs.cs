@@ -17,7 +17,6 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Ext.Net;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.BusinessLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic;
 

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Microsoft.Reporting.WebForms;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.AppInformation;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 

@@ -3,7 +3,6 @@ using Ext.Net;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.Reports;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 
 namespace IxtaBex.Sites.Billing

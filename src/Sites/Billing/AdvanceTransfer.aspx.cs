@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Configuration;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.Reports;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 
 namespace IxtaBex.Sites.Billing

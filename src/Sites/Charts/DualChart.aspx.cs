@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.Handler;
 using IxtaBex.ApplicationLogic.Utility;
 using System.Data.SqlClient;
 using System.Configuration;

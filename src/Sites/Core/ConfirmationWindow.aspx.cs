@@ -6,7 +6,6 @@ using System.Configuration;
 using Ext.Net;
 using IxtaBex.ApplicationLogic.SecurityLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.BusinessLogicLayer;
 using IxtaBex.ApplicationLogic.Utility;
 
 

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using Ext.Net;
 
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.BusinessLogicLayer;
 using IxtaBex.ApplicationLogic.Utility;
 
 

@@ -2,8 +2,6 @@ using System;
 using Ext.Net;
 
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.Messages;
-using IxtaBex.ApplicationLogic.Constants;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 

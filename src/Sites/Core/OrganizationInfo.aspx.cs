@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.ClassLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.SecurityLayer;

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.ClassLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.SecurityLayer;

@@ -12,7 +12,6 @@ using System.Net.NetworkInformation;
 using System.Data;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.ClassLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using Ext.Net;

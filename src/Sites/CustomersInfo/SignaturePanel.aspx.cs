@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using Ext.Net;
 
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.Support;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.ModelClass;
 using Ext.Net;
 using Microsoft.Reporting.WebForms;
 

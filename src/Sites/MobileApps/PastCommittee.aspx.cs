@@ -3,7 +3,6 @@ using Ext.Net;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using System.Data.SqlClient;
-using IxtaBex.ApplicationLogic.Security;
 using IxtaBex.ApplicationLogic.Utility;
 using System.Data;
 

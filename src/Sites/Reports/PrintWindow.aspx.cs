@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.DatabaseLayer.SqlConnectionClass;
 using IxtaBex.ApplicationLogic.Utility;
 
 using Microsoft.Reporting.WebForms;

@@ -4,9 +4,7 @@ using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
 using Ext.Net;
-using IxtaBex.ApplicationLogic.Resources;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.Utility.ReportingProjectController;
 
 namespace IxtaBex.Sites.Users
 {

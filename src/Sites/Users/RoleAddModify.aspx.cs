@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
 using Ext.Net;
-using IxtaBex.ApplicationLogic.Resources;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using System.Data;
 

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using Ext.Net;
 using System.Data.Common;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.DomainAccessLayer;
 using IxtaBex.ApplicationLogic.SecurityLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;

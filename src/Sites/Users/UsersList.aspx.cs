@@ -10,7 +10,6 @@ using Ext.Net;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
 using System.Data.Common;
-using IxtaBex.ApplicationLogic.DomainAccessLayer;
 using IxtaBex.ApplicationLogic.SecurityLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using Newtonsoft.Json;

@@ -590,56 +590,56 @@ namespace IxtaBex.Sites.Accounts.AccountHeads
         /// </summary>
         private void LoadLangNP()
         {
-            this.SaveButton.Text = IxtaBex.Resources.Lang_NP.SaveButton;
-            this.SaveButton.ToolTip = IxtaBex.Resources.Lang_NP.SaveButtonToolTip;
-            this.AddNewButton.Text = IxtaBex.Resources.Lang_NP.AddNewButton;
-            this.AddNewButton.ToolTip = IxtaBex.Resources.Lang_NP.AddNewButtonToolTip;
-            this.ResetButton.Text = IxtaBex.Resources.Lang_NP.ResetButton;
-            this.ResetButton.ToolTip = IxtaBex.Resources.Lang_NP.ResetButtonToolTip;
-            this.CloseButton.Text = IxtaBex.Resources.Lang_NP.CloseButton;
-            this.CloseButton.ToolTip = IxtaBex.Resources.Lang_NP.CloseButtonToolTip;
+            this.SaveButton.Text = Resources.Lang_NP.SaveButton;
+            this.SaveButton.ToolTip = Resources.Lang_NP.SaveButtonToolTip;
+            this.AddNewButton.Text = Resources.Lang_NP.AddNewButton;
+            this.AddNewButton.ToolTip = Resources.Lang_NP.AddNewButtonToolTip;
+            this.ResetButton.Text = Resources.Lang_NP.ResetButton;
+            this.ResetButton.ToolTip = Resources.Lang_NP.ResetButtonToolTip;
+            this.CloseButton.Text = Resources.Lang_NP.CloseButton;
+            this.CloseButton.ToolTip = Resources.Lang_NP.CloseButtonToolTip;
 
-            this.MasterAccountHeadComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.MasterAccountHeadLabel;
-            this.ParentAccountHeadComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.ParentAccountHeadLabel;
-            this.AccountMappingComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.AccountMappingLabel;
-            this.TariffNameComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.IncomeHeadLabel;
-            this.PayrollParticularsComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.PayrollHeadLabel;    
-            this.AccountHeadNameTextField.FieldLabel  = IxtaBex.Resources.Lang_NP.AccountHeadLabel;
-            this.AccountHeadNameEnglishTextField.FieldLabel = IxtaBex.Resources.Lang_NP.AccountHeadEnglishLabel;
-            this.AccountTypeComboBox.FieldLabel  = IxtaBex.Resources.Lang_NP.AccountHeadTypeLabel;
-            this.OpeningBalanceField.FieldLabel  = IxtaBex.Resources.Lang_NP.OpeningBalanceLabel;
-            this.BudgetMasterAccountHeadComboBox.FieldLabel  = IxtaBex.Resources.Lang_NP.BudgetTypeLabel;
-            this.MonthlyPratibedanComboBox.FieldLabel = IxtaBex.Resources.Lang_NP.MonthlyIncomeExpTypeLabel;
-            this.ReportSNField.FieldLabel  = IxtaBex.Resources.Lang_NP.ReportSNLabel;
-            this.RemarksTextArea.FieldLabel = IxtaBex.Resources.Lang_NP.RemarksLabel;
-            this.IsActiveCheckBox.BoxLabel  = IxtaBex.Resources.Lang_NP.IsAccountHeadActiveCheckBox;
+            this.MasterAccountHeadComboBox.FieldLabel = Resources.Lang_NP.MasterAccountHeadLabel;
+            this.ParentAccountHeadComboBox.FieldLabel = Resources.Lang_NP.ParentAccountHeadLabel;
+            this.AccountMappingComboBox.FieldLabel = Resources.Lang_NP.AccountMappingLabel;
+            this.TariffNameComboBox.FieldLabel = Resources.Lang_NP.IncomeHeadLabel;
+            this.PayrollParticularsComboBox.FieldLabel = Resources.Lang_NP.PayrollHeadLabel;    
+            this.AccountHeadNameTextField.FieldLabel  = Resources.Lang_NP.AccountHeadLabel;
+            this.AccountHeadNameEnglishTextField.FieldLabel = Resources.Lang_NP.AccountHeadEnglishLabel;
+            this.AccountTypeComboBox.FieldLabel  = Resources.Lang_NP.AccountHeadTypeLabel;
+            this.OpeningBalanceField.FieldLabel  = Resources.Lang_NP.OpeningBalanceLabel;
+            this.BudgetMasterAccountHeadComboBox.FieldLabel  = Resources.Lang_NP.BudgetTypeLabel;
+            this.MonthlyPratibedanComboBox.FieldLabel = Resources.Lang_NP.MonthlyIncomeExpTypeLabel;
+            this.ReportSNField.FieldLabel  = Resources.Lang_NP.ReportSNLabel;
+            this.RemarksTextArea.FieldLabel = Resources.Lang_NP.RemarksLabel;
+            this.IsActiveCheckBox.BoxLabel  = Resources.Lang_NP.IsAccountHeadActiveCheckBox;
             
         }
         private void LoadLangEN()
         {
-             this.SaveButton.Text = IxtaBex.Resources.Lang_EN.SaveButton;
-            this.SaveButton.ToolTip = IxtaBex.Resources.Lang_EN.SaveButtonToolTip;
-            this.AddNewButton.Text = IxtaBex.Resources.Lang_EN.AddNewButton;
-            this.AddNewButton.ToolTip = IxtaBex.Resources.Lang_EN.AddNewButtonToolTip;
-            this.ResetButton.Text = IxtaBex.Resources.Lang_EN.ResetButton;
-            this.ResetButton.ToolTip = IxtaBex.Resources.Lang_EN.ResetButtonToolTip;
-            this.CloseButton.Text = IxtaBex.Resources.Lang_EN.CloseButton;
-            this.CloseButton.ToolTip = IxtaBex.Resources.Lang_EN.CloseButtonToolTip;
+             this.SaveButton.Text = Resources.Lang_EN.SaveButton;
+            this.SaveButton.ToolTip = Resources.Lang_EN.SaveButtonToolTip;
+            this.AddNewButton.Text = Resources.Lang_EN.AddNewButton;
+            this.AddNewButton.ToolTip = Resources.Lang_EN.AddNewButtonToolTip;
+            this.ResetButton.Text = Resources.Lang_EN.ResetButton;
+            this.ResetButton.ToolTip = Resources.Lang_EN.ResetButtonToolTip;
+            this.CloseButton.Text = Resources.Lang_EN.CloseButton;
+            this.CloseButton.ToolTip = Resources.Lang_EN.CloseButtonToolTip;
 
-            this.MasterAccountHeadComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.MasterAccountHeadLabel;
-            this.ParentAccountHeadComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.ParentAccountHeadLabel;
-            this.AccountMappingComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.AccountMappingLabel;
-            this.TariffNameComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.IncomeHeadLabel;
-            this.PayrollParticularsComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.PayrollHeadLabel;  
-            this.AccountHeadNameTextField.FieldLabel  = IxtaBex.Resources.Lang_EN.AccountHeadLabel;
-            this.AccountHeadNameEnglishTextField.FieldLabel = IxtaBex.Resources.Lang_EN.AccountHeadEnglishLabel;
-            this.AccountTypeComboBox.FieldLabel  = IxtaBex.Resources.Lang_EN.AccountHeadTypeLabel;
-            this.OpeningBalanceField.FieldLabel  = IxtaBex.Resources.Lang_EN.OpeningBalanceLabel;
-            this.BudgetMasterAccountHeadComboBox.FieldLabel  = IxtaBex.Resources.Lang_EN.BudgetTypeLabel;
-            this.MonthlyPratibedanComboBox.FieldLabel = IxtaBex.Resources.Lang_EN.MonthlyIncomeExpTypeLabel;
-            this.ReportSNField.FieldLabel  = IxtaBex.Resources.Lang_EN.ReportSNLabel;
-            this.RemarksTextArea.FieldLabel = IxtaBex.Resources.Lang_EN.RemarksLabel;
-            this.IsActiveCheckBox.BoxLabel  = IxtaBex.Resources.Lang_EN.IsAccountHeadActiveCheckBox;
+            this.MasterAccountHeadComboBox.FieldLabel = Resources.Lang_EN.MasterAccountHeadLabel;
+            this.ParentAccountHeadComboBox.FieldLabel = Resources.Lang_EN.ParentAccountHeadLabel;
+            this.AccountMappingComboBox.FieldLabel = Resources.Lang_EN.AccountMappingLabel;
+            this.TariffNameComboBox.FieldLabel = Resources.Lang_EN.IncomeHeadLabel;
+            this.PayrollParticularsComboBox.FieldLabel = Resources.Lang_EN.PayrollHeadLabel;  
+            this.AccountHeadNameTextField.FieldLabel  = Resources.Lang_EN.AccountHeadLabel;
+            this.AccountHeadNameEnglishTextField.FieldLabel = Resources.Lang_EN.AccountHeadEnglishLabel;
+            this.AccountTypeComboBox.FieldLabel  = Resources.Lang_EN.AccountHeadTypeLabel;
+            this.OpeningBalanceField.FieldLabel  = Resources.Lang_EN.OpeningBalanceLabel;
+            this.BudgetMasterAccountHeadComboBox.FieldLabel  = Resources.Lang_EN.BudgetTypeLabel;
+            this.MonthlyPratibedanComboBox.FieldLabel = Resources.Lang_EN.MonthlyIncomeExpTypeLabel;
+            this.ReportSNField.FieldLabel  = Resources.Lang_EN.ReportSNLabel;
+            this.RemarksTextArea.FieldLabel = Resources.Lang_EN.RemarksLabel;
+            this.IsActiveCheckBox.BoxLabel  = Resources.Lang_EN.IsAccountHeadActiveCheckBox;
         }
     }
 }

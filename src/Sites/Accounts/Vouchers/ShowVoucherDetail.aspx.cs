@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using IxtaBex.ApplicationLogic;
 using System.IO;
-using IxtaBex.ApplicationLogic.AppInformation;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 

@@ -1,8 +1,5 @@
 using System;
 using System.Web;
-using IxtaBex.ApplicationLogic.DatabaseLayer.MasterSetup;
-using IxtaBex.ApplicationLogic.DatabaseLayer.SetupEntry;
-using IxtaBex.ApplicationLogic.DatabaseLayer.DataEntry;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 

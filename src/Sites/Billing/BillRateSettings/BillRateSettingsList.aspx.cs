@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Ext.Net;
-using Ext.Net.Utilities;
 using System.Data.SqlClient;
 
 using IxtaBex.ApplicationLogic;

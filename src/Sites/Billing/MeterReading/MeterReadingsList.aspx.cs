@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.WebFromValidation;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using Ext.Net;

@@ -1,6 +1,5 @@
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.ObjectClasses;
 using IxtaBex.ApplicationLogic.Utility;
 using System;
 using System.Data;

@@ -7,9 +7,7 @@ using System.Configuration;
 
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.ObjectClasses;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.EnglishHindiUnicodeConvertor;
 using Ext.Net;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;

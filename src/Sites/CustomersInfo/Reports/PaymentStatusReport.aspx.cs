@@ -1,5 +1,4 @@
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.ExceptionLog;
 using IxtaBex.ApplicationLogic.Utility;
 using System;
 using System.Web;

@@ -1,5 +1,4 @@
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.ExceptionLog;
 using System;
 using System.Web;
 using System.Web.UI;

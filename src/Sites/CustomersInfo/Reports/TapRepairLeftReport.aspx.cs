@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.ExceptionLog;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using System.Data;

@@ -1,6 +1,5 @@
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.ExceptionLog;
 using Ext.Net;
 using System;
 using System.Web;

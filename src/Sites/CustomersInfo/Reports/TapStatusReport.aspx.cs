@@ -12,7 +12,6 @@ using Microsoft.Reporting.WebForms;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.UserSecurity;
 using Ext.Net;
 using System.Collections.Generic;
 #endregion

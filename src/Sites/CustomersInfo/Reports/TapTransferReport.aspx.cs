@@ -12,7 +12,6 @@ using Microsoft.Reporting.WebForms;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using Ext.Net;
-using IxtaBex.ApplicationLogic.UserSecurity;
 
 #endregion
 

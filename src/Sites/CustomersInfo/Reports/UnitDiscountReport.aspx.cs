@@ -7,7 +7,6 @@ using Microsoft.Reporting.WebForms;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.Enumerations;
 
 namespace IxtaBex.Sites.CustomersInfo.Reports
 {

@@ -3,13 +3,10 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.DatabaseFetchingClasses;
 using IxtaBex.ApplicationLogic.Utility;
-using StringEnums;
 using IxtaBex.ApplicationLogic;
 using System.Data.SqlClient;
 using Ext.Net;
-using CustomValidationControl;
 
 
 namespace IxtaBex.Sites.CustomersInfo.TapRepairs

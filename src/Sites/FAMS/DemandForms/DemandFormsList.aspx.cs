@@ -12,7 +12,6 @@ using Ext.Net;
 using IxtaBex.ApplicationLogic;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
-using IxtaBex.ApplicationLogic.Security;
 
 namespace IxtaBex.Sites.FAMS.DemandForms
 {

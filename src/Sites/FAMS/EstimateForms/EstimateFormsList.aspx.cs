@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using Ext.Net;
 
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.ApplicationLogic.Utility.StaffListing;
 using IxtaBex.ApplicationLogic.Utility;
 
 namespace IxtaBex.Sites.FAMS.EstimateForms

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.CollectionFiles;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 using Ext.Net;

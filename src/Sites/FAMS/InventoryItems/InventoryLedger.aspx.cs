@@ -12,7 +12,6 @@ using System.Xml;
 using Ext.Net;
 
 using IxtaBex.ApplicationLogic;
-using IxtaBex.ApplicationLogic.BusinessLayer;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 

@@ -5,10 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using IxtaBex.ApplicationLogic.Databases;
-using IxtaBex.ApplicationLogic.SessionManagement;
 using Ext.Net;
-using IxtaBex.ApplicationLogic.BusinessLogics;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic;
 

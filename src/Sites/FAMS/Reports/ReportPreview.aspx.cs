@@ -8,10 +8,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using IxtaBex.App_Code.BusinessLayer.Constants;
 using IxtaBex.ApplicationLogic.Utility;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
-using IxtaBex.App_Code.BusinessLayer.Constants.FAMS;
 
 using Ext.Net;
 using Microsoft.Reporting.WebForms;

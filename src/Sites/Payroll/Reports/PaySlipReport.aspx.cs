@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 
 using System.Data.SqlClient;
 
-using IxtaBex.ApplicationLogic.DatabaseLayer.SqlConnectionClass;
 using IxtaBex.ApplicationLogic.DatabaseLayer;
 using IxtaBex.ApplicationLogic.Utility;
 

@@ -17,7 +17,7 @@ namespace IxtaBex.Sites.OfficeAdministration.PumpLogBook.LogBook
         {
             if (!ExtNet.IsAjaxRequest)
             {
-                ResourceManager1.RegisterIcon(Icon.ClockEdit);
+                ResourceManager1.RegisterIcon(Ext.Net.Icon.ClockEdit);
             }
             #region Actions 3
             if (!IsPostBack)
