@@ -395,7 +395,7 @@ namespace IxtaBex.Sites
                     }
                     else
                     {
-                        string postUrl = "http://crmapi.example/api/VerifyCustomer";
+                        string postUrl = System.Configuration.ConfigurationManager.AppSettings["VerifyCustomerUrl"];
                         using (var httpClient = new WebClient())
                         {
                             httpClient.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";

@@ -886,7 +886,7 @@ namespace IxtaBex.ApplicationLogic.Utility
 
             using (SqlConnection con = new SqlConnection(connectionString))
             {
-                Server server = new Server(new ServerConnection(new Microsoft.Data.SqlClient.SqlConnection(connectionString)));
+                Server server = new Server(new ServerConnection(con));
 
                 server.ConnectionContext.BeginTransaction();
 

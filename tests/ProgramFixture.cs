@@ -1,0 +1,98 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.Data.SqlClient;
+using Xunit;
+
+namespace IxtaBex.Tests;
+
+// Runs the program as ./start does, on free ports with a fresh database, and signs users in behind
+// the licence check through TestSignIn.aspx, which it places in the run's web root.
+public sealed class ProgramFixture : IDisposable
+{
+    public string BaseUrl { get; }
+    public string DataDir { get; }
+    public string ConnectionString { get; }
+    private readonly Process start;
+
+    public ProgramFixture()
+    {
+        string top = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(top, "start"))) top = Path.GetDirectoryName(top);
+        DataDir = Path.Combine(Path.GetTempPath(), "ixtabex-test-" + Guid.NewGuid().ToString("N")[..8]);
+        int http = FreePort(), sql = FreePort(), fastcgi = FreePort();
+        BaseUrl = "http://127.0.0.1:" + http;
+        ConnectionString = $"Data Source=127.0.0.1,{sql};Initial Catalog=IXVOTIA;User ID=sa;Password=IxtaBex;Encrypt=False";
+
+        var psi = new ProcessStartInfo("setsid", Path.Combine(top, "start")) { WorkingDirectory = top, RedirectStandardOutput = true, RedirectStandardError = true };
+        psi.Environment["HTTP_PORT"] = http.ToString();
+        psi.Environment["SQL_PORT"] = sql.ToString();
+        psi.Environment["FASTCGI_PORT"] = fastcgi.ToString();
+        psi.Environment["DATA_DIR"] = DataDir;
+        psi.Environment["NO_BUILD"] = "1";
+        start = Process.Start(psi);
+        start.BeginOutputReadLine();
+        start.BeginErrorReadLine();
+
+        string webroot = Path.Combine(DataDir, "webroot");
+        var until = DateTime.Now.AddMinutes(3);
+        while (!Directory.Exists(webroot) && DateTime.Now < until) Thread.Sleep(200);
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "TestSignIn.aspx"), Path.Combine(webroot, "TestSignIn.aspx"));
+        using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        while (true)
+        {
+            try
+            {
+                if ((int)client.GetAsync(BaseUrl + "/Resources/Scripts/IxtaBex.js").Result.StatusCode == 200) break;
+            }
+            catch (AggregateException) { }
+            if (DateTime.Now > until || start.HasExited) throw new InvalidOperationException("./start did not serve the program");
+            Thread.Sleep(500);
+        }
+    }
+
+    // A browser signed in as the given user, through the test-only page.
+    public Browser SignIn(int userId = 1, int roleId = 1, string next = "/Sites/Default.aspx")
+    {
+        var browser = new Browser(BaseUrl);
+        browser.Get($"/TestSignIn.aspx?UserId={userId}&RoleId={roleId}&Next={Uri.EscapeDataString(next)}");
+        return browser;
+    }
+
+    public object Scalar(string sql, params (string Name, object Value)[] parameters)
+    {
+        using var con = new SqlConnection(ConnectionString);
+        con.Open();
+        using var cmd = new SqlCommand(sql, con);
+        foreach (var p in parameters) cmd.Parameters.AddWithValue(p.Name, p.Value);
+        return cmd.ExecuteScalar();
+    }
+
+    public void Execute(string sql, params (string Name, object Value)[] parameters)
+    {
+        using var con = new SqlConnection(ConnectionString);
+        con.Open();
+        using var cmd = new SqlCommand(sql, con);
+        foreach (var p in parameters) cmd.Parameters.AddWithValue(p.Name, p.Value);
+        cmd.ExecuteNonQuery();
+    }
+
+    public void Dispose()
+    {
+        Process.Start("kill", "-TERM -- -" + start.Id).WaitForExit();
+        start.WaitForExit(20000);
+        try { Directory.Delete(DataDir, true); } catch (IOException) { }
+    }
+
+    private static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
+
+[CollectionDefinition("Program")]
+public class ProgramCollection : ICollectionFixture<ProgramFixture> { }
