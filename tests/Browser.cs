@@ -102,7 +102,8 @@ public sealed class Page
         Document = new HtmlParser().ParseDocument(html);
     }
 
-    // The value of the input, text area or selected option named (or identified) so.
+    // The value of the input, text area or selected option named (or identified) so; for a label,
+    // its text without its field label.
     public string Value(string name)
     {
         var element = Document.QuerySelector($"[name='{name}']") ?? Document.GetElementById(name);
@@ -111,7 +112,7 @@ public sealed class Page
             IHtmlInputElement input => input.Value,
             IHtmlTextAreaElement area => area.Value,
             IHtmlSelectElement select => select.Value,
-            _ => element?.TextContent
+            _ => (element?.QuerySelector(".x-text") ?? element)?.TextContent
         };
     }
 

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="ImageLoad.aspx.cs" Inherits="IxtaBex.ApplicationLogic.Utility.ImageLoad" %>

@@ -1,0 +1,6 @@
+namespace IxtaBex.ApplicationLogic.Utility
+{
+    public partial class ImageLoad
+    {
+    }
+}
