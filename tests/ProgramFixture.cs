@@ -79,7 +79,7 @@ public sealed class ProgramFixture : IDisposable
 
     public void Dispose()
     {
-        Process.Start("kill", "-TERM -- -" + start.Id).WaitForExit();
+        Process.Start("sh", $"-c \"kill -TERM -- -{start.Id}\"").WaitForExit();
         start.WaitForExit(20000);
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }
