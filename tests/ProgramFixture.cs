@@ -13,6 +13,7 @@ public sealed class ProgramFixture : IDisposable
     public string BaseUrl { get; }
     public string DataDir { get; }
     public string ConnectionString { get; }
+    public string MeterApiUrl { get; }
     private readonly Process start;
 
     public ProgramFixture()
@@ -20,7 +21,8 @@ public sealed class ProgramFixture : IDisposable
         string top = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(top, "start"))) top = Path.GetDirectoryName(top);
         DataDir = Path.Combine(Path.GetTempPath(), "ixtabex-test-" + Guid.NewGuid().ToString("N")[..8]);
-        int http = FreePort(), sql = FreePort(), fastcgi = FreePort();
+        int http = FreePort(), sql = FreePort(), fastcgi = FreePort(), meterApi = FreePort();
+        MeterApiUrl = $"http://127.0.0.1:{meterApi}/PostReading";
         BaseUrl = "http://127.0.0.1:" + http;
         ConnectionString = $"Data Source=127.0.0.1,{sql};Initial Catalog=IXVOTIA;User ID=sa;Password=IxtaBex;Encrypt=False";
 
@@ -28,6 +30,7 @@ public sealed class ProgramFixture : IDisposable
         psi.Environment["HTTP_PORT"] = http.ToString();
         psi.Environment["SQL_PORT"] = sql.ToString();
         psi.Environment["FASTCGI_PORT"] = fastcgi.ToString();
+        psi.Environment["METER_API_PORT"] = meterApi.ToString();
         psi.Environment["DATA_DIR"] = DataDir;
         psi.Environment["NO_BUILD"] = "1";
         start = Process.Start(psi);

@@ -30,7 +30,8 @@ namespace IxtaBex.Sites.Core
         protected Ext.Net.Hidden SelectedId;
         protected Ext.Net.FormPanel FormPanel;
         protected System.Web.UI.WebControls.PlaceHolder PlaceHolder1;
-        protected System.Web.DynamicData.DynamicHyperLink DesktopLink;
+        // Was System.Web.DynamicData.DynamicHyperLink (a HyperLink), which Mono's System.Web.DynamicData lacks.
+        protected System.Web.UI.WebControls.HyperLink DesktopLink;
 
         protected void Page_Load(object sender, EventArgs e)
         {
