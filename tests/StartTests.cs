@@ -24,6 +24,32 @@ public class StartTests(ProgramFixture program)
     }
 
     [Fact]
+    public void TheShellShowsTheUserTheYearAndTheMenuThatTheirRightsAllow()
+    {
+        var shell = program.SignIn().Get("/Sites/Default.aspx");
+
+        Assert.Contains("admin", shell.Document.GetElementById("WelcomeButton").TextContent);
+        Assert.Equal("आ.व.: 2083/84", shell.Value("FiscalYearLabel"));
+        Assert.NotNull(shell.Document.GetElementById("AdminExplorer_UsersMenuItem"));
+        Assert.Equal("/Sites/Core/Dashboard.aspx", shell.Document.QuerySelector("#HomePanel iframe")?.GetAttribute("src"));
+    }
+
+    [Fact]
+    public void TheHeartbeatKeepsTheUserOnlineAndLogOutSetsThemOffline()
+    {
+        var browser = program.SignIn();
+        var shell = browser.Get("/Sites/Default.aspx");
+        program.Execute("UPDATE Users SET LastActivity = DATEADD(minute, -9, GETDATE()) WHERE UserId = 1;");
+
+        browser.Post(shell, "NotificationTM", "update:0");
+        Assert.Equal(1, program.Scalar("SELECT DATEDIFF(minute, GETDATE(), LastActivity) + IsOnline FROM Users WHERE UserId = 1;"));
+
+        var login = browser.Post(shell, "LogOutMenuItem");
+        Assert.EndsWith("/Sites/Core/SoftwareRegistration.aspx?Type=LicenseIssue", login.Url.ToString());
+        Assert.Equal(false, program.Scalar("SELECT IsOnline FROM Users WHERE UserId = 1;"));
+    }
+
+    [Fact]
     public void DashboardShowsTheOrganisationAndTheYearsFigures()
     {
         program.Execute(@"

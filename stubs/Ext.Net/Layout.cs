@@ -348,7 +348,14 @@ namespace Ext.Net
 
         protected override void Render(HtmlTextWriter w)
         {
+            bool hasMenu = Menu.Count > 0;
+            if (hasMenu) w.Write("<span class=\"x-btnwrap\">");
             Open(w, "img", "x-imgbtn", null, null, " src=\"" + Enc(ResolveUrl(ImageUrl)) + "\" alt=\"" + Enc(Text) + "\"");
+            if (hasMenu)
+            {
+                foreach (Menu m in Menu) m.RenderControl(w);
+                w.Write("</span>");
+            }
         }
     }
 
@@ -414,22 +421,61 @@ namespace Ext.Net
         protected override void Render(HtmlTextWriter w) { Open(w, "i", "", "display:none;"); w.Write("</i>"); }
     }
 
+    /// <summary>A periodic task: every Interval ms the client runs Listeners/Update and posts DirectEvents/Update in the background.</summary>
+    [ParseChildren(true)]
     public class Task
     {
+        readonly TaskEvents listeners = new TaskEvents(), directEvents = new TaskEvents();
+
         public string TaskID { get; set; }
         public int Interval { get; set; }
-        public bool AutoRun { get; set; }
+        public bool AutoRun { get; set; } = true;
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public TaskEvents Listeners { get { return listeners; } }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public TaskEvents DirectEvents { get { return directEvents; } }
     }
 
-    /// <summary>Accepted and rendered as nothing: tasks do not run.</summary>
+    public class TaskEvents
+    {
+        readonly ComponentDirectEvent update = new ComponentDirectEvent();
+
+        public ComponentDirectEvent Update { get { return update; } }
+    }
+
+    /// <summary>
+    /// Runs its tasks on the client. A task's direct event is posted by fetch (__EVENTTARGET = this
+    /// control, __EVENTARGUMENT = update:index); the page is not reloaded and the response is ignored
+    /// unless it redirects.
+    /// </summary>
     public class TaskManager : Component
     {
         readonly Collection<Task> tasks = new Collection<Task>();
 
+        protected override string ClientType { get { return "tasks"; } }
+
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public Collection<Task> Tasks { get { return tasks; } }
 
-        protected override void Render(HtmlTextWriter w) { }
+        protected override void Configure(Dictionary<string, object> c)
+        {
+            c["tasks"] = tasks.Select((t, i) => new Dictionary<string, object>
+            {
+                { "n", i }, { "ms", t.Interval }, { "h", X.Js(t.Listeners.Update.Handler) }, { "d", !string.IsNullOrEmpty(t.DirectEvents.Update.OnEvent) }
+            }).Where((t, i) => tasks[i].AutoRun && tasks[i].Interval > 0).ToArray();
+        }
+
+        protected override void OnClientEvent(string name)
+        {
+            int i;
+            if (!name.StartsWith("update:", StringComparison.Ordinal) || !int.TryParse(name.Substring(7), out i) || i < 0 || i >= tasks.Count) return;
+            string handler = tasks[i].DirectEvents.Update.OnEvent;
+            if (!string.IsNullOrEmpty(handler)) X.Invoke(TemplateControl ?? (Control)Page, handler, this, new DirectEventArgs(X.PostedParams()));
+        }
+
+        protected override void Render(HtmlTextWriter w) { Open(w, "i", "", "display:none;"); w.Write("</i>"); }
     }
 
     public class TabCloseMenu : Component

@@ -411,7 +411,8 @@
     });
     var Accordion = derive(function (el, c) {
         Cmp.call(this, el, c);
-        $$(':scope>.x-panel', el).forEach(function (p, i) { if (i > 0) p.classList.add('x-collapsed'); });
+        var open = false;
+        $$(':scope>.x-panel', el).forEach(function (p) { if (open || p.style.display === 'none') p.classList.add('x-collapsed'); else open = true; });
     }, Cmp, {});
     var MenuItem = derive(function (el, c) {
         Cmp.call(this, el, c);
@@ -431,6 +432,23 @@
                     run(b.h, window, { e: keyEvent(e) });
                 }
             });
+        });
+    }, Cmp, {});
+
+    /* TaskManager: every task's interval runs its Update listener and posts its Update direct event in the background (response ignored, but a redirect is followed). */
+    var Tasks = derive(function (el, c) {
+        Cmp.call(this, el, c);
+        (c.tasks || []).forEach(function (t) {
+            setInterval(function () {
+                if (t.h) run(t.h, window);
+                if (!t.d || posting) return;
+                var d = new FormData(form());
+                d.set('__EVENTTARGET', c.u);
+                d.set('__EVENTARGUMENT', 'update:' + t.n);
+                d.set('__EXTRAPARAMS', '{}');
+                fetch(form().action, { method: 'POST', body: d, credentials: 'same-origin' })
+                    .then(function (r) { if (r.redirected) location.href = r.url; }, function () { });
+            }, t.ms);
         });
     }, Cmp, {});
 
@@ -493,7 +511,7 @@
 
     var TYPES = { field: Field, number: NumberF, hidden: Hidden, display: Display, label: Display, checkbox: Check, combo: Combo, multi: Multi,
         button: Btn, menuitem: MenuItem, store: Store, panel: Panel, form: Form, window: Win, tabpanel: Tabs, grid: Grid, accordion: Accordion,
-        image: Image, tip: Tip, keymap: KeyMap };
+        image: Image, tip: Tip, keymap: KeyMap, tasks: Tasks };
 
     function create(el) {
         var c = JSON.parse(el.getAttribute('data-ext')), o = new (TYPES[c.t] || Cmp)(el, c);
