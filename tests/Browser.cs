@@ -79,6 +79,10 @@ public sealed class Browser
         return Send(new HttpRequestMessage(HttpMethod.Post, action) { Content = content });
     }
 
+    // The raw response, with this browser's cookies: images, files, page methods.
+    public HttpResponseMessage Fetch(HttpMethod method, string path, HttpContent content = null) =>
+        http.Send(new HttpRequestMessage(method, new Uri(new Uri(baseUrl), path)) { Content = content });
+
     private Page Send(HttpRequestMessage request)
     {
         using var response = http.Send(request);

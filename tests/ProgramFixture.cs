@@ -40,7 +40,7 @@ public sealed class ProgramFixture : IDisposable
         string webroot = Path.Combine(DataDir, "webroot");
         var until = DateTime.Now.AddMinutes(3);
         while (!Directory.Exists(webroot) && DateTime.Now < until) Thread.Sleep(200);
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "TestSignIn.aspx"), Path.Combine(webroot, "TestSignIn.aspx"));
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "TestSignIn.aspx"), Path.Combine(webroot, "TestSignIn.aspx"), true);
         using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
         while (true)
         {
@@ -82,7 +82,7 @@ public sealed class ProgramFixture : IDisposable
 
     public void Dispose()
     {
-        Process.Start("sh", $"-c \"kill -TERM -- -{start.Id}\"").WaitForExit();
+        Process.Start("sh", $"-c \"kill -TERM -{start.Id}\"").WaitForExit();
         start.WaitForExit(20000);
         try { Directory.Delete(DataDir, true); } catch (IOException) { }
     }
