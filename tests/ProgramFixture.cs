@@ -71,14 +71,8 @@ public sealed class ProgramFixture : IDisposable
         return cmd.ExecuteScalar();
     }
 
-    public void Execute(string sql, params (string Name, object Value)[] parameters)
-    {
-        using var con = new SqlConnection(ConnectionString);
-        con.Open();
-        using var cmd = new SqlCommand(sql, con);
-        foreach (var p in parameters) cmd.Parameters.AddWithValue(p.Name, p.Value);
-        cmd.ExecuteNonQuery();
-    }
+    // Runs the statements (ExecuteScalar runs a whole batch, as ExecuteNonQuery does).
+    public void Execute(string sql, params (string Name, object Value)[] parameters) => Scalar(sql, parameters);
 
     public void Dispose()
     {
