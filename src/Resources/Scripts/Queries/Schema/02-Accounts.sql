@@ -1,5 +1,5 @@
--- Accounts (what the dashboard reads so far): master heads, account heads with their opening
--- balances, journal vouchers, AccountHeadOBView and IncomeStatementView.
+-- Accounts: master heads, account heads with their opening balances, journal vouchers and their
+-- views, suppliers, and the scratch tables of the accounts reports brought in so far.
 -- The Accounts module extends this file.
 
 -- 1 assets, 2 liabilities, 3 income, 4 expense.
@@ -122,6 +122,64 @@ FROM JournalVoucherDetails d
     INNER JOIN JournalVouchers v ON v.JournalVoucherId = d.JournalVoucherId
     INNER JOIN AccountHeads a ON a.AccountHeadId = d.AccountHeadId
 WHERE a.MasterAccountHeadId IN (3, 4);
+GO
+
+-- Suppliers that voucher lines may name (SupplierId); the store pages keep them.
+CREATE TABLE SuppliersInfo
+(
+    [SupplierId] int IDENTITY(1,1) NOT NULL,
+    [SupplierCode] nvarchar(50) NULL,
+    [SupplierName] nvarchar(255) NOT NULL,
+    [SupplierAddress1] nvarchar(max) NULL,
+    [SupplierAddress2] nvarchar(max) NULL,
+    [City] nvarchar(255) NULL,
+    [State] nvarchar(255) NULL,
+    [Country] nvarchar(255) NULL,
+    [ContactName] nvarchar(255) NULL,
+    [ContactNumber] nvarchar(50) NULL,
+    [EmailAddress] nvarchar(255) NULL,
+    [URL] nvarchar(255) NULL,
+    [PanVATNumber] nvarchar(50) NULL,
+    [Description] nvarchar(max) NULL,
+    [IsVATTransactions] bit NOT NULL DEFAULT (0),
+    [IsDepositHalfVATAmount] bit NOT NULL DEFAULT (0),
+    [IsActive] bit NOT NULL DEFAULT (1),
+    CONSTRAINT PK_SuppliersInfo PRIMARY KEY (SupplierId)
+);
+GO
+
+-- One row per voucher line with its voucher, head, master head, fiscal year, supplier and the
+-- name of the user who prepared the voucher.
+CREATE VIEW JournalVoucherView
+AS
+SELECT d.JournalVoucherDetailId, v.JournalVoucherId, v.FiscalYearId, f.FiscalYearName, v.VoucherNumber, v.VoucherType,
+    v.ValueDateAD, v.ValueDateBS, v.Narration, v.AmountInWords, v.VoucherPreparedBy, u.FullName,
+    v.ChequeNumber, v.ChequeAmount, v.IsAcPayee, v.IsChequeCleared, v.PaymentReceivedBy, v.ReceivedAmount,
+    d.AccountHeadId, a.AccountHeadName, a.AccountType, a.MasterAccountHeadId, m.MasterAccountName, a.ParentAccountHeadId,
+    d.DrCrId, d.DebitAmount, d.CreditAmount, d.StatementReference, d.IsTDSCalculated,
+    d.SupplierId, s.SupplierName, s.SupplierAddress1, s.PanVATNumber, s.IsVATTransactions, s.IsDepositHalfVATAmount
+FROM JournalVoucherDetails d
+    INNER JOIN JournalVouchers v ON v.JournalVoucherId = d.JournalVoucherId
+    INNER JOIN AccountHeads a ON a.AccountHeadId = d.AccountHeadId
+    INNER JOIN MasterAccountHeads m ON m.MasterAccountHeadId = a.MasterAccountHeadId
+    INNER JOIN FiscalYears f ON f.FiscalYearId = v.FiscalYearId
+    LEFT JOIN SuppliersInfo s ON s.SupplierId = d.SupplierId
+    LEFT JOIN Users u ON u.UserId = v.VoucherPreparedBy;
+GO
+
+-- Report scratch rows, one set per user (UserSessionId = UserId). The amounts are float: the page
+-- inserts them as text, and a head without an opening balance or voucher lines gives '' (0).
+CREATE TABLE TempAccountReceivePayable
+(
+    [TempId] int IDENTITY(1,1) NOT NULL,
+    [UserSessionId] nvarchar(50) NOT NULL,
+    [Particulars] nvarchar(max) NULL,
+    [OpeningBalance] float NULL,
+    [CurrentYearBalance] float NULL,
+    [ReceivedPaidAmount] float NULL,
+    [ReportSN] int NULL,
+    CONSTRAINT PK_TempAccountReceivePayable PRIMARY KEY (TempId)
+);
 GO
 
 -- Seed ------------------------------------------------------------------------------------------
