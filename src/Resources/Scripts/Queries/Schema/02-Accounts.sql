@@ -99,6 +99,19 @@ CREATE TABLE JournalVoucherDetails
 );
 GO
 
+-- Each head with its master head and its parent's names and report order ('-' for a top head).
+CREATE VIEW AccountHeadView
+AS
+SELECT a.AccountHeadId, a.MasterAccountHeadId, m.MasterAccountName, m.MasterAccountNameEnglish, a.ParentAccountHeadId,
+    ISNULL(p.AccountHeadName, N'-') AS ParentAccountHeadName, ISNULL(p.AccountHeadNameEnglish, N'-') AS ParentAccountHeadNameEnglish,
+    p.ReportSN AS ParentHeadReportSN, a.AccountHeadName, a.AccountHeadNameEnglish, a.Name, a.Address, a.ContactNumber,
+    ISNULL(a.Remarks, N'') AS Remarks, a.AccountType, a.TariffSettingsId, a.PayrollParticularsId, a.AllowDepreciation,
+    a.DepreciationRate, a.BudgetMasterAccountHeadId, a.ReportSN, a.ShowInMonthlyPratibedan, a.IsActive, a.IsSystem
+FROM AccountHeads a
+    INNER JOIN MasterAccountHeads m ON m.MasterAccountHeadId = a.MasterAccountHeadId
+    LEFT JOIN AccountHeads p ON p.AccountHeadId = a.ParentAccountHeadId;
+GO
+
 -- Each head with its opening balance row of each fiscal year.
 CREATE VIEW AccountHeadOBView
 AS
