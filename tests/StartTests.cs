@@ -52,25 +52,31 @@ public class StartTests(ProgramFixture program)
     [Fact]
     public void DashboardShowsTheOrganisationAndTheYearsFigures()
     {
+        // Other tests also post to the active year: the figures grow by what this test adds.
+        decimal Sum(string sql) => Convert.ToDecimal(program.Scalar(sql));
+        string Shown(decimal amount) => amount.ToString("#,##0.##", System.Globalization.CultureInfo.InvariantCulture);
+        decimal assets = Sum("SELECT ISNULL(SUM(OpeningBalance), 0) FROM AccountHeadOBView WHERE MasterAccountHeadId = 1 AND FiscalYearId = 1;");
+        decimal income = Sum("SELECT ISNULL(SUM(CreditAmount), 0) FROM IncomeStatementView WHERE FiscalYearId = 1;");
+        decimal expense = Sum("SELECT ISNULL(SUM(DebitAmount), 0) FROM IncomeStatementView WHERE FiscalYearId = 1;");
         program.Execute(@"
             INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName) VALUES (1, N'नगद');
-            INSERT INTO AccountHeadsOB(FiscalYearId, AccountHeadId, OpeningBalance) SELECT 1, MAX(AccountHeadId), 1500 FROM AccountHeads;
-            INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName) VALUES (3, N'पानी महशुल');
-            INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName) VALUES (4, N'तलब');
+            INSERT INTO AccountHeadsOB(FiscalYearId, AccountHeadId, OpeningBalance) SELECT 1, SCOPE_IDENTITY(), 1500;
             INSERT INTO JournalVouchers(FiscalYearId, VoucherNumber, ValueDateAD, ValueDateBS) VALUES (1, 1, '2026-12-01', '2083/08/15');
+            INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName) VALUES (3, N'पानी महशुल');
             INSERT INTO JournalVoucherDetails(JournalVoucherId, AccountHeadId, DrCrId, CreditAmount)
-                SELECT MAX(JournalVoucherId), (SELECT AccountHeadId FROM AccountHeads WHERE MasterAccountHeadId = 3), 2, 700 FROM JournalVouchers;
+                SELECT MAX(JournalVoucherId), SCOPE_IDENTITY(), 2, 700 FROM JournalVouchers;
+            INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName) VALUES (4, N'तलब');
             INSERT INTO JournalVoucherDetails(JournalVoucherId, AccountHeadId, DrCrId, DebitAmount)
-                SELECT MAX(JournalVoucherId), (SELECT AccountHeadId FROM AccountHeads WHERE MasterAccountHeadId = 4), 1, 200 FROM JournalVouchers;");
+                SELECT MAX(JournalVoucherId), SCOPE_IDENTITY(), 1, 200 FROM JournalVouchers;");
 
         var dashboard = program.SignIn(next: "/Sites/Core/Dashboard.aspx").Get("/Sites/Core/Dashboard.aspx");
 
         Assert.Contains((string)program.Scalar("SELECT OrganizationName FROM OrganizationInfo;"), dashboard.Value("OrgNameLabel"));
         Assert.Equal("IXVOTIA", dashboard.Value("DatabaseNameLabel"));
-        Assert.Equal("1,500", dashboard.Value("AssetsOBLabel"));
-        Assert.Equal("700", dashboard.Value("TotalIncomeLabel"));
-        Assert.Equal("200", dashboard.Value("TotalExpLabel"));
-        Assert.Equal("500", dashboard.Value("ProfitLossLabel"));
+        Assert.Equal(Shown(assets + 1500), dashboard.Value("AssetsOBLabel"));
+        Assert.Equal(Shown(income + 700), dashboard.Value("TotalIncomeLabel"));
+        Assert.Equal(Shown(expense + 200), dashboard.Value("TotalExpLabel"));
+        Assert.Equal(Shown(Math.Abs(income + 700 - expense - 200)), dashboard.Value("ProfitLossLabel"));
     }
 
     [Fact]

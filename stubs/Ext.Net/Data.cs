@@ -117,10 +117,11 @@ namespace Ext.Net
             rows = ((o["r"] as object[]) ?? new object[0]).OfType<Dictionary<string, object>>().ToList();
             modified.Clear();
             foreach (object m in (o["m"] as object[]) ?? new object[0]) modified.Add(Convert.ToInt32(m));
-            return false;
+            return o.ContainsKey("s");
         }
 
-        public void RaisePostDataChangedEvent() { }
+        /// <summary>The client called save(): the edited rows are written before the postback's handler runs.</summary>
+        public void RaisePostDataChangedEvent() { CommitChanges(); }
 
         protected override void OnClientEvent(string name)
         {
@@ -402,7 +403,7 @@ namespace Ext.Net
                 if (Json.TrimStart().StartsWith("<"))
                 {
                     doc.LoadXml(Json);
-                    return doc.DocumentElement;
+                    return doc;
                 }
                 XmlElement root = doc.CreateElement("records");
                 doc.AppendChild(root);
@@ -417,7 +418,7 @@ namespace Ext.Net
                         rec.AppendChild(f);
                     }
                 }
-                return root;
+                return doc;
             }
         }
     }

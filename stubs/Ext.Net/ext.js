@@ -289,12 +289,14 @@
             var s = this, d = this.data.r[i];
             if (!d) return undefined;
             return { data: d, id: i, store: s, get: function (f) { return d[f]; }, commit: function () { },
-                set: function (f, v) { d[f] = v; if (s.data.m.indexOf(i) < 0) s.data.m.push(i); s.save(); } };
+                set: function (f, v) { d[f] = v; if (s.data.m.indexOf(i) < 0) s.data.m.push(i); s.sync(); } };
         },
         getRange: function () { var s = this; return this.data.r.map(function (d, i) { return s.getAt(i); }); },
         each: function (fn, scope) { this.getRange().forEach(function (r) { fn.call(scope || r, r); }); },
         getModifiedRecords: function () { var s = this; return this.data.m.map(function (i) { return s.getAt(i); }); },
-        save: function () { this.el.value = enc(this.data); },
+        sync: function () { this.el.value = enc(this.data); },
+        /* The next postback writes the edited rows through the data source's UpdateCommand. */
+        save: function () { this.data.s = 1; this.sync(); },
         commitChanges: function () { }
     });
 

@@ -245,6 +245,7 @@ static class Cv
                 {
                     s2 = s2.Trim();
                     if (src.IsDate) m = (decimal)(ToDT(s2) - Base).TotalDays;
+                    else if (s2.Length == 0 && t.K == K.Money) m = 0; // '' is 0 as money (as for int and float), an error as numeric
                     else if (!decimal.TryParse(s2, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | (t.K == K.Money ? NumberStyles.AllowThousands | NumberStyles.AllowCurrencySymbol : 0), Inv, out m)
                         && !(src.K is K.Float or K.Real && decimal.TryParse(s2, NumberStyles.Float, Inv, out m)))
                         throw new SqlError(8114, $"Error converting data type {Name(src)} to {(t.K == K.Money ? "money" : "numeric")}.");

@@ -141,7 +141,7 @@ namespace IxtaBex.Sites.Accounts
                                                             com.Parameters.AddWithValue("@FiscalYearName", fiscalYearName);
                                                             com.Parameters.AddWithValue("@AccountHeadId", AccountHeadIdHiddenField.Value.ToString());
                                                             com.Parameters.AddWithValue("@AccountHeadName", AccountHeadNameHiddenField.Value.ToString());
-                                                            com.Parameters.AddWithValue("@Name", AccountHeadNameHiddenField.Value.ToString());
+                                                            com.Parameters.AddWithValue("@Name", NameHiddenField.Value.ToString());
                                                             com.Parameters.AddWithValue("@Address", AddressHiddenField.Value.ToString());
                                                             com.Parameters.AddWithValue("@ContactNumber", ContactNumberHiddenField.Value.ToString());
                                                             com.Parameters.AddWithValue("@Remarks", RemarksHiddenField.Value.ToString());

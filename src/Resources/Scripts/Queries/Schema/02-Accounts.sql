@@ -31,7 +31,7 @@ CREATE TABLE AccountHeads
     [DepreciationRate] decimal(18,2) NOT NULL DEFAULT (0),
     [BudgetMasterAccountHeadId] int NULL,
     [ReportSN] int NULL,
-    [ShowInMonthlyPratibedan] bit NOT NULL DEFAULT (0),
+    [ShowInMonthlyPratibedan] int NOT NULL DEFAULT (0), -- 0 not shown, 1 income section, 2 expense section
     [IsActive] bit NOT NULL DEFAULT (1),
     [IsSystem] bit NOT NULL DEFAULT (0),
     [EntryByUserId] int NULL,
@@ -47,7 +47,7 @@ CREATE TABLE AccountHeadsOB
     [AccountHeadOBId] int IDENTITY(1,1) NOT NULL,
     [FiscalYearId] int NOT NULL,
     [AccountHeadId] int NOT NULL,
-    [OpeningBalance] decimal(18,2) NOT NULL DEFAULT (0),
+    [OpeningBalance] money NOT NULL DEFAULT (0), -- the ledger compares it with "0.0000"; '' (no balance) is 0
     [DrCrId] int NOT NULL DEFAULT (1),
     [EntryDate] datetime NOT NULL DEFAULT (GETDATE()),
     CONSTRAINT PK_AccountHeadsOB PRIMARY KEY (AccountHeadOBId),

@@ -1,0 +1,22 @@
+namespace IxtaBex.Sites.Accounts.Budgets
+{
+    public partial class BudgetEntry
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource1;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.ComboBox BudgetMasterAccountHeadComboBox;
+        protected global::Ext.Net.Button ListButton;
+        protected global::Ext.Net.ToolbarSeparator ToolbarSeparator1;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.ToolbarSeparator ToolbarSeparator2;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.GridPanel BudgetGridPanel;
+        protected global::Ext.Net.Store BudgetStore;
+    }
+}

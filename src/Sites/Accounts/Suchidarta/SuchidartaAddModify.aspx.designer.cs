@@ -1,0 +1,37 @@
+namespace IxtaBex.Sites.Accounts.Suchidarta
+{
+    public partial class SuchidartaAddModify
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource FiscalYearSqlDataSource;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.Button AddNewButton;
+        protected global::Ext.Net.Button ResetButton;
+        protected global::Ext.Net.ToolbarSeparator ToolbarSeparator1;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.Hidden SelectedId;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.ComboBox FiscalYearComboBox;
+        protected global::Ext.Net.Store FiscalYearStore;
+        protected global::Ext.Net.TextField CodeTextField;
+        protected global::Ext.Net.TextField DartaDateTextField;
+        protected global::Ext.Net.TextField OrganizationNameTextField;
+        protected global::Ext.Net.TextField PANVatNumber;
+        protected global::Ext.Net.TextField ContactNameTextField;
+        protected global::Ext.Net.TextField Address1TextField;
+        protected global::Ext.Net.TextField Address2TextField;
+        protected global::Ext.Net.TextField CityTextField;
+        protected global::Ext.Net.TextField StateTextField;
+        protected global::Ext.Net.TextField CountryTextField;
+        protected global::Ext.Net.TextField ContactNumberTextField;
+        protected global::Ext.Net.TextField EmailAddressTextField;
+        protected global::Ext.Net.TextField URLTextField;
+        protected global::Ext.Net.TextArea DescriptionTextArea;
+        protected global::Ext.Net.Checkbox IsActiveCheckbox;
+    }
+}
