@@ -64,15 +64,27 @@ public sealed class Browser
         fields.Add(new("__EXTRAPARAMS", extraParams == null ? "" : JsonSerializer.Serialize(extraParams)));
 
         HttpContent content;
-        if (file == null)
+        if (file == null && form.Enctype != "multipart/form-data")
         {
             content = new FormUrlEncodedContent(fields);
         }
         else
         {
+            // As a browser posts a multipart form: every file field, an empty part where no file is chosen.
             var multipart = new MultipartFormDataContent();
             foreach (var f in fields) multipart.Add(new StringContent(f.Value), f.Key);
-            multipart.Add(new ByteArrayContent(file.Value.Content), file.Value.Name, file.Value.FileName);
+            var fileInputs = form.Elements.OfType<IHtmlInputElement>().Where(i => i.Type == "file" && !i.HasAttribute("disabled")).ToList();
+            if (file != null && !fileInputs.Any(i => i.Name == file.Value.Name))
+                multipart.Add(new ByteArrayContent(file.Value.Content), file.Value.Name, file.Value.FileName);
+            foreach (var input in fileInputs)
+            {
+                bool chosen = file?.Name == input.Name;
+                var part = new ByteArrayContent(chosen ? file.Value.Content : []);
+                part.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data")
+                    { Name = $"\"{input.Name}\"", FileName = $"\"{(chosen ? file.Value.FileName : "")}\"" };
+                part.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                multipart.Add(part);
+            }
             content = multipart;
         }
         var action = new Uri(page.Url, form.GetAttribute("action") ?? page.Url.ToString());

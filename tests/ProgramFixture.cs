@@ -14,6 +14,7 @@ public sealed class ProgramFixture : IDisposable
     public string DataDir { get; }
     public string ConnectionString { get; }
     public string MeterApiUrl { get; }
+    public string SmsApiUrl { get; }
     private readonly Process start;
 
     public ProgramFixture()
@@ -21,8 +22,9 @@ public sealed class ProgramFixture : IDisposable
         string top = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(top, "start"))) top = Path.GetDirectoryName(top);
         DataDir = Path.Combine(Path.GetTempPath(), "ixtabex-test-" + Guid.NewGuid().ToString("N")[..8]);
-        int http = FreePort(), sql = FreePort(), fastcgi = FreePort(), meterApi = FreePort();
+        int http = FreePort(), sql = FreePort(), fastcgi = FreePort(), meterApi = FreePort(), smsApi = FreePort(), pushApi = FreePort();
         MeterApiUrl = $"http://127.0.0.1:{meterApi}/PostReading";
+        SmsApiUrl = $"http://127.0.0.1:{smsApi}/api/sms";
         BaseUrl = "http://127.0.0.1:" + http;
         ConnectionString = $"Data Source=127.0.0.1,{sql};Initial Catalog=IXVOTIA;User ID=sa;Password=IxtaBex;Encrypt=False";
 
@@ -31,6 +33,8 @@ public sealed class ProgramFixture : IDisposable
         psi.Environment["SQL_PORT"] = sql.ToString();
         psi.Environment["FASTCGI_PORT"] = fastcgi.ToString();
         psi.Environment["METER_API_PORT"] = meterApi.ToString();
+        psi.Environment["SMS_API_PORT"] = smsApi.ToString();
+        psi.Environment["PUSH_API_PORT"] = pushApi.ToString();
         psi.Environment["DATA_DIR"] = DataDir;
         psi.Environment["NO_BUILD"] = "1";
         start = Process.Start(psi);

@@ -176,7 +176,22 @@ namespace Ext.Net
 
         public void SetValue(object value) { Value = value; }
         public override void Clear() { Value = ""; }
-        public override void Reset() { }
+
+        /// <summary>The value of the page's first rendering: a form reset returns the field to it.</summary>
+        string Original { get { return Get<string>("original", null); } set { Set("original", value); } }
+        public override void Reset() { Value = Original ?? ""; }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            if (Original == null && !Page.IsPostBack) Original = Text;
+            base.OnPreRender(e);
+        }
+
+        protected override void Configure(Dictionary<string, object> c)
+        {
+            base.Configure(c);
+            c["original"] = Original ?? "";
+        }
 
         public override bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {

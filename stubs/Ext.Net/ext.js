@@ -338,10 +338,10 @@
     var Form = derive(function (el, c) { Panel.call(this, el, c); }, Panel, {
         fields: function () { var el = this.el; return all.filter(function (c) { return c instanceof Field && c !== this && el.contains(c.el); }, this); },
         isValid: function () { return this.fields().every(function (f) { return f.isValid(); }); },
-        reset: function () { this.fields().forEach(function (f) { if (!(f instanceof Hidden)) f.reset(); }); },
+        reset: function () { this.fields().forEach(function (f) { f.reset(); }); },
         getForm: function () { var me = this; return { isValid: function () { return me.isValid(); }, reset: function () { me.reset(); } }; }
     });
-    var Hidden = derive(function (el, c) { Field.call(this, el, c); }, Field, {});
+    var Hidden = derive(function (el, c) { Field.call(this, el, c); }, Field, { reset: function () { this.setValue(this.cfg.original); } });
     var Win = derive(function (el, c) { Panel.call(this, el, c); this.pending = !!c.url; }, Panel, {
         setVisible: function (b) {
             if (b === this.isVisible()) { if (b && this.pending) this.reload(); return; }

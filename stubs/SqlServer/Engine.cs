@@ -10,7 +10,7 @@ namespace SqlServer;
 
 sealed class ColDef
 {
-    public string Name, Type, Default, DefName; public bool Ident, NotNull;
+    public string Name, Type, Default, DefName, Computed; public bool Ident, NotNull;   // Computed: the T-SQL expression of a computed column
     [JsonIgnore] public TT T => TT.Parse(Type);
 }
 sealed class ConDef { public string Name, Kind, Ref, Expr, OnDelete, OnUpdate; public List<string> Cols = new(), RefCols = new(); }
@@ -643,6 +643,7 @@ sealed class Engine
         {
             string d = Qt(c.Name) + " ";
             if (c.Ident) d += "INTEGER PRIMARY KEY AUTOINCREMENT";
+            else if (c.Computed != null) d += c.T.Affinity + " GENERATED ALWAYS AS (" + tr.TableExpr(t, Engine.ParseExpr(c.Computed)).S + ") VIRTUAL";
             else
             {
                 d += c.T.Affinity + (c.T.IsStr ? " COLLATE TSQL" : "") + (c.NotNull ? " NOT NULL" : "");
@@ -681,8 +682,13 @@ sealed class Engine
 
     void AddColumn(Obj t, ColumnDefinition cd)
     {
-        if (cd.ComputedColumnExpression != null) throw Tr.NotSup(cd);
-        var c = new ColDef { Name = cd.ColumnIdentifier.Value, Type = Tr.Type(cd.DataType, 1).ToString() };
+        var c = new ColDef { Name = cd.ColumnIdentifier.Value };
+        if (cd.ComputedColumnExpression != null)
+        {
+            c.Computed = Tr.Text(cd.ComputedColumnExpression);
+            c.Type = new Tr(s, null).TableExpr(t, cd.ComputedColumnExpression).T.ToString();
+        }
+        else c.Type = Tr.Type(cd.DataType, 1).ToString();
         if (t.Col(c.Name) != null) throw new SqlError(2705, $"Column names in each table must be unique. Column name '{c.Name}' in table '{t.Name}' is specified more than once.");
         if (cd.IdentityOptions != null)
         {
@@ -811,7 +817,7 @@ sealed class Engine
     {
         var t = Clone(Table(a.SchemaObjectName));
         int nc = t.Cols.Count, ni = t.Idx.Count;
-        foreach (var cd in a.Definition.ColumnDefinitions) { if (cd.IdentityOptions != null) throw Tr.NotSup(cd); AddColumn(t, cd); }
+        foreach (var cd in a.Definition.ColumnDefinitions) { if (cd.IdentityOptions != null || cd.ComputedColumnExpression != null) throw Tr.NotSup(cd); AddColumn(t, cd); }
         foreach (var tc in a.Definition.TableConstraints) AddCons(t, tc, null);
         var tr = new Tr(s, null);
         foreach (var c in t.Cols.Skip(nc))

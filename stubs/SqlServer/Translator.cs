@@ -663,7 +663,9 @@ sealed class Tr
     {
         string with = Ctes(w);
         var (o, _, _) = Target(ins.Target);
-        var cols = ins.Columns.Count > 0 ? ins.Columns.Select(c => Column(o, c)).ToList() : o.Cols.Where(c => !c.Ident).ToList();
+        var cols = ins.Columns.Count > 0 ? ins.Columns.Select(c => Column(o, c)).ToList() : o.Cols.Where(c => !c.Ident && c.Computed == null).ToList();
+        var computed = cols.FirstOrDefault(c => c.Computed != null);
+        if (computed != null) throw Computed(computed);
         var id = o.Cols.FirstOrDefault(c => c.Ident);
         if (id != null && cols.Contains(id) && !ss.IdentInsert.Contains(o.Name))
             throw new SqlError(544, $"Cannot insert explicit value for identity column in table '{o.Name}' when IDENTITY_INSERT is set to OFF.", 16, true);
@@ -702,6 +704,8 @@ sealed class Tr
         return p;
     }
 
+    static SqlError Computed(ColDef c) => new(271, $"The column \"{c.Name}\" cannot be modified because it is either a computed column or is the result of a UNION operator.");
+
     public Plan Update(UpdateSpecification u)
     {
         if (u.FromClause != null) throw NotSup(u.FromClause);
@@ -712,6 +716,7 @@ sealed class Tr
             if (set is not AssignmentSetClause a || a.Column == null) throw NotSup(set);
             var c = Column(o, a.Column);
             if (c.Ident) throw new SqlError(8102, $"Cannot update identity column '{c.Name}'.");
+            if (c.Computed != null) throw Computed(c);
             var v = X(a.NewValue, sc);
             if (a.AssignmentKind is AssignmentKind.AddEquals or AssignmentKind.SubtractEquals)
             {
@@ -749,6 +754,14 @@ sealed class Tr
     }
 
     // expressions inside a table definition (CHECK, filtered index): columns unqualified
+    /// <summary>A computed column's expression over the table's other columns.</summary>
+    public E TableExpr(Obj o, ScalarExpression e)
+    {
+        var sc = new Scope(null);
+        sc.Srcs.Add(new Src { Alias = o.Name, Emit = "", Cols = o.Cols.Where(c => c.Computed == null).Select(c => new OC(c.Name, c.T)).ToList() });
+        return X(e, sc);
+    }
+
     public string TableBool(Obj o, BooleanExpression b)
     {
         var sc = new Scope(null);

@@ -92,7 +92,7 @@ namespace IxtaBex.Sites.Attendance
                     }
                     DateTime validDtDate = Convert.ToDateTime(dateTo);
                   
-                    Response.Redirect(String.Format("~/Sites/Attendance/AttendanceReport.aspx?RT={0}&&DF={1}&DT={2}", 1,validDfDate, validDtDate));
+                    Response.Redirect(String.Format("~/Sites/Attendance/AttendanceReport.aspx?RT={0}&&DF={1}&DT={2}", 1, HttpUtility.UrlEncode(validDfDate.ToString()), HttpUtility.UrlEncode(validDtDate.ToString())));
                 }
             }
         }

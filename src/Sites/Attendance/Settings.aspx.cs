@@ -454,7 +454,7 @@ namespace IxtaBex.Sites.Attendance
                         // Convert.ToBoolean throws on a DBNull value, so NeedCheckOut and Status
                         // must be set on the row.
                         this.NeedCheckOutCheckBox.Value = Convert.ToBoolean(dt.Rows[0][@"NeedCheckOut"]);
-                        this.IsActiveCheckBox.Value = Convert.ToBoolean(dt.Rows[0][@"Status"]);
+                        this.StatusCheckBox.Value = Convert.ToBoolean(dt.Rows[0][@"Status"]);
                     }
                 }
             }

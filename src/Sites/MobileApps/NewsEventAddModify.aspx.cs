@@ -145,7 +145,7 @@ namespace IxtaBex.Sites.MobileApps
 
         private void PushNotification(string title, string description, string firebaseTopics) 
         {
-            var request = WebRequest.Create("https://fcm.googleapis.com/fcm/send");
+            var request = WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["PushMessageUrl"]);
             request.Method = "post";
             request.Headers.Add(string.Format("Authorization: key={0}", "YOUR_FCM_SERVER_KEY"));
             request.Headers.Add(string.Format("Sender: id={0}", "YOUR_FCM_SENDER_ID"));

@@ -8,6 +8,8 @@
 <body>
 <form id="form1" runat="server">
     <ext:ResourceManager ID="ResourceManager1" runat="server" />
+    <asp:SqlDataSource ID="PayrollParticularsSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT ParticularsId, ParticularsName FROM PayrollSettings ORDER BY ParticularsId;" />
     <script src="/Resources/Scripts/IxtaBex.js"></script>
     <asp:SqlDataSource ID="ParentAccountHeadsSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
         SelectCommand="SELECT * FROM AccountHeads WHERE IsActive=1 ORDER BY AccountHeadName;">
@@ -62,7 +64,10 @@
                     <ext:ComboBox ID="TariffNameComboBox" runat="server" FieldLabel="आम्दानी शिर्षक" Hidden="true" Width="350">
                         <DirectEvents><Select OnEvent="TariffNameComboBox_Select" /></DirectEvents>
                     </ext:ComboBox>
-                    <ext:ComboBox ID="PayrollParticularsComboBox" runat="server" FieldLabel="तलबी शिर्षक" Hidden="true" Width="350">
+                    <ext:ComboBox ID="PayrollParticularsComboBox" runat="server" FieldLabel="तलबी शिर्षक" Hidden="true" Width="350" DisplayField="ParticularsName" ValueField="ParticularsId">
+                        <Store>
+                            <ext:Store ID="PayrollParticularsStore" runat="server" DataSourceID="PayrollParticularsSqlDataSource" />
+                        </Store>
                         <DirectEvents><Select OnEvent="PayrollParticularsComboBox_Select" /></DirectEvents>
                     </ext:ComboBox>
                     <ext:TextField ID="AccountHeadNameTextField" runat="server" FieldLabel="लेखा शिर्षक" AllowBlank="false" Width="350" />

@@ -1,0 +1,47 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LeaveHeadingAddModify.aspx.cs" Inherits="IxtaBex.Sites.Attendance.LeaveHeadings.LeaveHeadingAddModify" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server"><meta charset="utf-8" />
+    <title>बिदाको प्रकार</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <ext:ResourceManager ID="ResourceManager1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <ext:Viewport ID="Viewport1" runat="server">
+        <Items>
+            <ext:Panel ID="Panel1" runat="server">
+                <TopBar>
+                    <ext:Toolbar ID="Toolbar1" runat="server">
+                        <Items>
+                            <ext:Button ID="SaveButton" runat="server" Text="सुरक्षित राख्नुहोस्" Icon="Disk">
+                                <DirectEvents><Click OnEvent="SaveButton_Click" Before="return addRecord(#{AddModifyFormPanel});" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="AddNewButton" runat="server" Text="थप्नुहोस्" Icon="Add">
+                                <DirectEvents><Click OnEvent="AddNewButton_Click" Before="return addRecord(#{AddModifyFormPanel});" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="ResetButton" runat="server" Text="रिसेट" Icon="ArrowUndo" Handler="#{AddModifyFormPanel}.reset();" />
+                            <ext:Hidden ID="ButtonClicked" runat="server" />
+                            <ext:ToolbarSeparator ID="ToolbarSeparator1" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                        </Items>
+                    </ext:Toolbar>
+                </TopBar>
+                <Items>
+                    <ext:Hidden ID="SelectedId" runat="server" />
+                    <ext:FormPanel ID="AddModifyFormPanel" runat="server" BodyStyle="padding:6px">
+                        <Items>
+                            <ext:Hidden ID="LoggedUserIdHiddenField" runat="server" />
+                            <ext:TextField ID="LeaveHeadingNameTextField" runat="server" FieldLabel="बिदाको नाम" AllowBlank="false" Width="350" />
+                            <ext:NumberField ID="TotalLeavesField" runat="server" FieldLabel="जम्मा बिदा (दिन)" AllowBlank="false" MinValue="0" Width="200" />
+                            <ext:Checkbox ID="IsCummulativeCheckbox" runat="server" BoxLabel="सञ्चित हुने" />
+                            <ext:Checkbox ID="IsActiveCheckBox" runat="server" BoxLabel="सक्रिय" Checked="true" Hidden="true" />
+                        </Items>
+                    </ext:FormPanel>
+                </Items>
+            </ext:Panel>
+        </Items>
+    </ext:Viewport>
+</form>
+</body>
+</html>

@@ -1,0 +1,108 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="InventoryTypesList.cs" Inherits="IxtaBex.Sites.FAMS.InventoryTypes.InventoryTypesList" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>सामाग्री/सम्पत्ति</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <ext:ResourceManager ID="ResourceManger1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT StockItemId, CodeNumber, StockItemName, ParentStockItemName, StockQuantity, IsActive, Status, UnitFullName FROM [StockItemsOBView] WHERE ItemType='1' AND StockItemName<>'-' AND FiscalYearId = (SELECT MAX(FiscalYearId) FROM StockItemsOB) ORDER BY ParentStockItemName, StockItemName;" />
+    <ext:Viewport ID="Viewport1" runat="server">
+        <Items>
+            <ext:Panel ID="Panel1" runat="server" Title="सामाग्री/सम्पत्ति">
+                <TopBar>
+                    <ext:Toolbar ID="Toolbar1" runat="server">
+                        <Items>
+                            <ext:Button ID="AddNewButton" runat="server" Text="नयाँ" Icon="Add">
+                                <DirectEvents><Click OnEvent="AddNewButton_Click" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="EditButton" runat="server" Text="सम्पादन" Icon="ApplicationEdit" Disabled="true">
+                                <DirectEvents><Click OnEvent="EditButton_Click" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="DeleteButton" runat="server" Text="हटाउनुहोस्" Icon="Delete" Disabled="true" Handler="Ext.net.DirectMethods.ConfirmBox();" />
+                            <ext:ToolbarSeparator ID="ToolbarSeparator1" runat="server" />
+                            <ext:Button ID="ExportButton" runat="server" Text="निर्यात" Icon="PageSave">
+                                <Menu>
+                                    <ext:Menu ID="ExportMenu" runat="server">
+                                        <Items>
+                                            <ext:MenuItem ID="ExcelExport" runat="server" Text="एक्सेल (XLS)" Icon="PageExcel">
+                                                <DirectEvents><Click OnEvent="ToExcel" IsUpload="true" Before="#{FormatTypeHiddenField}.setValue(Ext.encode(#{GridPanel1}.getRowsValues()));" /></DirectEvents>
+                                            </ext:MenuItem>
+                                            <ext:MenuItem ID="PdfExport" runat="server" Text="पीडीएफ (PDF)" Icon="PageWhiteAcrobat">
+                                                <DirectEvents><Click OnEvent="ToPdf" IsUpload="true" Before="#{FormatTypeHiddenField}.setValue(Ext.encode(#{GridPanel1}.getRowsValues()));" /></DirectEvents>
+                                            </ext:MenuItem>
+                                        </Items>
+                                    </ext:Menu>
+                                </Menu>
+                            </ext:Button>
+                            <ext:ToolbarSeparator ID="ToolbarSeparator2" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                            <ext:ToolbarFill ID="ToolbarFill1" runat="server" />
+                            <ext:Hidden ID="SelectedDataIdHiddenField" runat="server" />
+                            <ext:Hidden ID="StatusHiddenField" runat="server" />
+                            <ext:Hidden ID="FormatTypeHiddenField" runat="server" />
+                            <ext:ComboBox ID="SearchComboBox" runat="server" StoreID="Store1" DisplayField="StockItemName" ValueField="StockItemId" EmptyText="खोज्नुहोस्..." Width="200">
+                                <Listeners><Select Handler="#{SelectedDataIdHiddenField}.setValue(this.getValue()); #{EditButton}.enable(); #{DeleteButton}.enable();" /></Listeners>
+                            </ext:ComboBox>
+                            <ext:Button ID="HelpButton" runat="server" Icon="Help" ToolTip="प्रकार छानी 'सुची' थिच्नुहोस् ।" />
+                        </Items>
+                    </ext:Toolbar>
+                </TopBar>
+                <Items>
+                    <ext:GridPanel ID="GridPanel1" runat="server" Title="सामाग्री/सम्पत्ति">
+                        <TopBar>
+                            <ext:Toolbar ID="TopBar" runat="server">
+                                <Items>
+                                    <ext:ComboBox ID="ItemTypeComboBox" runat="server" FieldLabel="प्रकार" Width="200" Value="1">
+                                        <Items>
+                                            <ext:ListItem Text="सामाग्री" Value="1" />
+                                            <ext:ListItem Text="सम्पत्ति" Value="2" />
+                                        </Items>
+                                    </ext:ComboBox>
+                                    <ext:Button ID="ListButton" runat="server" Text="सुची" Icon="Magnifier">
+                                        <DirectEvents><Click OnEvent="ListButton_Click" /></DirectEvents>
+                                    </ext:Button>
+                                </Items>
+                            </ext:Toolbar>
+                        </TopBar>
+                        <Store>
+                            <ext:Store ID="Store1" runat="server" DataSourceID="SqlDataSource1" />
+                        </Store>
+                        <ColumnModel>
+                            <Columns>
+                                <ext:RowNumbererColumn />
+                                <ext:Column DataIndex="CodeNumber" Header="कोड नं." Width="70" Hidden="true" />
+                                <ext:Column DataIndex="StockItemName" Header="नाम" Width="220" />
+                                <ext:Column DataIndex="ParentStockItemName" Header="ग्रुप" Width="180" />
+                                <ext:NumberColumn DataIndex="StockQuantity" Header="मौज्दात" Width="90" Align="Right" Format="0,000.00" />
+                                <ext:Column DataIndex="UnitFullName" Header="ईकाइ" Width="90" />
+                                <ext:CheckColumn DataIndex="Status" Header="चालु" Width="60" Hidden="true" />
+                                <ext:CheckColumn DataIndex="IsActive" Header="सक्रिय" Width="60" />
+                            </Columns>
+                        </ColumnModel>
+                        <SelectionModel>
+                            <ext:RowSelectionModel ID="RowSelectionModel1" runat="server" SingleSelect="true">
+                                <Listeners>
+                                    <RowSelect Handler="#{SelectedDataIdHiddenField}.setValue(record.data.StockItemId); #{EditButton}.enable(); #{DeleteButton}.enable();" />
+                                </Listeners>
+                            </ext:RowSelectionModel>
+                        </SelectionModel>
+                        <DirectEvents><RowDblClick OnEvent="EditButton_Click" /></DirectEvents>
+                        <BottomBar>
+                            <ext:PagingToolbar ID="PagingBar" runat="server" PageSize="50" />
+                        </BottomBar>
+                    </ext:GridPanel>
+                </Items>
+            </ext:Panel>
+        </Items>
+    </ext:Viewport>
+    <ext:Window ID="AddModifyWindow" runat="server" Modal="true" Width="700" Height="560" Hidden="true" Icon="Application">
+        <Listeners><Hide Handler="#{Store1}.reload();" /></Listeners>
+    </ext:Window>
+</form>
+</body>
+</html>

@@ -1,0 +1,45 @@
+namespace IxtaBex.Sites.OfficeAdministration.PumpLogBook.LogBook
+{
+    public partial class LogBookAddModify
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::Ext.Net.ResourceManager ResourceManager1;
+        protected global::System.Web.UI.WebControls.SqlDataSource FiscalYearSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource PumpingStationsSqlDataSource;
+        protected global::System.Web.UI.WebControls.SqlDataSource StaffSqlDataSource;
+        protected global::Ext.Net.Viewport Viewport1;
+        protected global::Ext.Net.Panel Panel1;
+        protected global::Ext.Net.Toolbar Toolbar1;
+        protected global::Ext.Net.Button SaveButton;
+        protected global::Ext.Net.Button AddNewButton;
+        protected global::Ext.Net.Button ResetButton;
+        protected global::Ext.Net.ToolbarSeparator ToolbarSeparator1;
+        protected global::Ext.Net.Button CloseButton;
+        protected global::Ext.Net.Hidden SelectedId;
+        protected global::Ext.Net.FormPanel AddModifyFormPanel;
+        protected global::Ext.Net.Hidden LoggedUserIdHiddenField;
+        protected global::Ext.Net.ComboBox StationNameComboBox;
+        protected global::Ext.Net.Store PumpingStationsStore;
+        protected global::Ext.Net.ComboBox FiscalYearComboBox;
+        protected global::Ext.Net.Store FiscalYearStore;
+        protected global::Ext.Net.CompositeField DateCF;
+        protected global::Ext.Net.NumberField NepaliDateBSYear;
+        protected global::Ext.Net.Label Label1;
+        protected global::Ext.Net.NumberField NepaliDateBSMonth;
+        protected global::Ext.Net.Label Label2;
+        protected global::Ext.Net.NumberField NepaliDateBSDate;
+        protected global::Ext.Net.ComboBox PowerSourceComboBox;
+        protected global::Ext.Net.CompositeField TimeCF;
+        protected global::Ext.Net.TimeField StartFromTimeField;
+        protected global::Ext.Net.Label Label3;
+        protected global::Ext.Net.TimeField EndToTimeField;
+        protected global::Ext.Net.Label Label4;
+        protected global::Ext.Net.NumberField PreviousUnitField;
+        protected global::Ext.Net.NumberField CurrentUnitField;
+        protected global::Ext.Net.NumberField FuelConsumptionField;
+        protected global::Ext.Net.ComboBox StaffNameComboBox;
+        protected global::Ext.Net.Store StaffStore;
+        protected global::Ext.Net.TextField RemarksTextField;
+    }
+}

@@ -1,0 +1,56 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="LabSampleSourceTypeAddModify.aspx.cs" Inherits="IxtaBex.Sites.WaterLab.LabSampleSourceTypes.LabSampleSourceTypeAddModify" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>पानीको श्रोत/प्रकार</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <ext:ResourceManager ID="ResourceManager1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <ext:Viewport ID="Viewport1" runat="server">
+        <Items>
+            <ext:Panel ID="Panel1" runat="server" Border="false">
+                <TopBar>
+                    <ext:Toolbar ID="Toolbar1" runat="server">
+                        <Items>
+                            <ext:Button ID="SaveButton" runat="server" Text="सुरक्षित राख्नुहोस्" Icon="Disk">
+                                <DirectEvents><Click OnEvent="SaveButton_Click" Before="return(addRecord(#{AddModifyFormPanel}));" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="AddNewButton" runat="server" Text="थप्नुहोस्" Icon="Add">
+                                <DirectEvents><Click OnEvent="AddNewButton_Click" Before="return(addRecord(#{AddModifyFormPanel}));" /></DirectEvents>
+                            </ext:Button>
+                            <ext:Button ID="ResetButton" runat="server" Text="रिसेट" Icon="ArrowUndo"
+                                Handler="#{AddModifyFormPanel}.reset(); #{LabSampleSourceTypeComboBox}.focus();" />
+                            <ext:Hidden ID="ButtonClicked" runat="server" />
+                            <ext:ToolbarSeparator ID="ToolbarSeparator1" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                        </Items>
+                    </ext:Toolbar>
+                </TopBar>
+                <Items>
+                    <ext:Hidden ID="SelectedId" runat="server" />
+                    <ext:FormPanel ID="AddModifyFormPanel" runat="server" Border="false" BodyStyle="padding:10px;">
+                        <Items>
+                            <ext:Hidden ID="LoggedUserIdHiddenField" runat="server" />
+                            <ext:ComboBox ID="LabSampleSourceTypeComboBox" runat="server" FieldLabel="किसिम" AllowBlank="false" EmptyText="छान्नुहोस्..." Width="250">
+                                <Items>
+                                    <ext:ListItem Text="पानीको श्रोत" Value="1" />
+                                    <ext:ListItem Text="नमुनाको प्रकार" Value="2" />
+                                </Items>
+                            </ext:ComboBox>
+                            <ext:TextField ID="LabSampleSourceTypeNameTextField" runat="server" FieldLabel="नाम" AllowBlank="false" Width="350" />
+                            <ext:Checkbox ID="IsActiveCheckBox" runat="server" BoxLabel="सक्रिय" Checked="true" Hidden="true" />
+                        </Items>
+                    </ext:FormPanel>
+                </Items>
+            </ext:Panel>
+        </Items>
+    </ext:Viewport>
+    <ext:KeyMap ID="KeyMapId" runat="server">
+        <ext:KeyBinding Keys="F2" Handler="if (#{SaveButton}.isVisible()) { #{SaveButton}.fire('click'); } else { #{AddNewButton}.fire('click'); }" />
+    </ext:KeyMap>
+</form>
+</body>
+</html>
