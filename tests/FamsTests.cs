@@ -3,7 +3,9 @@ using Xunit;
 namespace IxtaBex.Tests;
 
 // Store and fixed assets: units, locations, usages, suppliers, stock and asset items with their
-// openings, purchase entry, the stock ledger and its print, issuing stock, depreciation slabs.
+// openings, purchase entry, the stock ledger and its print, issuing stock, depreciation slabs;
+// demand, estimate and purchase-order forms, maintenance, pujikaran, apalekhan, asset moves and
+// the store reports.
 [Collection("Program")]
 public class FamsTests(ProgramFixture program)
 {
@@ -85,7 +87,7 @@ public class FamsTests(ProgramFixture program)
     public void PurchaseRaisesTheStockAndShowsInTheLedgerAndItsPrint()
     {
         string tag = Unique();
-        int item = StockItem(tag, 10, 1000);
+        var (_, item) = StockItem(tag, 10, 1000);
         string supplier = program.Scalar("INSERT INTO SuppliersInfo(SupplierName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Pasal " + tag)).ToString();
         var browser = program.SignIn();
         var form = browser.Get(Fams + "InventoryItems/ItemAddModify.aspx?formType=AddForm");
@@ -116,7 +118,7 @@ public class FamsTests(ProgramFixture program)
     public void IssuedStockLeavesTheStoreButNeverMoreThanItHolds()
     {
         string tag = Unique();
-        int item = StockItem(tag, 6, 600);
+        var (_, item) = StockItem(tag, 6, 600);
         string location = program.Scalar("INSERT INTO Locations(LocationName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Ward " + tag)).ToString();
         var browser = program.SignIn();
         var form = browser.Get(Fams + "InventoryItems/ItemsIssue.aspx");
@@ -145,19 +147,249 @@ public class FamsTests(ProgramFixture program)
         program.Execute("UPDATE DepreciationMethodSlabs SET Rate=66.67 WHERE SlabId=2;");
     }
 
-    // A unit; a stock item under a new group with its opening quantity, amount and opening lot.
+    [Fact]
+    public void DemandFormTakesStockIsListedPrintedAndDeleted()
+    {
+        string tag = Unique();
+        var (group, item) = StockItem(tag, 10, 1000);
+        string staff = Staff(tag);
+        var browser = program.SignIn();
+        Assert.Contains("माग फारम भरिएको छ", DemandForm(browser, group, item, staff, "1", "4").Script);
+        Assert.Equal(6.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
+        string id = program.Scalar("SELECT DemandFormId FROM DemandFormView WHERE StockItemId=@Id AND Amount=400 AND StaffName=@S;", ("@Id", item), ("@S", "Staff " + tag)).ToString();
+        string number = program.Scalar("SELECT FormNumber FROM DemandForms WHERE DemandFormId=@Id;", ("@Id", id)).ToString();
+
+        var list = browser.Get(Fams + "DemandForms/DemandFormsList.aspx");
+        list = browser.Post(list, "__DirectMethod", "ListRecords", Values(("FiscalYearsComboBox", "1"), ("FormNumberTextField", number)), Array.Empty<object>());
+        Assert.Contains("Pipe " + tag, list.Value("DemandFormStore"));
+        var print = browser.Get($"/Sites/Reports/PrintWindow.aspx?FN={number}&FYID=1&FT=DF");
+        Assert.Contains("Staff " + tag, print.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent);
+
+        var selected = Values(("SelectedDataIdHiddenField", id), ("SelectedFormNumberHiddenField", number), ("FiscalYearIdHF", "1"));
+        Assert.Contains("DeleteButton_Click", browser.Post(list, "__DirectMethod", "ConfirmBox", selected, Array.Empty<object>()).Script);
+        browser.Post(list, "__DirectMethod", "DeleteButton_Click", selected, Array.Empty<object>());
+        Assert.Equal(true, program.Scalar("SELECT IsDeleted FROM DemandForms WHERE DemandFormId=@Id;", ("@Id", id)));
+    }
+
+    [Fact]
+    public void DemandForMoreThanTheStockIsRefused()
+    {
+        string tag = Unique();
+        var (group, item) = StockItem(tag, 3, 300);
+        var browser = program.SignIn();
+        var form = ChooseItem(browser, group, item, "1");
+        var refused = browser.Post(form, "__DirectMethod", "AddToTable", Values(("FiscalYearComboBox", "1"), ("QuantityField", "5")), Array.Empty<object>());
+        Assert.Contains("मौज्दातमा छैन", refused.Script);
+        Assert.Equal(0, program.Scalar("SELECT COUNT(*) FROM TempDemandForms WHERE ItemId=@Id;", ("@Id", item)));
+    }
+
+    [Fact]
+    public void EstimateFormForACustomerTakesItsDefaultItems()
+    {
+        string tag = Unique();
+        var (_, item) = StockItem(tag, 10, 500);
+        program.Execute("UPDATE StockItems SET IncludeInEstimateForm=1, EstimateQuantity=2 WHERE StockItemId=@Id;", ("@Id", item));
+        program.Execute("INSERT INTO CustomersInfo(CustomerCode, CustomerName, MeterReadingSN) SELECT @C, @N, 1;", ("@C", long.Parse(tag) * 10), ("@N", "Grahak " + tag));
+        var browser = program.SignIn();
+        var form = browser.Get(Fams + "EstimateForms/EstimateFormAddModify.aspx?formType=AddForm");
+        form = browser.Post(form, "CustomerCodeTextField", "blur", Values(("FiscalYearComboBox", "1"), ("CustomerCodeTextField", tag + "0")));
+        Assert.Equal("Grahak " + tag, form.Value("CustomerNameTextField"));
+        Assert.Contains("Pipe " + tag, form.Value("EstimateFormStore"));
+        Assert.Contains("इष्टिमेट फारम भरिएको छ", browser.Post(form, "SaveButton", values: Values(("FiscalYearComboBox", "1"))).Script);
+        Assert.Equal(100.0, program.Scalar("SELECT Amount FROM EstimateFormView WHERE StockItemId=@Id AND CustomerName=@N AND Quantity=2;", ("@Id", item), ("@N", "Grahak " + tag)));
+        Assert.Equal(8.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
+    }
+
+    [Fact]
+    public void PurchaseOrderIsRaisedOnceFromAPurchaseDemandForm()
+    {
+        string tag = Unique();
+        var (group, item) = StockItem(tag, 2, 200);
+        string supplier = program.Scalar("INSERT INTO SuppliersInfo(SupplierName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Bikreta " + tag)).ToString();
+        var browser = program.SignIn();
+        DemandForm(browser, group, item, Staff(tag), "3", "20");
+        Assert.Equal(2.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
+        string number = program.Scalar("SELECT FormNumber FROM DemandFormView WHERE StockItemId=@Id;", ("@Id", item)).ToString();
+
+        Page Order()
+        {
+            var form = browser.Get(Fams + "PurchaseOrder/PurchaseOrderAddModify.aspx?formType=AddForm");
+            form = browser.Post(form, "DemandFormNumberField", "blur", Values(("FiscalYearComboBox", "1"), ("DemandFormNumberField", number)));
+            return browser.Post(form, "SaveButton", values: Values(("FiscalYearComboBox", "1"), ("SuppliersComboBox", supplier)));
+        }
+        Assert.Contains("खरीद आदेश भरिएको छ", Order().Script);
+        Assert.Equal(20.0, program.Scalar("SELECT Quantity FROM PurchaseOrderView WHERE StockItemId=@Id AND SupplierName=@S;", ("@Id", item), ("@S", "Bikreta " + tag)));
+        Assert.Contains("पहिलेनै खरिद आदेश उठाईसकेको छ", Order().Script);
+
+        string order = program.Scalar("SELECT OrderNumber FROM PurchaseOrderView WHERE StockItemId=@Id;", ("@Id", item)).ToString();
+        var list = browser.Get(Fams + "PurchaseOrder/PurchaseOrderList.aspx");
+        list = browser.Post(list, "__DirectMethod", "ListRecords", Values(("FiscalYearsComboBox", "1"), ("PurchaseOrderNumberTextField", order)), Array.Empty<object>());
+        Assert.Contains("\"IsPurchaseCompleted\":0", list.Value("PurchaseOrdersStore"));
+    }
+
+    [Fact]
+    public void PurchaseOrderNeedsADemandFormForPurchase()
+    {
+        string tag = Unique();
+        var (group, item) = StockItem(tag, 5, 500);
+        var browser = program.SignIn();
+        DemandForm(browser, group, item, Staff(tag), "1", "1");
+        string number = program.Scalar("SELECT FormNumber FROM DemandFormView WHERE StockItemId=@Id;", ("@Id", item)).ToString();
+        var form = browser.Get(Fams + "PurchaseOrder/PurchaseOrderAddModify.aspx?formType=AddForm");
+        form = browser.Post(form, "DemandFormNumberField", "blur", Values(("FiscalYearComboBox", "1"), ("DemandFormNumberField", number)));
+        Assert.Contains("खरिद प्रयोजनका लागी भरेको माग फारम बाट मात्र", form.Script);
+        Assert.Equal("{\"r\":[],\"m\":[]}", form.Value("PurchaseOrderStore"));
+    }
+
+    [Fact]
+    public void MaintenanceIsDemandedRecordedAndPrinted()
+    {
+        string tag = Unique();
+        var (group, asset) = StockItem(tag, 1, 9000, 2);
+        var browser = program.SignIn();
+        var topic = browser.Get(Fams + "ItemMaintenance/MaintenanceTopicAddModify.aspx?formType=AddForm");
+        Assert.Contains("नयाँ मर्मत शीर्षक थपीएको छ", browser.Post(topic, "AddNewButton", values: Values(("MaintenanceTopicNameTextField", "leak " + tag))).Script);
+        string topicId = program.Scalar("SELECT MaintenanceTopicId FROM MaintenanceTopics WHERE MaintenanceTopicName=@N;", ("@N", "leak " + tag)).ToString();
+
+        var form = browser.Get(Fams + "ItemMaintenance/MaintenanceDemandFormAddModify.aspx?formType=AddForm");
+        form = browser.Post(form, "AssetsGroupComboBox", "select", Values(("AssetsGroupComboBox", group.ToString())));
+        form = browser.Post(form, "AssetsComboBox", "select", Values(("AssetsComboBox", asset.ToString())));
+        form = browser.Post(form, "AddAssetsToTableButton", values: Values(("AssetQuantityNumberField", "1")));
+        Assert.Contains("मर्मत माग फारम भरिएको छ", browser.Post(form, "SaveButton", values: Values(("StaffNameComboBox", Staff(tag)), ("MaintenanceTopicsComboBox", topicId))).Script);
+        string number = program.Scalar("SELECT FormNumber FROM MaintenanceDemandFormFullView WHERE StockItemId=@Id AND MaintenanceTopicName=@T;", ("@Id", asset), ("@T", "leak " + tag)).ToString();
+
+        var entry = browser.Get(Fams + "ItemMaintenance/MaintenanceEntryAddModify.aspx?formType=AddForm");
+        entry = browser.Post(entry, "DemandFormNumberField", "blur", Values(("DemandFormNumberField", number)));
+        Assert.Equal("leak " + tag, entry.Value("MaintenanceTopicTextField"));
+        entry = browser.Post(entry, "__DirectMethod", "AddToTable", Values(("ParticularsTextField", "washer " + tag), ("QuantityField", "2"), ("UnitComboBox", Unit(tag).ToString()), ("RateField", "150")), Array.Empty<object>());
+        Assert.Contains("मर्मत दाखीला गरीएको छ", browser.Post(entry, "SaveButton", values: Values(("BillNumberField", "b" + tag), ("TotalBillAmountField", "150"))).Script);
+
+        var print = browser.Get($"/Sites/Reports/PrintWindow.aspx?FN={number}&FYID=1&FT=MDF");
+        Assert.Contains("Pipe " + tag, print.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent);
+        Assert.Contains("washer " + tag, print.Document.QuerySelector("table.rv-data[data-name='DataSet2']").TextContent);
+    }
+
+    [Fact]
+    public void PujikaranAddsToTheAssetAndApalekhanWritesOffItsBookValue()
+    {
+        string tag = Unique();
+        var (group, asset) = StockItem(tag, 1, 9000, 2);
+        program.Execute("UPDATE StockItems SET DepreciationRate=20 WHERE StockItemId=@Id;", ("@Id", asset));
+        string supplier = program.Scalar("INSERT INTO SuppliersInfo(SupplierName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Mistri " + tag)).ToString();
+        var browser = program.SignIn();
+        var form = browser.Get(Fams + "InventoryItems/AssetsPujikaran.aspx");
+        form = browser.Post(form, "AssetsGroupComboBox", "select", Values(("AssetsGroupComboBox", group.ToString())));
+        var values = Values(("PujikaranTypeComboBox", "1"), ("AssetsComboBox", asset.ToString()), ("SuppliersComboBox", supplier), ("AmountField", "1500"));
+        Assert.Contains("SaveButton_Click", browser.Post(form, "__DirectMethod", "ConfirmBox", values, Array.Empty<object>()).Script);
+        Assert.Contains("FT: 'PKF'", browser.Post(form, "__DirectMethod", "SaveButton_Click", values, Array.Empty<object>()).Script);
+        var list = browser.Post(browser.Get(Fams + "InventoryItems/AssetsPujikaranList.aspx"), "ListAllButton", values: Values(("FiscalYearsComboBox", "1")));
+        Assert.Contains("Mistri " + tag, list.Value("PujikaranStore"));
+
+        // Book value: 9000 opening + 1500 pujikaran - 1800 depreciation (20% in the first slab).
+        var writeOff = browser.Get(Fams + "InventoryItems/AssetsApalekhan.aspx");
+        writeOff = browser.Post(writeOff, "AssetsGroupComboBox", "select", Values(("AssetsGroupComboBox", group.ToString())));
+        writeOff = browser.Post(writeOff, "AssetsComboBox", "select", Values(("AssetsComboBox", asset.ToString())));
+        Assert.Equal("8700", writeOff.Value("AmountField"));
+        browser.Post(writeOff, "__DirectMethod", "SaveButton_Click", extraParams: Array.Empty<object>());
+        Assert.Equal(8700.0, program.Scalar("SELECT ApalekhanAmount FROM ApalekhanRecords WHERE StockItemId=@Id;", ("@Id", asset)));
+    }
+
+    [Fact]
+    public void AssetMovesToAnotherLocation()
+    {
+        string tag = Unique();
+        var (group, asset) = StockItem(tag, 1, 5000, 2);
+        string location = program.Scalar("INSERT INTO Locations(LocationName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Kotha " + tag)).ToString();
+        var browser = program.SignIn();
+        var form = browser.Get(Fams + "Locations/AssetsLocationChange.aspx");
+        form = browser.Post(form, "AssetsGroupComboBox", "select", Values(("AssetsGroupComboBox", group.ToString())));
+        form = browser.Post(form, "AssetsComboBox", "select", Values(("AssetsComboBox", asset.ToString())));
+        Assert.Contains("सम्पत्तिको स्थानान्तरण गरिएको छ", browser.Post(form, "SaveButton", values: Values(("LocationComboBox", location))).Script);
+        Assert.Equal("Kotha " + tag, program.Scalar("SELECT LocationName FROM StockItemsView WHERE StockItemId=@Id;", ("@Id", asset)));
+    }
+
+    [Fact]
+    public void StockReportShowsTheBalanceAfterADemand()
+    {
+        string tag = Unique();
+        var (group, item) = StockItem(tag, 10, 1000);
+        var browser = program.SignIn();
+        DemandForm(browser, group, item, Staff(tag), "1", "4");
+        var report = Report(browser, "1");
+        Assert.Contains("RType=1", report.Url.Query);
+        Assert.Equal("600", Cell(report, "Pipe " + tag, "BalanceAmount"));
+        Assert.Equal("6", Cell(report, "Pipe " + tag, "BalanceQuantity"));
+    }
+
+    [Fact]
+    public void AssetReportShowsDepreciationAndBookValue()
+    {
+        string tag = Unique();
+        var (_, asset) = StockItem(tag, 1, 5000, 2);
+        program.Execute("UPDATE StockItems SET DepreciationRate=10 WHERE StockItemId=@Id;", ("@Id", asset));
+        var report = Report(Browser(), "4");
+        Assert.Equal("AssetsStock", report.Document.QuerySelector("h2.rv-name").TextContent);
+        Assert.Equal("500", Cell(report, "Pipe " + tag, "DepreciationAmount"));
+        Assert.Equal("4500", Cell(report, "Pipe " + tag, "BalanceAmount"));
+    }
+
+    [Fact]
+    public void StaffReportNeedsAStaffMember()
+    {
+        var report = Report(Browser(), "5");
+        Assert.Contains("कृपया कर्मचारीको नाम हाल्नुहोस्", report.Script);
+        Assert.Null(report.Document.QuerySelector("table.rv-data[data-name='DataSet1']"));
+    }
+
+    private Browser Browser() => program.SignIn();
+
+    private string Staff(string tag) =>
+        program.Scalar("INSERT INTO StaffsInfo(StaffName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Staff " + tag)).ToString();
+
+    // The demand form with the item chosen, then the item added and the form saved for the staff member.
+    private Page ChooseItem(Browser browser, int group, int item, string usage)
+    {
+        var form = browser.Get(Fams + "DemandForms/DemandFormAddModify.aspx?formType=AddForm");
+        form = browser.Post(form, "ItemUsageComboBox", "select", Values(("FiscalYearComboBox", "1"), ("ItemUsageComboBox", usage)));
+        form = browser.Post(form, "ParentStockItemComboBox", "select", Values(("FiscalYearComboBox", "1"), ("ParentStockItemComboBox", group.ToString())));
+        return browser.Post(form, "StockItemsComboBox", "select", Values(("FiscalYearComboBox", "1"), ("StockItemsComboBox", item.ToString())));
+    }
+
+    private Page DemandForm(Browser browser, int group, int item, string staff, string usage, string quantity)
+    {
+        var form = ChooseItem(browser, group, item, usage);
+        form = browser.Post(form, "__DirectMethod", "AddToTable", Values(("FiscalYearComboBox", "1"), ("QuantityField", quantity)), Array.Empty<object>());
+        return browser.Post(form, "SaveButton", values: Values(("FiscalYearComboBox", "1"), ("StaffNameComboBox", staff)));
+    }
+
+    // The store report of the type for the whole active year, as the Show button redirects to it.
+    private static Page Report(Browser browser, string type)
+    {
+        var page = browser.Get(Fams + "Reports/ReportPreview.aspx");
+        page = browser.Post(page, "ReportTypeComboBox", "select", Values(("FiscalYearComboBox", "1"), ("ReportTypeComboBox", type)));
+        return browser.Post(page, "Button1", values: Values(("FiscalYearComboBox", "1"), ("ReportTypeComboBox", type)));
+    }
+
+    private static string Cell(Page report, string rowText, string column)
+    {
+        var rows = report.Document.QuerySelectorAll("table.rv-data[data-name='DataSet1'] tr");
+        int index = rows[0].QuerySelectorAll("th").Select(h => h.TextContent).ToList().IndexOf(column);
+        return rows.Single(r => r.TextContent.Contains(rowText)).QuerySelectorAll("td")[index].TextContent;
+    }
+
+    // A unit; a stock item (or asset) under a new group with its opening quantity, amount and opening lot.
     private int Unit(string tag) =>
         Convert.ToInt32(program.Scalar("INSERT INTO Units(UnitShortName, UnitFullName) SELECT @S, @F; SELECT SCOPE_IDENTITY();", ("@S", "U" + tag), ("@F", "Unit " + tag)));
 
-    private int StockItem(string tag, double quantity, double amount)
+    private (int Group, int Item) StockItem(string tag, double quantity, double amount, int itemType = 1)
     {
-        int group = Convert.ToInt32(program.Scalar("INSERT INTO StockItems(StockItemName, ParentStockItemId, ItemType, IsParentItem) SELECT @N, 1, 1, 1; SELECT SCOPE_IDENTITY();", ("@N", "Pipes " + tag)));
-        int item = Convert.ToInt32(program.Scalar("INSERT INTO StockItems(StockItemName, ParentStockItemId, ItemType, UnitId) SELECT @N, @G, 1, @U; SELECT SCOPE_IDENTITY();",
-            ("@N", "Pipe " + tag), ("@G", group), ("@U", Unit(tag))));
+        int group = Convert.ToInt32(program.Scalar("INSERT INTO StockItems(StockItemName, ParentStockItemId, ItemType, IsParentItem) SELECT @N, @T, @T, 1; SELECT SCOPE_IDENTITY();", ("@N", "Pipes " + tag), ("@T", itemType)));
+        int item = Convert.ToInt32(program.Scalar("INSERT INTO StockItems(StockItemName, ParentStockItemId, ItemType, UnitId) SELECT @N, @G, @T, @U; SELECT SCOPE_IDENTITY();",
+            ("@N", "Pipe " + tag), ("@G", group), ("@T", itemType), ("@U", Unit(tag))));
         program.Execute(@"INSERT INTO StockItemsOB(FiscalYearId, StockItemId, OpeningQuantity, TotalAmount, StockQuantity, EntryDate) SELECT 1, @Id, @Q, @A, @Q, N'2083/04/01';
             INSERT INTO StockItemsOBRateWise(FiscalYearId, StockItemId, Quantity, Rate, StockQuantity, IsManualOpening) SELECT 1, @Id, @Q, @A / @Q, @Q, 1;",
             ("@Id", item), ("@Q", quantity), ("@A", amount));
-        return item;
+        return (group, item);
     }
 
     private static Dictionary<string, string> Values(params (string Name, string Value)[] values) => values.ToDictionary(v => v.Name, v => v.Value);

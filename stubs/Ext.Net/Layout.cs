@@ -95,10 +95,25 @@ namespace Ext.Net
     {
         protected override string ClientType { get { return "form"; } }
 
-        /// <summary>Clears every field inside (Hidden fields keep their value).</summary>
+        Dictionary<Field, string> reset;
+
+        /// <summary>
+        /// As Ext's form reset, which runs in the browser after the response: the handler still reads
+        /// the values it was posted, and when the page renders every field it did not set again is
+        /// cleared (a Hidden goes back to its first value).
+        /// </summary>
         public void Reset()
         {
-            foreach (Field f in Descendants<Field>(this)) f.Reset();
+            reset = Descendants<Field>(this).ToDictionary(f => f, State);
+        }
+
+        static string State(Field f) { return Convert.ToString(f.Value, System.Globalization.CultureInfo.InvariantCulture) + "\n" + f.Text; }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            if (reset != null) foreach (var kv in reset) if (State(kv.Key) == kv.Value) kv.Key.Reset();
+            reset = null;
+            base.OnPreRender(e);
         }
     }
 

@@ -488,7 +488,7 @@ sealed class Engine
             var keys = frame.Keys.ToList();
             for (int i = 2; i < args.Count; i++)
             {
-                string pn = args[i].Name ?? (i - 2 < keys.Count ? keys[i - 2] : null);
+                string pn = args[i].Name?.TrimEnd() ?? (i - 2 < keys.Count ? keys[i - 2] : null);   // SQL Server ignores trailing spaces in names
                 if (pn == null) continue;
                 if (!frame.TryGetValue(pn, out var v)) frame[pn] = v = new Var(args[i].Type, null);
                 v.V = Cv.To(args[i].Value, v.T, args[i].Type);

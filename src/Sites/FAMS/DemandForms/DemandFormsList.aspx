@@ -47,7 +47,7 @@
                                     <ext:ComboBox ID="FiscalYearsComboBox" runat="server" FieldLabel="आर्थिक वर्ष" DisplayField="FiscalYearName" ValueField="FiscalYearId" Width="200">
                                         <Store><ext:Store ID="FiscalYearsStore" runat="server" DataSourceID="FiscalYearsSqlDataSource" /></Store>
                                         <Listeners>
-                                            <AfterRender Handler="var c = this; if (!c.getValue()) { c.setValue(#{CurrentFiscalYearIdHF}.getValue()); }" />
+                                            <AfterRender Handler="var c = this; if (!c.getValue()) { c.getStore().each(function (r) { if (r.data.IsActive) { c.setValue(r.data.FiscalYearId); } }); }" />
                                         </Listeners>
                                     </ext:ComboBox>
                                     <ext:TextField ID="FormNumberTextField" runat="server" FieldLabel="माग फारम नं." Width="180">

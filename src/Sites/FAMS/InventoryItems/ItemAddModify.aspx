@@ -21,7 +21,7 @@
     </asp:SqlDataSource>
     <asp:SqlDataSource ID="GridSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
         SelectCommand="SELECT * FROM TempPurchaseRecords WHERE 1=0;"
-        UpdateCommand="UPDATE TempPurchaseRecords SET IsRecentGridChange=0 WHERE UserSessionId=@UserSessionId; UPDATE TempPurchaseRecords SET Quantity=@Quantity, Rate=@Rate, RateWithoutVAT=@RateWithoutVAT, VATPercent=@VATPercent, TotalAmount=@Quantity * @Rate, IsRecentGridChange=1 WHERE TempId=@TempId AND UserSessionId=@UserSessionId;">
+        UpdateCommand="UPDATE TempPurchaseRecords SET IsRecentGridChange=0 WHERE UserSessionId=@UserSessionId; UPDATE TempPurchaseRecords SET Quantity=@Quantity, Rate=@Rate, RateWithoutVAT=@RateWithoutVAT, VATPercent=@VATPercent, IsRecentGridChange=1 WHERE TempId=@TempId AND UserSessionId=@UserSessionId;">
         <SelectParameters></SelectParameters>
     </asp:SqlDataSource>
     <ext:Viewport ID="Viewport1" runat="server">

@@ -860,7 +860,7 @@ namespace IxtaBex.Sites.FAMS.Reports
                                                                 FROM DemandFormView 
                                                                 WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND 
                                                                     ItemUsageId<>3 AND 
-                                                                    DateBS LIKE '%/{0}/%'", j);
+                                                                    DateBS LIKE '%/{0:00}/%'", j);
                                             using (SqlCommand cmd = new SqlCommand(sqlCommand, sqlCon, sqlTran))
                                             {
                                                 cmd.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
@@ -948,7 +948,7 @@ namespace IxtaBex.Sites.FAMS.Reports
                                             sqlCommand = string.Format(@"SELECT ISNULL(SUM(Quantity),0) AS Quantity, ISNULL(SUM(Amount),0) AS Amount 
                                                                 FROM EstimateFormView 
                                                                 WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND 
-                                                                    DateBS LIKE '%/{0}/%'", j);
+                                                                    DateBS LIKE '%/{0:00}/%'", j);
                                             using (SqlCommand cmd = new SqlCommand(sqlCommand, sqlCon, sqlTran))
                                             {
                                                 cmd.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);

@@ -47,7 +47,7 @@ CREATE UNIQUE NONCLUSTERED INDEX SuppliersInfo_SupplierName_ui ON SuppliersInfo(
 GO
 
 -- Purposes a demand form issues stock for. 2 = kept by the staff member (StockOfStaff),
--- 3 = handed back (not counted as an expense).
+-- 3 = for purchase (takes no stock, not an expense; purchase orders are raised from it).
 CREATE TABLE ItemUsages
 (
     [ItemUsageId] int IDENTITY(1,1) NOT NULL,
@@ -724,8 +724,9 @@ CREATE TABLE TempStockLedgerWithCumulative
 );
 GO
 
--- Rows of the store reports (Reports/ReportPreview.aspx), per user. The Balance* columns are
--- computed: opening + purchased + grants/others - issued (assets: - depreciation - written off + pujikaran).
+-- Rows of the store reports (Reports/ReportPreview.aspx), per user. Balances are computed:
+-- stock = opening + purchased + grants/others - issued; assets = the same + pujikaran - depreciation -
+-- written off (the quantity drops by the written-off piece).
 CREATE TABLE TempStockItemsReport
 (
     [TempId] int IDENTITY(1,1) NOT NULL,
@@ -746,8 +747,8 @@ CREATE TABLE TempStockItemsReport
     [AnudanAnyeAmount] float NOT NULL DEFAULT (0),
     [ExpensesQuantity] float NOT NULL DEFAULT (0),
     [ExpensesAmount] float NOT NULL DEFAULT (0),
-    [BalanceQuantity] float NOT NULL DEFAULT (0),
-    [BalanceAmount] float NOT NULL DEFAULT (0),
+    [BalanceQuantity] AS (OpeningQuantity + PurchasedQuantity + AnudanAnyeQuantity - ExpensesQuantity),
+    [BalanceAmount] AS (OpeningAmount + PurchasedAmount + AnudanAnyeAmount - ExpensesAmount),
     CONSTRAINT PK_TempStockItemsReport PRIMARY KEY (TempId)
 );
 GO
@@ -780,8 +781,8 @@ CREATE TABLE TempAssetsReport
     [Depreciation3rdSlab] float NOT NULL DEFAULT (0),
     [Apalekhan] float NOT NULL DEFAULT (0),
     [ApalekhanQuantity] float NOT NULL DEFAULT (0),
-    [BalanceQuantity] float NOT NULL DEFAULT (0),
-    [BalanceAmount] float NOT NULL DEFAULT (0),
+    [BalanceQuantity] AS (OpeningQuantity + PurchasedQuantity + AnudanAnyeQuantity - ApalekhanQuantity),
+    [BalanceAmount] AS (OpeningAmount + PurchasedAmount + AnudanAnyeAmount + PujikaranAmount - DepreciationAmount - Apalekhan),
     CONSTRAINT PK_TempAssetsReport PRIMARY KEY (TempId)
 );
 GO
@@ -839,7 +840,7 @@ SET IDENTITY_INSERT StockItems OFF;
 GO
 INSERT INTO ItemUsages (UsageName) VALUES (N'कार्यालय प्रयोग');
 INSERT INTO ItemUsages (UsageName) VALUES (N'कर्मचारीको जिम्मा');
-INSERT INTO ItemUsages (UsageName) VALUES (N'जिम्मा फिर्ता');
+INSERT INTO ItemUsages (UsageName) VALUES (N'खरिद प्रयोजन');
 GO
 INSERT INTO DepreciationMethodSlabs (SlabName, Rate) VALUES (N'साउन - पुस', 100);
 INSERT INTO DepreciationMethodSlabs (SlabName, Rate) VALUES (N'माघ - चैत', 66.67);

@@ -1,0 +1,68 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MeterReadingRemarksList.aspx.cs" Inherits="IxtaBex.Sites.Billing.MeterReading.MeterReadingRemarksList" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>मिटर रिडिङका कैफियत</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <ext:ResourceManager ID="ResourceManger1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT * FROM MeterReadingRemarks ORDER BY RemarksId;" />
+    <ext:Viewport ID="Viewport1" runat="server">
+        <Items>
+            <ext:Panel ID="Panel1" runat="server" Title="मिटर रिडिङका कैफियत">
+                <TopBar>
+                    <ext:Toolbar ID="Toolbar1" runat="server">
+                        <Items>
+                            <ext:Button ID="AddNewButton" runat="server" Text="नयाँ" Icon="Add" Handler="Ext.net.DirectMethods.AddNew();" />
+                            <ext:Button ID="EditButton" runat="server" Text="सम्पादन" Icon="ApplicationEdit" Disabled="true" Handler="Ext.net.DirectMethods.Edit();" />
+                            <ext:Button ID="DeleteButton" runat="server" Text="हटाउनुहोस्" Icon="Delete" Disabled="true" Handler="Ext.net.DirectMethods.ConfirmBox();" />
+                            <ext:ToolbarSeparator ID="ToolbarSeparator1" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                            <ext:ToolbarFill ID="ToolbarFill1" runat="server" />
+                            <ext:Hidden ID="SelectedDataIdHiddenField" runat="server" />
+                            <ext:Hidden ID="IsSystemHiddenField" runat="server" />
+                            <ext:Hidden ID="StatusHiddenField" runat="server" />
+                            <ext:Hidden ID="FormatTypeHiddenField" runat="server" />
+                            <ext:Button ID="HelpButton" runat="server" Icon="Help" ToolTip="प्रयोगमा रहेको कैफियत हटाउन मिल्दैन, निस्क्रिय गर्नुहोस् ।" />
+                        </Items>
+                    </ext:Toolbar>
+                </TopBar>
+                <Items>
+                    <ext:GridPanel ID="GridPanel1" runat="server">
+                        <Store>
+                            <ext:Store ID="Store1" runat="server" DataSourceID="SqlDataSource1" />
+                        </Store>
+                        <ColumnModel>
+                            <Columns>
+                                <ext:RowNumbererColumn />
+                                <ext:Column DataIndex="Remarks" Header="कैफियत" Width="250" />
+                                <ext:CheckColumn DataIndex="IsTapRepairTopic" Header="धारा मर्मतको विषय" Width="110" />
+                                <ext:CheckColumn DataIndex="IsActive" Header="सक्रिय" Width="60" />
+                            </Columns>
+                        </ColumnModel>
+                        <SelectionModel>
+                            <ext:RowSelectionModel ID="RowSelectionModel1" runat="server" SingleSelect="true">
+                                <Listeners>
+                                    <RowSelect Handler="#{SelectedDataIdHiddenField}.setValue(record.data.RemarksId); #{StatusHiddenField}.setValue(record.data.IsActive); #{EditButton}.enable(); #{DeleteButton}.enable();" />
+                                </Listeners>
+                            </ext:RowSelectionModel>
+                        </SelectionModel>
+                        <Listeners><RowDblClick Handler="Ext.net.DirectMethods.Edit();" /></Listeners>
+                        <BottomBar>
+                            <ext:PagingToolbar ID="PagingBar" runat="server" PageSize="50" />
+                        </BottomBar>
+                    </ext:GridPanel>
+                </Items>
+            </ext:Panel>
+        </Items>
+    </ext:Viewport>
+    <ext:Window ID="AddModifyWindow" runat="server" Modal="true" Width="500" Height="250" Hidden="true" Icon="Application">
+        <Listeners><Hide Handler="#{Store1}.reload();" /></Listeners>
+    </ext:Window>
+</form>
+</body>
+</html>

@@ -1,0 +1,72 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="MaintenanceTopicsList.aspx.cs" Inherits="IxtaBex.Sites.FAMS.ItemMaintenance.MaintenanceTopicsList" %>
+<!DOCTYPE html>
+<html>
+<head id="Head1" runat="server">
+    <meta charset="utf-8" />
+    <title>मर्मत शीर्षकहरु</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <ext:ResourceManager ID="ResourceManger1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT MaintenanceTopicId, MaintenanceTopicName, IsActive FROM MaintenanceTopics ORDER BY MaintenanceTopicName;" />
+    <ext:Viewport ID="Viewport1" runat="server">
+        <Items>
+            <ext:Panel ID="Panel1" runat="server" Title="मर्मत शीर्षकहरु">
+                <TopBar>
+                    <ext:Toolbar ID="Toolbar1" runat="server">
+                        <Items>
+                            <ext:Button ID="AddNewButton" runat="server" Text="नयाँ" Icon="Add" Handler="Ext.net.DirectMethods.AddNew();" />
+                            <ext:ToolTip ID="ToolTip1" runat="server" Target="AddNewButton" Html="नयाँ थप्नुहोस्" />
+                            <ext:Button ID="EditButton" runat="server" Text="सम्पादन" Icon="ApplicationEdit" Disabled="true" Handler="Ext.net.DirectMethods.Edit();" />
+                            <ext:ToolTip ID="ToolTip2" runat="server" Target="EditButton" Html="छानिएको सम्पादन गर्नुहोस्" />
+                            <ext:Button ID="DeleteButton" runat="server" Text="हटाउनुहोस्" Icon="Delete" Disabled="true" Handler="Ext.net.DirectMethods.ConfirmBox();" />
+                            <ext:ToolbarSeparator ID="ToolbarSeparator1" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                            <ext:ToolbarFill ID="ToolbarFill1" runat="server" />
+                            <ext:Hidden ID="SelectedDataIdHiddenField" runat="server" />
+                            <ext:Hidden ID="IsSystemDefaultHiddenField" runat="server" />
+                            <ext:Hidden ID="StatusHiddenField" runat="server" />
+                            <ext:Hidden ID="FormatTypeHiddenField" runat="server" />
+                            <ext:Button ID="HelpButton" runat="server" Icon="Help" ToolTip="पङ्क्ति छानी सम्पादन वा हटाउनुहोस् ।" />
+                        </Items>
+                    </ext:Toolbar>
+                </TopBar>
+                <Items>
+                    <ext:GridPanel ID="GridPanel1" runat="server" Title="मर्मत शीर्षकहरु">
+                        <Store>
+                            <ext:Store ID="Store1" runat="server" DataSourceID="SqlDataSource1" />
+                        </Store>
+                        <ColumnModel>
+                            <Columns>
+                                <ext:RowNumbererColumn />
+                                <ext:Column DataIndex="MaintenanceTopicName" Header="मर्मत शीर्षक" Width="300" />
+                                <ext:CheckColumn DataIndex="IsActive" Header="सक्रिय" Width="60" />
+                            </Columns>
+                        </ColumnModel>
+                        <SelectionModel>
+                            <ext:RowSelectionModel ID="RowSelectionModel1" runat="server" SingleSelect="true">
+                                <Listeners>
+                                    <RowSelect Handler="#{SelectedDataIdHiddenField}.setValue(record.data.MaintenanceTopicId); #{EditButton}.enable(); #{DeleteButton}.enable();" />
+                                </Listeners>
+                            </ext:RowSelectionModel>
+                        </SelectionModel>
+                        <Listeners><RowDblClick Handler="Ext.net.DirectMethods.Edit();" /></Listeners>
+                        <BottomBar>
+                            <ext:PagingToolbar ID="PagingBar" runat="server" PageSize="50" />
+                        </BottomBar>
+                    </ext:GridPanel>
+                </Items>
+            </ext:Panel>
+        </Items>
+    </ext:Viewport>
+    <ext:KeyMap ID="KeyMapId" runat="server">
+        <ext:KeyBinding Keys="F2" Handler="Ext.net.DirectMethods.AddNew();" />
+    </ext:KeyMap>
+    <ext:Window ID="AddModifyWindow" runat="server" Modal="true" Width="520" Height="250" Hidden="true" Icon="Application">
+        <Listeners><Hide Handler="#{Store1}.reload();" /></Listeners>
+    </ext:Window>
+</form>
+</body>
+</html>
