@@ -31,6 +31,22 @@ public class CustomersTests(ProgramFixture program)
         program.Scalar($"SELECT {column} FROM CustomersInfo WHERE CustomerId=@Id;", ("@Id", id));
 
     [Fact]
+    public void AutoCompleteServiceSuggestsCustomerCodesAndNames()
+    {
+        string name = "स्वत " + Unique();
+        int id = AddCustomer(program.SignIn(), name);
+        string code = Customer(id, "CustomerCode").ToString();
+        // A page script calls the service without a session, with JSON in and out.
+        var service = new Browser(program.BaseUrl);
+        string Suggest(string method, object input) => service.Fetch(HttpMethod.Post, "/ApplicationLogic/WebServices/AutoCompleteWebServices.asmx/" + method,
+            System.Net.Http.Json.JsonContent.Create(input)).Content.ReadAsStringAsync().Result;
+
+        Assert.Contains($"\"{code}\"", Suggest("GetAutoCompleteDataForCustomerCode", new { customerCode = code }));
+        Assert.Contains(name, System.Text.RegularExpressions.Regex.Unescape(Suggest("GetAutoCompleteDataForCustomerName", new { customerName = name })));
+        Assert.Equal("{\"d\":null}", Suggest("GetAutoCompleteDataForCustomerCode", new { customerCode = "" }));
+    }
+
+    [Fact]
     public void CustomerIsRegisteredWithPhotoEditedAndFound()
     {
         string name = "ग्राहक " + Unique();

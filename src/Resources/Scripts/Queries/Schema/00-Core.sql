@@ -104,7 +104,7 @@ GO
 CREATE TABLE NepaliMonths
 (
     [MonthId] int NOT NULL,
-    [MonthSN] nvarchar(2) NOT NULL,
+    [MonthSN] int NOT NULL,
     [MonthName] nvarchar(50) NOT NULL,
     [MonthNameEnglish] nvarchar(50) NOT NULL,
     [IsActive] bit NOT NULL DEFAULT (1),

@@ -299,7 +299,7 @@ CREATE VIEW CustomerLedgerView
 AS
 SELECT l.CustomerLedgerId, l.FiscalYearId, fy.FiscalYearName, l.ReceiptNumber, l.CustomerId, c.CustomerCode, c.CustomerName,
     c.VDC_MunicipalityName + '-' + CAST(c.WardNumber AS nvarchar(10)) + ', ' + c.ToleName AS Address, c.MobileNumber,
-    l.DateAD, l.DateBS, l.GrandTotalAmount, l.PaidAmount, l.PaidAmount - l.ReturnAmount AS ReceivedAmount, l.ReturnAmount,
+    l.DateAD, l.DateBS, l.GrandTotalAmount, l.PaidAmount, l.PaidAmount AS ReceivedAmount, l.ReturnAmount,
     l.TotalAmountInWords, l.LastConsumedUnit, l.Remarks, l.OnlinePaymentTranId, l.PaymentGatewayId, l.IsCancelled,
     l.CancelledDateAD, l.CancelledDateBS, l.CancelRemarks, l.CancelledByUserId, cu.FullName AS CancelledByUser,
     l.EntryByUserId, eu.FullName AS EntryByUser, l.EntryDate,
@@ -328,7 +328,7 @@ GO
 CREATE VIEW CancelledReceiptView
 AS
 SELECT l.CustomerLedgerId, l.FiscalYearId, fy.FiscalYearName, l.ReceiptNumber, l.CustomerId, c.CustomerCode, c.CustomerName,
-    l.DateAD, l.DateBS, l.GrandTotalAmount, l.PaidAmount, l.PaidAmount - l.ReturnAmount AS ReceivedAmount, l.IsCancelled,
+    l.DateAD, l.DateBS, l.GrandTotalAmount, l.PaidAmount, l.PaidAmount AS ReceivedAmount, l.IsCancelled,
     l.CancelledDateAD, l.CancelledDateBS, l.CancelRemarks, l.CancelledByUserId, u.FullName AS CancelledByUser
 FROM CustomerLedgers l
     INNER JOIN CustomersInfo c ON c.CustomerId = l.CustomerId
@@ -341,7 +341,7 @@ CREATE VIEW OnlinePaymentTransactionView
 AS
 SELECT l.CustomerLedgerId, l.FiscalYearId, l.ReceiptNumber, l.CustomerId, c.CustomerCode, c.CustomerName,
     c.VDC_MunicipalityName + '-' + CAST(c.WardNumber AS nvarchar(10)) + ', ' + c.ToleName AS Address, ts.TapStatusName,
-    l.DateAD, l.DateBS, l.PaidAmount - l.ReturnAmount AS ReceivedAmount, l.OnlinePaymentTranId, l.PaymentGatewayId, l.IsCancelled
+    l.DateAD, l.DateBS, l.PaidAmount AS ReceivedAmount, l.OnlinePaymentTranId, l.PaymentGatewayId, l.IsCancelled
 FROM CustomerLedgers l
     INNER JOIN CustomersInfo c ON c.CustomerId = l.CustomerId
     LEFT JOIN TapStatus ts ON ts.TapStatusId = c.TapStatusId
@@ -393,7 +393,7 @@ CREATE VIEW AdditionalCashReceiptView
 AS
 SELECT a.AdditionalCashReceiptId, a.FiscalYearId, fy.FiscalYearName, a.ReceiptNumber, a.MonthSN, nm.MonthId, nm.MonthName,
     a.CustomerId, c.CustomerCode, ISNULL(c.CustomerName, a.CustomerName) AS CustomerName, a.CustomerAddress AS Address,
-    a.DateAD, a.DateBS, a.GrandTotalAmount, a.PaidAmount, a.PaidAmount - a.ReturnAmount AS ReceivedAmount, a.ReturnAmount,
+    a.DateAD, a.DateBS, a.GrandTotalAmount, a.PaidAmount, a.PaidAmount AS ReceivedAmount, a.ReturnAmount,
     a.TotalAmountInWords, a.Remarks, a.IsCancelled, a.CancelledDateAD, a.CancelledDateBS, a.CancelRemarks, a.CancelledByUserId,
     a.EntryByUserId, u.FullName AS EntryByUser, a.EntryDate, d.ParticularsId, o.TariffName, d.TotalAmount, d.TotalAmount AS Amount,
     0 AS Fine, 0 AS Discount, CAST(NULL AS nvarchar(10)) AS MeterReadingDateBS, CAST(NULL AS nvarchar(10)) AS CreditSalesDateBS
@@ -410,7 +410,7 @@ CREATE VIEW CancelledAdditionalReceiptView
 AS
 SELECT a.AdditionalCashReceiptId, a.FiscalYearId, fy.FiscalYearName, a.ReceiptNumber, c.CustomerCode,
     ISNULL(c.CustomerName, a.CustomerName) AS CustomerName, a.DateAD, a.DateBS, a.GrandTotalAmount, a.PaidAmount,
-    a.PaidAmount - a.ReturnAmount AS ReceivedAmount, a.IsCancelled, a.CancelledDateAD, a.CancelledDateBS, a.CancelRemarks,
+    a.PaidAmount AS ReceivedAmount, a.IsCancelled, a.CancelledDateAD, a.CancelledDateBS, a.CancelRemarks,
     a.CancelledByUserId, u.FullName AS CancelledByUser
 FROM AdditionalCashReceipt a
     INNER JOIN FiscalYears fy ON fy.FiscalYearId = a.FiscalYearId
@@ -494,6 +494,23 @@ CREATE TABLE TempAdditionalBilling
     [Particulars] nvarchar(max) NULL,
     [TotalAmount] float NOT NULL DEFAULT (0),
     CONSTRAINT PK_TempAdditionalBilling PRIMARY KEY (TempId)
+);
+GO
+
+-- The customer's recent bills and receipts shown beside the cash receipt.
+CREATE TABLE TempLedgerPreview
+(
+    [TempId] int NOT NULL,
+    [UserSessionId] nvarchar(50) NOT NULL,
+    [MonthName] nvarchar(255) NULL,
+    [DateBS] nvarchar(10) NULL,
+    [Particulars] nvarchar(max) NULL,
+    [CurrentUnit] float NOT NULL DEFAULT (0),
+    [TotalUnit] int NOT NULL DEFAULT (0),
+    [TotalAmount] float NOT NULL DEFAULT (0),
+    [Fine] float NOT NULL DEFAULT (0),
+    [Discount] float NOT NULL DEFAULT (0),
+    [PaidAmount] float NOT NULL DEFAULT (0)
 );
 GO
 

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="AutoCompleteWebServices.asmx.cs" Class="IxtaBex.ApplicationLogic.WebServices.AutoCompleteWebServices" %>
