@@ -210,13 +210,12 @@ namespace IxtaBex.Sites.DataAnalysis
                                                     monthId = 2;
                                                 }
 
-                                                // monthId is written without padding, so monthId 3
-                                                // gives '%/3/%'. That matches text containing "/3/"
-                                                // but not "/03/".
+                                                // monthId is padded as in the stored BS dates, so
+                                                // monthId 3 gives '%/03/%'.
                                                 strQuery = string.Format("SELECT ISNULL(SUM(ProductionCurrentUnit) - SUM(ProductionPreviousUnit), 0) " +
                                                                                 "AS TotalProductionUnit " +
                                                                                     "FROM PumpLogs " +
-                                                                                "WHERE FiscalYearId=@FiscalYearId AND DateBS LIKE '%/{0}/%';", monthId);
+                                                                                "WHERE FiscalYearId=@FiscalYearId AND DateBS LIKE '%/{0:00}/%';", monthId);
 
                                                 using (SqlCommand myCommand3 = new SqlCommand(strQuery, myConnection, myTransaction))
                                                 {

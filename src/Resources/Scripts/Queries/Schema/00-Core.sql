@@ -194,6 +194,7 @@ CREATE TABLE ReportFooters
 GO
 
 -- Per-user scratch rows of the cash receipt; cleared at every logout (UserSessionId = UserId).
+-- Amounts are float: the receipt puts '' into CurrentUnit for credit-sales lines (SQL Server takes it as 0).
 CREATE TABLE TempBilling
 (
     [TempId] int IDENTITY(1,1) NOT NULL,
@@ -206,12 +207,12 @@ CREATE TABLE TempBilling
     [MonthName] nvarchar(255) NULL,
     [ParticularsId] int NULL,
     [Particulars] nvarchar(max) NULL,
-    [CurrentUnit] decimal(18,2) NULL,
+    [CurrentUnit] float NULL,
     [TotalUnit] int NULL,
-    [Amount] decimal(18,2) NULL,
-    [Fine] decimal(18,2) NULL,
-    [Discount] decimal(18,2) NULL,
-    [TotalAmount] decimal(18,2) NULL,
+    [Amount] float NULL,
+    [Fine] float NULL,
+    [Discount] float NULL,
+    [TotalAmount] float NULL,
     [CreditSalesId] int NULL,
     [FineClearRecordId] int NULL,
     [IsAdjustableTopic] bit NOT NULL DEFAULT (0),

@@ -145,6 +145,7 @@ CREATE TABLE MeterReadingEntries
     [NumberOfPrint] int NOT NULL DEFAULT (0),
     [EntryByUserId] int NULL,
     [EntryDate] datetime NOT NULL DEFAULT (GETDATE()),
+    [TotalAmountToPay] AS (TotalAmount + AddedOutstandingAmount - PaidAmountFromAdvance),
     CONSTRAINT PK_MeterReadingEntries PRIMARY KEY (MeterReadingEntryId)
 );
 GO
@@ -600,8 +601,8 @@ CREATE TABLE TempOutstanding
     [LapsedDays] int NOT NULL DEFAULT (0),
     [FiscalYearFrom] nvarchar(255) NULL,
     [FiscalYearTo] nvarchar(255) NULL,
-    [MonthFrom] int NULL,
-    [MonthTo] int NULL,
+    [MonthFrom] nvarchar(255) NULL,
+    [MonthTo] nvarchar(255) NULL,
     [DueAmount] float NOT NULL DEFAULT (0),
     [AmountInWords] nvarchar(max) NULL
 );

@@ -1,0 +1,60 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="AdvanceDepositReport.aspx.cs" Inherits="IxtaBex.Sites.Billing.Reports.AdvanceDepositReport" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><meta charset="utf-8" />
+    <title>अग्रिम जम्मा रिपोर्ट</title>
+</head>
+<body>
+<form id="form1" runat="server">
+    <asp:ScriptManager ID="ScriptManager1" runat="server" />
+    <ext:ResourceManager ID="ResourceManager1" runat="server" />
+    <script src="/Resources/Scripts/IxtaBex.js"></script>
+    <asp:SqlDataSource ID="FiscalYearSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT FiscalYearId, FiscalYearName, IsActive FROM FiscalYears ORDER BY FiscalYearRank DESC;" />
+    <ext:Panel ID="Panel1" runat="server" Title="अग्रिम जम्मा रिपोर्ट">
+        <TopBar>
+            <ext:Toolbar ID="Toolbar1" runat="server">
+                <Items>
+                    <ext:Hidden ID="LoggedUserIdHiddenField" runat="server" />
+                    <ext:ComboBox ID="FiscalYearsComboBox" runat="server" FieldLabel="आर्थिक वर्ष" DisplayField="FiscalYearName" ValueField="FiscalYearId" Width="100">
+                        <Store><ext:Store ID="FiscalYearsStore" runat="server" DataSourceID="FiscalYearSqlDataSource" /></Store>
+                    </ext:ComboBox>
+                    <ext:CompositeField ID="AmountCF" runat="server" FieldLabel="अग्रिम रकम देखि">
+                        <Items>
+                            <ext:NumberField ID="AmountFrom" runat="server" Width="80" />
+                            <ext:Label ID="Label5" runat="server" Text="सम्म" />
+                            <ext:NumberField ID="AmountTo" runat="server" Width="80" />
+                        </Items>
+                    </ext:CompositeField>
+                    <ext:CompositeField ID="CF2" runat="server">
+                        <Items>
+                            <ext:Button ID="ShowReportButton" runat="server" Text="रिपोर्ट हेर्नुहोस्" Icon="Magnifier">
+                                <DirectEvents><Click OnEvent="ShowReportButton_Click" Before="showMask();" /></DirectEvents>
+                            </ext:Button>
+                            <ext:ToolbarSeparator ID="ToolbarSeparator" runat="server" />
+                            <ext:Button ID="CloseButton" runat="server" Text="बन्द गर्नुहोस्" Icon="Cancel" Handler="closeWindow();" />
+                        </Items>
+                    </ext:CompositeField>
+                </Items>
+            </ext:Toolbar>
+        </TopBar>
+        <Content>
+            <rsweb:ReportViewer ID="ReportViewer1" runat="server" Width="100%">
+                <LocalReport>
+                    <DataSources>
+                        <rsweb:ReportDataSource DataSourceId="SqlDataSource2" Name="DataSet1" />
+                        <rsweb:ReportDataSource DataSourceId="SqlDataSource1" Name="OrganizationInfo" />
+                    </DataSources>
+                </LocalReport>
+            </rsweb:ReportViewer>
+        </Content>
+    </ext:Panel>
+    <ext:KeyMap ID="KeyMapId" runat="server">
+        <ext:KeyBinding Keys="F2" Handler="#{ShowReportButton}.fire('click');" />
+    </ext:KeyMap>
+    <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT * FROM OrganizationInfo;" />
+    <asp:SqlDataSource ID="SqlDataSource2" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>" />
+</form>
+</body>
+</html>
