@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -226,7 +227,4 @@ public class AccountHeadsBudgetsTests(ProgramFixture program)
     private int Head(string name, int? budgetMaster) => Convert.ToInt32(program.Scalar(
         "INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName, BudgetMasterAccountHeadId, ReportSN) SELECT 2, @Name, @B, 1; SELECT SCOPE_IDENTITY();",
         ("@Name", name), ("@B", (object)budgetMaster ?? DBNull.Value)));
-
-    // Digits only: the pages capitalise the first letter of each word of a name.
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
 }

@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -9,10 +10,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class AdminTests(ProgramFixture program)
 {
-    // A 1x1 PNG: what a browser uploads or the webcam canvas gives.
-    private static readonly byte[] Png =
-        Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-
     [Fact]
     public void JobRoleIsAddedAndListedButNotWithoutANameOrTwice()
     {
@@ -236,6 +233,4 @@ public class AdminTests(ProgramFixture program)
         Assert.Equal(true, program.Scalar("SELECT IsPosted FROM TempReadingPostFromApi WHERE CustomerCode=@Code;", ("@Code", code)));
         Assert.Contains($"CustomerCode={code}&MobileNumber=&ReadingUnit=123", File.ReadAllText(Path.Combine(program.DataDir, "meter-readings.log")));
     }
-
-    private static string Unique() => Guid.NewGuid().ToString("N")[..8];
 }

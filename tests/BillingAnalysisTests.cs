@@ -1,6 +1,7 @@
 using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -9,13 +10,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class BillingAnalysisTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
-    private int SeedCustomer(string name) => Convert.ToInt32(program.Scalar(
-        @"INSERT INTO CustomersInfo(CustomerCode, MeterReadingSN, CustomerName, TapStatusId, WardNumber, AreaNumber, ToleName,
-            VDC_MunicipalityName, GenderId, TapTypeId, TapUsageId, PipeSizeId, CategoryId)
-          SELECT ISNULL(MAX(CustomerCode), 0) + 1, ISNULL(MAX(MeterReadingSN), 0) + 1, @Name, 1, 3, 1, N'टोल', N'नगर', 1, 1, 1, 1, 1
-          FROM CustomersInfo; SELECT SCOPE_IDENTITY();", ("@Name", name)));
 
     // An inactive, unclosed year of the test's own.
     private int SeedYear(string name) => Convert.ToInt32(program.Scalar(
@@ -46,8 +40,8 @@ public class BillingAnalysisTests(ProgramFixture program)
     [Fact]
     public void NewFiscalYearBecomesActiveAndCarriesEachCustomersDuesAndAdvance()
     {
-        int owing = SeedCustomer("बाँकी " + Unique());
-        int ahead = SeedCustomer("अग्रिम " + Unique());
+        int owing = program.SeedCustomer("बाँकी " + Unique());
+        int ahead = program.SeedCustomer("अग्रिम " + Unique());
         program.Execute(@"INSERT INTO COAR(CustomerId, FiscalYearId, OutstandingAmount, AdvanceAmount, IsClear) SELECT @A, 1, 500, 0, 0;
             INSERT INTO COAR(CustomerId, FiscalYearId, OutstandingAmount, AdvanceAmount, IsClear) SELECT @B, 1, 0, 200, 0;", ("@A", owing), ("@B", ahead));
         var browser = program.SignIn();
@@ -145,8 +139,8 @@ public class BillingAnalysisTests(ProgramFixture program)
     public void MeterReadingLeftReportListsRunningTapsWithoutAReadingThatMonth()
     {
         string tag = Unique();
-        SeedCustomer("बाँकी रिडिङ्ग " + tag);
-        int closed = SeedCustomer("बन्द धारा " + tag);
+        program.SeedCustomer("बाँकी रिडिङ्ग " + tag);
+        int closed = program.SeedCustomer("बन्द धारा " + tag);
         program.Execute("UPDATE CustomersInfo SET TapStatusId=7 WHERE CustomerId=@Id;", ("@Id", closed));
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/MeterReadingLeftReport.aspx");
@@ -178,8 +172,8 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("खपत " + tag);
-        SeedReading(SeedCustomer("पच्चीस " + tag), year, 1, 100, 125, 0);
-        SeedReading(SeedCustomer("पाँच " + tag), year, 1, 100, 105, 1);
+        SeedReading(program.SeedCustomer("पच्चीस " + tag), year, 1, 100, 125, 0);
+        SeedReading(program.SeedCustomer("पाँच " + tag), year, 1, 100, 105, 1);
         try
         {
             var browser = program.SignIn();
@@ -204,8 +198,8 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("वडा खपत " + tag);
-        SeedReading(SeedCustomer("क " + tag), year, 2, 0, 10, 0);
-        SeedReading(SeedCustomer("ख " + tag), year, 2, 0, 15, 1);
+        SeedReading(program.SeedCustomer("क " + tag), year, 2, 0, 10, 0);
+        SeedReading(program.SeedCustomer("ख " + tag), year, 2, 0, 15, 1);
         try
         {
             var browser = program.SignIn();
@@ -232,8 +226,8 @@ public class BillingAnalysisTests(ProgramFixture program)
         int pipe = Convert.ToInt32(program.Scalar("INSERT INTO PipeSizes(Name) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "पाइप " + tag)));
         program.Execute(@"INSERT INTO UnitTariffSettings(OrderId, FiscalYearId, TapTypeId, PipeSizeId, ChargeType, StartingUnit, EndingUnit, RatePerUnit)
             SELECT 1, @Y, 1, @P, N'प्रतियुनिट', 0, 50, 10;", ("@Y", year), ("@P", pipe));
-        int unpaid = SeedCustomer("स्ल्याब क " + tag);
-        int paid = SeedCustomer("स्ल्याब ख " + tag);
+        int unpaid = program.SeedCustomer("स्ल्याब क " + tag);
+        int paid = program.SeedCustomer("स्ल्याब ख " + tag);
         program.Execute("UPDATE CustomersInfo SET PipeSizeId=@P WHERE CustomerId IN (@A, @B);", ("@P", pipe), ("@A", unpaid), ("@B", paid));
         SeedReading(unpaid, year, 3, 0, 20, 0);
         SeedReading(paid, year, 3, 0, 30, 1);
@@ -262,8 +256,8 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("भुक्तानी " + tag);
-        SeedReading(SeedCustomer("नतिरेको " + tag), year, 2, 0, 10, 0);
-        SeedReading(SeedCustomer("तिरेको " + tag), year, 2, 0, 10, 1);
+        SeedReading(program.SeedCustomer("नतिरेको " + tag), year, 2, 0, 10, 0);
+        SeedReading(program.SeedCustomer("तिरेको " + tag), year, 2, 0, 10, 1);
         try
         {
             var browser = program.SignIn();
@@ -288,9 +282,9 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("निर्वाचन " + tag);
-        int paid = SeedCustomer("चुक्ता " + tag);
+        int paid = program.SeedCustomer("चुक्ता " + tag);
         SeedReading(paid, year, 1, 0, 10, 1);
-        SeedReading(SeedCustomer("बक्यौता " + tag), year, 1, 0, 10, 0);
+        SeedReading(program.SeedCustomer("बक्यौता " + tag), year, 1, 0, 10, 0);
         try
         {
             var browser = program.SignIn();
@@ -318,9 +312,9 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("मतदाता " + tag);
-        int eligible = SeedCustomer("योग्य " + tag);
-        int owing = SeedCustomer("बाँकी " + tag);
-        int noPhoto = SeedCustomer("फोटो नभएको " + tag);
+        int eligible = program.SeedCustomer("योग्य " + tag);
+        int owing = program.SeedCustomer("बाँकी " + tag);
+        int noPhoto = program.SeedCustomer("फोटो नभएको " + tag);
         program.Execute(@"INSERT INTO PhotoStorages(Photo) SELECT 0x0102; DECLARE @P int = SCOPE_IDENTITY();
             UPDATE CustomersInfo SET TapInstallationDateAD='2020-01-01', WardNumber=@W, PhotoStorageId=CASE WHEN CustomerId=@N THEN NULL ELSE @P END
             WHERE CustomerId IN (@A, @B, @N);", ("@W", 9), ("@A", eligible), ("@B", owing), ("@N", noPhoto));
@@ -355,7 +349,7 @@ public class BillingAnalysisTests(ProgramFixture program)
     {
         string tag = Unique();
         int year = SeedYear("उत्पादन " + tag);
-        SeedReading(SeedCustomer("वितरण " + tag), year, 2, 0, 40, 0);
+        SeedReading(program.SeedCustomer("वितरण " + tag), year, 2, 0, 40, 0);
         program.Execute(@"INSERT INTO PumpingStations(StationName) SELECT @N; DECLARE @S int = SCOPE_IDENTITY();
             INSERT INTO PumpLogs(PumpingStationId, FiscalYearId, DateAD, DateBS, PowerSource, ProductionPreviousUnit, ProductionCurrentUnit)
             SELECT @S, @Y, GETDATE(), '2083/04/10', N'1', 1000, 1600;", ("@N", "स्टेशन " + tag), ("@Y", year));

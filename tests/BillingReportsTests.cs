@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -7,22 +8,8 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class BillingReportsTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
     private const string Reports = "/Sites/Billing/Reports/";
 
-    // A customer at the end of the code list; `set` updates further columns.
-    private int Customer(string name, string set = "", params (string, object)[] values)
-    {
-        int id = Convert.ToInt32(program.Scalar(
-            @"INSERT INTO CustomersInfo(CustomerCode, MeterReadingSN, CustomerName, TapStatusId, WardNumber, AreaNumber, ToleName,
-                VDC_MunicipalityName, GenderId, TapTypeId, TapUsageId, PipeSizeId, CategoryId)
-              SELECT ISNULL(MAX(CustomerCode), 0) + 1, ISNULL(MAX(MeterReadingSN), 0) + 1, @Name, 1, 3, 1, N'टोल', N'नगर', 1, 1, 1, 1, 1
-              FROM CustomersInfo; SELECT SCOPE_IDENTITY();", ("@Name", name)));
-        if (set != "")
-            program.Execute($"UPDATE CustomersInfo SET {set} WHERE CustomerId=@Id;", values.Append(("@Id", id)).ToArray());
-        return id;
-    }
 
     // Today's BS date as the report pages show it (yyyy/MM/dd).
     private static string Today(Page page) =>
@@ -61,8 +48,8 @@ public class BillingReportsTests(ProgramFixture program)
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
         string today = Today(page);
-        int paid = Customer("संकलन " + tag);
-        int cancelled = Customer("रद्द " + tag);
+        int paid = program.SeedCustomer("संकलन " + tag);
+        int cancelled = program.SeedCustomer("रद्द " + tag);
         Receipt(paid, today, 450);
         Receipt(cancelled, today, 300, cancelled: true);
 
@@ -88,7 +75,7 @@ public class BillingReportsTests(ProgramFixture program)
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
         string today = Today(page);
-        Receipt(Customer("मासिक " + tag), today, 200);
+        Receipt(program.SeedCustomer("मासिक " + tag), today, 200);
         page = browser.Post(page, "ReportTypeComboBox", "select", Values(("ReportTypeComboBox", "2")));
 
         var report = browser.Post(page, "ShowReportButton", values: Values(("ReportTypeComboBox", "2"), ("FiscalYearsComboBox", "1"),
@@ -105,8 +92,8 @@ public class BillingReportsTests(ProgramFixture program)
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
         string today = Today(page);
-        Receipt(Customer("इसेवा " + tag), today, 120, gateway: "eSewa");
-        Receipt(Customer("खल्ती " + tag), today, 130, gateway: "Khalti");
+        Receipt(program.SeedCustomer("इसेवा " + tag), today, 120, gateway: "eSewa");
+        Receipt(program.SeedCustomer("खल्ती " + tag), today, 130, gateway: "Khalti");
         page = browser.Post(page, "OnlineCollectionReportOnlyCheckbox", "check", Values(("OnlineCollectionReportOnlyCheckbox", "on")));
 
         var report = browser.Post(page, "ShowReportButton", values: Values(("ReportTypeComboBox", "1"), ("FiscalYearsComboBox", "1"),
@@ -124,7 +111,7 @@ public class BillingReportsTests(ProgramFixture program)
         string tag = Unique();
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
-        Receipt(Customer("कमिसन " + tag), Today(page), 500);
+        Receipt(program.SeedCustomer("कमिसन " + tag), Today(page), 500);
 
         page = browser.Post(page, "ReportTypeComboBox", "select", Values(("ReportTypeComboBox", "8")));
         Assert.Contains("कृपया कुनै एक नगद संकलनकर्ताको नाम छान्नुहोस्",
@@ -139,8 +126,8 @@ public class BillingReportsTests(ProgramFixture program)
     public void AdvanceAdjustedReportListsBillsPaidFromAdvance()
     {
         string tag = Unique();
-        int fromAdvance = Customer("अग्रिमबाट " + tag);
-        int unpaid = Customer("नतिरेको " + tag);
+        int fromAdvance = program.SeedCustomer("अग्रिमबाट " + tag);
+        int unpaid = program.SeedCustomer("नतिरेको " + tag);
         foreach (var (id, advance) in new[] { (fromAdvance, 150), (unpaid, 0) })
             program.Execute(@"INSERT INTO MeterReadingEntries(MeterReadingDateAD, MeterReadingDateBS, FiscalYearId, MonthId, CustomerId, TotalAmount, PaidAmountFromAdvance)
                 VALUES (CONVERT(date, GETDATE()), N'2083/08/01', 1, 5, @C, 150, @A);", ("@C", id), ("@A", advance));
@@ -180,7 +167,7 @@ public class BillingReportsTests(ProgramFixture program)
               SELECT 2, N'अग्रिम जम्मा' WHERE NOT EXISTS (SELECT 1 FROM AccountHeads WHERE AccountHeadName=N'अग्रिम जम्मा');");
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
-        Receipt(Customer("भौचर " + tag), Today(page), 275, particular);
+        Receipt(program.SeedCustomer("भौचर " + tag), Today(page), 275, particular);
         var report = browser.Post(page, "ShowReportButton", values: Values(("ReportTypeComboBox", "1"), ("FiscalYearsComboBox", "1")));
 
         var opened = browser.Post(report, "VoucherEntryButton");
@@ -198,8 +185,8 @@ public class BillingReportsTests(ProgramFixture program)
         string tag = Unique();
         var browser = program.SignIn();
         var page = browser.Get(Reports + "CancelledReceiptsReport.aspx");
-        Receipt(Customer("रद्द रसिद " + tag), Today(page), 310, cancelled: true);
-        Receipt(Customer("सहि रसिद " + tag), Today(page), 320);
+        Receipt(program.SeedCustomer("रद्द रसिद " + tag), Today(page), 310, cancelled: true);
+        Receipt(program.SeedCustomer("सहि रसिद " + tag), Today(page), 320);
 
         var report = browser.Post(page, "ShowReportButton", values: Values(("FiscalYearsComboBox", "1")));
 
@@ -213,8 +200,8 @@ public class BillingReportsTests(ProgramFixture program)
     public void CreditSalesReportListsUnpaidChargesOfTheMonths()
     {
         string tag = Unique();
-        int unpaid = Customer("उधारो " + tag);
-        int paid = Customer("तिरेको " + tag);
+        int unpaid = program.SeedCustomer("उधारो " + tag);
+        int paid = program.SeedCustomer("तिरेको " + tag);
         foreach (var (id, status) in new[] { (unpaid, 0), (paid, 1) })
             program.Execute("INSERT INTO CreditSales(CreditSalesDateBS, FiscalYearId, CustomerId, ParticularsId, Amount, MonthId, MonthSN, Status) VALUES (N'2083/04/10', 1, @C, 4, 90, 1, 4, @S);",
                 ("@C", id), ("@S", status));
@@ -235,7 +222,7 @@ public class BillingReportsTests(ProgramFixture program)
     {
         string tag = Unique();
         program.Execute("INSERT INTO FineClearRecords(DateBS, FiscalYearId, MonthSN, CustomerId, FineClearType, DiscountAmount) VALUES (N'2083/06/01', 1, 6, @C, N'2', 50);",
-            ("@C", Customer("छुट " + tag)));
+            ("@C", program.SeedCustomer("छुट " + tag)));
         var browser = program.SignIn();
         var page = browser.Get(Reports + "FineClearReport.aspx");
 
@@ -256,7 +243,7 @@ public class BillingReportsTests(ProgramFixture program)
     public void OutstandingReportAndDueLetterListCustomersOwingInTheRange()
     {
         string tag = Unique();
-        int owing = Customer("बक्यौता " + tag);
+        int owing = program.SeedCustomer("बक्यौता " + tag);
         program.Execute("INSERT INTO CreditSales(CreditSalesDateAD, CreditSalesDateBS, FiscalYearId, CustomerId, ParticularsId, Amount) VALUES (GETDATE(), N'2083/05/01', 1, @C, 4, 777.5);", ("@C", owing));
         var browser = program.SignIn();
 
@@ -285,7 +272,7 @@ public class BillingReportsTests(ProgramFixture program)
     {
         string tag = Unique();
         string mobile = "98" + Random.Shared.Next(10000000, 99999999);
-        int owing = Customer("एसएमएस " + tag, "MobileNumber=@M", ("@M", mobile));
+        int owing = program.SeedCustomer("एसएमएस " + tag, "MobileNumber=@M", ("@M", mobile));
         program.Execute("INSERT INTO CreditSales(CreditSalesDateAD, CreditSalesDateBS, FiscalYearId, CustomerId, ParticularsId, Amount) VALUES (DATEADD(day, -5, GETDATE()), N'2083/05/01', 1, @C, 4, 888.25);", ("@C", owing));
         var browser = program.SignIn();
         browser.Post(browser.Get("/Sites/SMS/SMSSettings.aspx"), "SaveButton", values: Values(
@@ -302,7 +289,7 @@ public class BillingReportsTests(ProgramFixture program)
     public void AdvanceDepositReportListsAdvancesInTheRange()
     {
         string tag = Unique();
-        program.Execute("INSERT INTO COAR(CustomerId, FiscalYearId, AdvanceAmount) VALUES (@C, 1, 654);", ("@C", Customer("अग्रिम " + tag)));
+        program.Execute("INSERT INTO COAR(CustomerId, FiscalYearId, AdvanceAmount) VALUES (@C, 1, 654);", ("@C", program.SeedCustomer("अग्रिम " + tag)));
         var browser = program.SignIn();
         var page = browser.Get(Reports + "AdvanceDepositReport.aspx");
 
@@ -319,8 +306,8 @@ public class BillingReportsTests(ProgramFixture program)
         string tag = Unique();
         var browser = program.SignIn();
         var page = browser.Get(Reports + "OnlinePaymentTransactions.aspx");
-        Receipt(Customer("अनलाईन " + tag), Today(page), 640, gateway: "Khalti");
-        Receipt(Customer("अर्को " + tag), Today(page), 650, gateway: "eSewa");
+        Receipt(program.SeedCustomer("अनलाईन " + tag), Today(page), 640, gateway: "Khalti");
+        Receipt(program.SeedCustomer("अर्को " + tag), Today(page), 650, gateway: "eSewa");
         var values = Values(("DateTypeComboBox", "BS"), ("PaymentGatewayNameComboBox", "Khalti"));
 
         var shown = browser.Post(page, "ShowReportButton", values: values);

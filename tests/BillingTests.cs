@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -7,8 +8,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class BillingTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
     // A new pipe size through the general settings, so that each test has its own tariff.
     private int AddPipeSize(Browser browser, string name)
     {

@@ -1,5 +1,6 @@
 using AngleSharp.Html.Dom;
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -9,8 +10,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class CashCounterTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
     private static Dictionary<string, string> Values(params (string Name, string Value)[] values) => values.ToDictionary(v => v.Name, v => v.Value);
 
     // A customer on tap type 1 with a pipe size of its own, priced through the rate page: 0-10 units
@@ -24,11 +23,7 @@ public class CashCounterTests(ProgramFixture program)
         form = browser.Post(form, "PipeSizesComboBox", "select", Values(("PipeSizesComboBox", pipe.ToString())));
         foreach (var (to, rate) in new[] { ("10", "100"), ("20", "15"), ("1000", "20") })
             form = browser.Post(form, "__DirectMethod", "Save", Values(("UnitToField", to), ("RatePerUnitField", rate)), new object[0]);
-        int id = Convert.ToInt32(program.Scalar(
-            @"INSERT INTO CustomersInfo(CustomerCode, MeterReadingSN, CustomerName, TapStatusId, WardNumber, AreaNumber, ToleName,
-                VDC_MunicipalityName, GenderId, TapTypeId, TapUsageId, PipeSizeId, CategoryId)
-              SELECT ISNULL(MAX(CustomerCode), 0) + 1, ISNULL(MAX(MeterReadingSN), 0) + 1, @Name, 1, 3, 1, N'टोल', N'नगर', 1, 1, 1, @P, 1
-              FROM CustomersInfo; SELECT SCOPE_IDENTITY();", ("@Name", "ग्राहक " + tag), ("@P", pipe)));
+        int id = program.SeedCustomer("ग्राहक " + tag, "PipeSizeId=@P", ("@P", pipe));
         return (id, program.Scalar("SELECT CustomerCode FROM CustomersInfo WHERE CustomerId=@Id;", ("@Id", id)).ToString());
     }
 

@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -6,20 +7,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class CustomerReportsTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
-    // A customer placed at the end of the code list and of the route; `set` updates further columns.
-    private int Seed(string name, string set = "", params (string, object)[] values)
-    {
-        int id = Convert.ToInt32(program.Scalar(
-            @"INSERT INTO CustomersInfo(CustomerCode, MeterReadingSN, CustomerName, TapStatusId, WardNumber, AreaNumber, ToleName,
-                VDC_MunicipalityName, GenderId, TapTypeId, TapUsageId, PipeSizeId, CategoryId)
-              SELECT ISNULL(MAX(CustomerCode), 0) + 1, ISNULL(MAX(MeterReadingSN), 0) + 1, @Name, 1, 3, 1, N'टोल', N'नगर', 1, 1, 1, 1, 1
-              FROM CustomersInfo; SELECT SCOPE_IDENTITY();", ("@Name", name)));
-        if (set != "")
-            program.Execute($"UPDATE CustomersInfo SET {set} WHERE CustomerId=@Id;", values.Append(("@Id", id)).ToArray());
-        return id;
-    }
 
     private object Column(int id, string column) =>
         program.Scalar($"SELECT {column} FROM CustomersInfo WHERE CustomerId=@Id;", ("@Id", id));
@@ -34,9 +21,9 @@ public class CustomerReportsTests(ProgramFixture program)
     public void TapPipeTypeReportListsTheChosenTypeAndSize()
     {
         string tag = Unique();
-        Seed("आधा " + tag, "TapTypeId=2, PipeSizeId=1, TapUsageId=2");
-        Seed("एक " + tag, "TapTypeId=2, PipeSizeId=3, TapUsageId=2");
-        Seed("रद्द " + tag, "TapTypeId=2, PipeSizeId=1, TapStatusId=7");
+        program.SeedCustomer("आधा " + tag, "TapTypeId=2, PipeSizeId=1, TapUsageId=2");
+        program.SeedCustomer("एक " + tag, "TapTypeId=2, PipeSizeId=3, TapUsageId=2");
+        program.SeedCustomer("रद्द " + tag, "TapTypeId=2, PipeSizeId=1, TapStatusId=7");
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/TapPipeTypeReport.aspx");
 
@@ -55,9 +42,9 @@ public class CustomerReportsTests(ProgramFixture program)
     {
         string tag = Unique();
         int ward = Random.Shared.Next(40, 99);
-        Seed("महिला " + tag, "WardNumber=@Ward, GenderId=2", ("@Ward", ward));
-        Seed("पुरुष " + tag, "WardNumber=@Ward, GenderId=1", ("@Ward", ward));
-        Seed("अर्को वडा " + tag, "WardNumber=@Ward, GenderId=2", ("@Ward", ward + 1));
+        program.SeedCustomer("महिला " + tag, "WardNumber=@Ward, GenderId=2", ("@Ward", ward));
+        program.SeedCustomer("पुरुष " + tag, "WardNumber=@Ward, GenderId=1", ("@Ward", ward));
+        program.SeedCustomer("अर्को वडा " + tag, "WardNumber=@Ward, GenderId=2", ("@Ward", ward + 1));
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/WardGenderReport.aspx");
 
@@ -77,8 +64,8 @@ public class CustomerReportsTests(ProgramFixture program)
     public void CasteCategoryReportListsOneCategory()
     {
         string tag = Unique();
-        Seed("दलित " + tag, "CategoryId=3");
-        Seed("मधेसी " + tag, "CategoryId=4");
+        program.SeedCustomer("दलित " + tag, "CategoryId=3");
+        program.SeedCustomer("मधेसी " + tag, "CategoryId=4");
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/CustomerReportByCasteCategory.aspx");
 
@@ -94,9 +81,9 @@ public class CustomerReportsTests(ProgramFixture program)
     public void TapInstallationDateReportListsTodaysTapsInTheReadersRange()
     {
         string tag = Unique();
-        int installed = Seed("जडान " + tag, "TapInstallationDateAD=CONVERT(date, GETDATE())");
-        Seed("आवेदन " + tag, "TapInstallationDateAD=CONVERT(date, GETDATE()), TapStatusId=6");
-        Seed("पुरानो " + tag, "TapInstallationDateAD=DATEADD(day, -3, CONVERT(date, GETDATE()))");
+        int installed = program.SeedCustomer("जडान " + tag, "TapInstallationDateAD=CONVERT(date, GETDATE())");
+        program.SeedCustomer("आवेदन " + tag, "TapInstallationDateAD=CONVERT(date, GETDATE()), TapStatusId=6");
+        program.SeedCustomer("पुरानो " + tag, "TapInstallationDateAD=DATEADD(day, -3, CONVERT(date, GETDATE()))");
         long sn = Convert.ToInt64(Column(installed, "MeterReadingSN"));
         int reader = Convert.ToInt32(program.Scalar(
             "INSERT INTO Users(RoleId, UserName, Password, FullName) VALUES (1, @Name, 'x', @Name); SELECT SCOPE_IDENTITY();", ("@Name", "रिडर " + tag)));
@@ -121,7 +108,7 @@ public class CustomerReportsTests(ProgramFixture program)
     public void MeterChangedReportListsTodaysChanges()
     {
         string tag = Unique();
-        int today = Seed("मिटर " + tag), old = Seed("पुरानो मिटर " + tag);
+        int today = program.SeedCustomer("मिटर " + tag), old = program.SeedCustomer("पुरानो मिटर " + tag);
         program.Execute(@"INSERT INTO MeterChangeRecords(MeterChangeDateAD, MeterChangeDateBS, CustomerId, MeterSN, MeterUnit)
             VALUES (CONVERT(date, GETDATE()), N'', @Today, @SN, 55), (DATEADD(day, -40, CONVERT(date, GETDATE())), N'', @Old, N'OLD', 5);",
             ("@Today", today), ("@Old", old), ("@SN", "M-" + tag));
@@ -140,7 +127,7 @@ public class CustomerReportsTests(ProgramFixture program)
     public void TapTransferReportShowsThePreviousOwnersOfACode()
     {
         string tag = Unique();
-        int id = Seed("नयाँ धनी " + tag, "TapTransferDateAD=CONVERT(date, GETDATE())");
+        int id = program.SeedCustomer("नयाँ धनी " + tag, "TapTransferDateAD=CONVERT(date, GETDATE())");
         string code = Column(id, "CustomerCode").ToString();
         program.Execute("INSERT INTO TapTransferRecords(TapTransferTypeId, CustomerCode, CustomerName) VALUES (1, @Code, @Name);",
             ("@Code", code), ("@Name", "पुरानो धनी " + tag));
@@ -160,7 +147,7 @@ public class CustomerReportsTests(ProgramFixture program)
     public void LocationTransferReportShowsTheOldPlaceWithinTheFiscalYear()
     {
         string tag = Unique();
-        int id = Seed("ठाउँसारी " + tag, "ToleName=N'नयाँ टोल'");
+        int id = program.SeedCustomer("ठाउँसारी " + tag, "ToleName=N'नयाँ टोल'");
         program.Execute(@"INSERT INTO TapLocationTransfers(LocationTransferDateAD, CustomerCode, WardNumber, ToleName, VDC_MunicipalityName)
             VALUES ('2026-09-01', @Code, 5, @Tole, N'नगर');", ("@Code", Column(id, "CustomerCode")), ("@Tole", "पुरानो टोल " + tag));
         var browser = program.SignIn();
@@ -180,7 +167,7 @@ public class CustomerReportsTests(ProgramFixture program)
     public void TapRepairedReportListsTodaysCompletedRepairs()
     {
         string tag = Unique();
-        int done = Seed("बनेको " + tag), open = Seed("नबनेको " + tag);
+        int done = program.SeedCustomer("बनेको " + tag), open = program.SeedCustomer("नबनेको " + tag);
         program.Execute(@"INSERT INTO TapRepairs(CustomerId, ComplainTypeId, RepairDateAD, IsCompleted) VALUES
             (@Done, 1, CONVERT(date, GETDATE()), 1), (@Open, 1, CONVERT(date, GETDATE()), 0);", ("@Done", done), ("@Open", open));
         var browser = program.SignIn();
@@ -198,7 +185,7 @@ public class CustomerReportsTests(ProgramFixture program)
     public void TapRepairLeftReportListsOpenRepairs()
     {
         string tag = Unique();
-        int done = Seed("बनेको " + tag), open = Seed("बाँकी " + tag);
+        int done = program.SeedCustomer("बनेको " + tag), open = program.SeedCustomer("बाँकी " + tag);
         program.Execute("INSERT INTO TapRepairs(CustomerId, ComplainTypeId, IsCompleted) VALUES (@Done, 2, 1), (@Open, 2, 0);", ("@Done", done), ("@Open", open));
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/TapRepairLeftReport.aspx");
@@ -216,8 +203,8 @@ public class CustomerReportsTests(ProgramFixture program)
     public void UnitDiscountReportListsCustomersWithinTheLimits()
     {
         string tag = Unique();
-        Seed("सात " + tag, "DiscountUnit=7");
-        Seed("बीस " + tag, "DiscountUnit=20");
+        program.SeedCustomer("सात " + tag, "DiscountUnit=7");
+        program.SeedCustomer("बीस " + tag, "DiscountUnit=20");
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/UnitDiscountReport.aspx");
 
@@ -235,9 +222,9 @@ public class CustomerReportsTests(ProgramFixture program)
         string tag = Unique();
         int ward = Random.Shared.Next(40, 99);
         int photo = Convert.ToInt32(program.Scalar("INSERT INTO PhotoStorages(Photo) VALUES (0x01020304); SELECT SCOPE_IDENTITY();"));
-        Seed("बिना फोटो " + tag, "WardNumber=@Ward", ("@Ward", ward));
-        Seed("फोटो सहित " + tag, "WardNumber=@Ward, PhotoStorageId=@Photo", ("@Ward", ward), ("@Photo", photo));
-        Seed("बन्द " + tag, "WardNumber=@Ward, TapStatusId=3", ("@Ward", ward));
+        program.SeedCustomer("बिना फोटो " + tag, "WardNumber=@Ward", ("@Ward", ward));
+        program.SeedCustomer("फोटो सहित " + tag, "WardNumber=@Ward, PhotoStorageId=@Photo", ("@Ward", ward), ("@Photo", photo));
+        program.SeedCustomer("बन्द " + tag, "WardNumber=@Ward, TapStatusId=3", ("@Ward", ward));
         var browser = program.SignIn();
         var page = browser.Get("/Sites/Election/NoPhotoCustomersList.aspx");
 
@@ -256,8 +243,8 @@ public class CustomerReportsTests(ProgramFixture program)
     public void MultipleTapRegistrationOpensWithItsReport()
     {
         string tag = Unique();
-        Seed("नागरिक " + tag, "CitizenshipNumber=@No, CitizenshipIssueDistrictId=30, CitizenshipIssueDate=N'2060/01/01'", ("@No", "C-" + tag));
-        Seed("अर्को जिल्ला " + tag, "CitizenshipNumber=@No, CitizenshipIssueDistrictId=31, CitizenshipIssueDate=N'2060/01/01'", ("@No", "C-" + tag));
+        program.SeedCustomer("नागरिक " + tag, "CitizenshipNumber=@No, CitizenshipIssueDistrictId=30, CitizenshipIssueDate=N'2060/01/01'", ("@No", "C-" + tag));
+        program.SeedCustomer("अर्को जिल्ला " + tag, "CitizenshipNumber=@No, CitizenshipIssueDistrictId=31, CitizenshipIssueDate=N'2060/01/01'", ("@No", "C-" + tag));
         var browser = program.SignIn();
 
         var report = browser.Get("/Sites/Election/MultipleTapRegistration.aspx");
@@ -272,9 +259,9 @@ public class CustomerReportsTests(ProgramFixture program)
     {
         string tag = Unique();
         int ward = Random.Shared.Next(40, 99);
-        int running = Seed("सुचारु " + tag, "WardNumber=@Ward, TapInstallationDateAD='2020-01-01'", ("@Ward", ward));
-        Seed("बन्द " + tag, "WardNumber=@Ward, TapStatusId=2", ("@Ward", ward));
-        Seed("व्यापारिक " + tag, "WardNumber=@Ward, TapUsageId=2", ("@Ward", ward));
+        int running = program.SeedCustomer("सुचारु " + tag, "WardNumber=@Ward, TapInstallationDateAD='2020-01-01'", ("@Ward", ward));
+        program.SeedCustomer("बन्द " + tag, "WardNumber=@Ward, TapStatusId=2", ("@Ward", ward));
+        program.SeedCustomer("व्यापारिक " + tag, "WardNumber=@Ward, TapUsageId=2", ("@Ward", ward));
         var browser = program.SignIn();
         var page = browser.Get("/Sites/Election/ElectionNameList.aspx");
 
@@ -299,8 +286,8 @@ public class CustomerReportsTests(ProgramFixture program)
     {
         string tag = Unique();
         int ward = Random.Shared.Next(40, 99);
-        int first = Seed("क " + tag, "WardNumber=@Ward", ("@Ward", ward));
-        Seed("ख " + tag, "WardNumber=@Ward", ("@Ward", ward));
+        int first = program.SeedCustomer("क " + tag, "WardNumber=@Ward", ("@Ward", ward));
+        program.SeedCustomer("ख " + tag, "WardNumber=@Ward", ("@Ward", ward));
         long sn = Convert.ToInt64(Column(first, "MeterReadingSN"));
         int reader = Convert.ToInt32(program.Scalar(
             "INSERT INTO Users(RoleId, UserName, Password, FullName) VALUES (1, @Name, 'x', @Name); SELECT SCOPE_IDENTITY();", ("@Name", "रिडर " + tag)));
@@ -321,8 +308,8 @@ public class CustomerReportsTests(ProgramFixture program)
     public void CasteCategoryReportLeavesOutCancelledTaps()
     {
         string tag = Unique();
-        Seed("सुचारु " + tag, "CategoryId=5");
-        Seed("रद्द " + tag, "CategoryId=5, TapStatusId=7");
+        program.SeedCustomer("सुचारु " + tag, "CategoryId=5");
+        program.SeedCustomer("रद्द " + tag, "CategoryId=5, TapStatusId=7");
         var browser = program.SignIn();
         var page = browser.Get("/Sites/CustomersInfo/Reports/CustomerReportByCasteCategory.aspx");
         page = browser.Post(page, "ShowAllCategoryCheckbox", "check", new Dictionary<string, string> { ["ShowAllCategoryCheckbox"] = "on" });

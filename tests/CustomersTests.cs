@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -8,11 +9,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class CustomersTests(ProgramFixture program)
 {
-    private static readonly byte[] Png =
-        Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
     // Registers a customer through the add form and returns its id.
     private int AddCustomer(Browser browser, string name, string neighbourCode = "", (string, string, byte[])? photo = null)
     {

@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -393,6 +394,4 @@ public class FamsTests(ProgramFixture program)
     }
 
     private static Dictionary<string, string> Values(params (string Name, string Value)[] values) => values.ToDictionary(v => v.Name, v => v.Value);
-
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
 }

@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -7,8 +8,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class MeterReadingTests(ProgramFixture program)
 {
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
-
     // A customer on tap type 1 and a new pipe size whose slabs are 0-10 flat 100, 11-20 at 15, 21+ at 20,
     // with a first reading of `unit` (billed by the slabs); returns the customer, code and reading ids.
     private (int Id, string Code, int ReadingId) CustomerWithReading(Browser browser, string unit)

@@ -1,4 +1,5 @@
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -7,9 +8,6 @@ namespace IxtaBex.Tests;
 [Collection("Program")]
 public class MobileAppsSmsTests(ProgramFixture program)
 {
-    private static readonly byte[] Png =
-        Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
-
     [Theory]
     [InlineData("AboutUs", "AboutUsHtmlEditor", "संस्थाको परिचय")]
     [InlineData("SalientFeatures", "DescriptionHtmlEditor", "मुख्य विशेषता")]
@@ -204,6 +202,4 @@ public class MobileAppsSmsTests(ProgramFixture program)
         {
             ["SenderIdTextField"] = "SampleWater", ["TokenTextField"] = "secret-token", ["ApiUrlTextField"] = program.SmsApiUrl,
         });
-
-    private static string Unique() => Random.Shared.Next(100000, 1000000).ToString();
 }

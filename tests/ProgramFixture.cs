@@ -75,6 +75,19 @@ public sealed class ProgramFixture : IDisposable
         return cmd.ExecuteScalar();
     }
 
+    // A customer at the end of the code list and of the route (running tap, ward 3); `set` updates
+    // further columns.
+    public int SeedCustomer(string name, string set = "", params (string Name, object Value)[] values)
+    {
+        int id = Convert.ToInt32(Scalar(
+            @"INSERT INTO CustomersInfo(CustomerCode, MeterReadingSN, CustomerName, TapStatusId, WardNumber, AreaNumber, ToleName,
+                VDC_MunicipalityName, GenderId, TapTypeId, TapUsageId, PipeSizeId, CategoryId)
+              SELECT ISNULL(MAX(CustomerCode), 0) + 1, ISNULL(MAX(MeterReadingSN), 0) + 1, @Name, 1, 3, 1, N'टोल', N'नगर', 1, 1, 1, 1, 1
+              FROM CustomersInfo; SELECT SCOPE_IDENTITY();", ("@Name", name)));
+        if (set != "") Execute($"UPDATE CustomersInfo SET {set} WHERE CustomerId=@Id;", values.Append(("@Id", id)).ToArray());
+        return id;
+    }
+
     // Runs the statements (ExecuteScalar runs a whole batch, as ExecuteNonQuery does).
     public void Execute(string sql, params (string Name, object Value)[] parameters) => Scalar(sql, parameters);
 

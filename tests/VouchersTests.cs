@@ -1,5 +1,6 @@
 using System.Text.Json.Nodes;
 using Xunit;
+using static IxtaBex.Tests.TestData;
 
 namespace IxtaBex.Tests;
 
@@ -11,10 +12,6 @@ public class VouchersTests(ProgramFixture program)
 {
     private const string List = "/Sites/Accounts/Vouchers/VouchersList.aspx";
     private const string Entry = "/Sites/Accounts/Vouchers/VoucherAddModify.aspx";
-
-    // A 1x1 PNG: the scanned document.
-    private static readonly byte[] Scan =
-        Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 
     [Fact]
     public void PaymentVoucherIsSavedWithItsChequeAndScanAndShownForPrinting()
@@ -34,7 +31,7 @@ public class VouchersTests(ProgramFixture program)
         var saved = browser.Post(form, "AddNewButton", values: new Dictionary<string, string>
         {
             ["FiscalYearComboBox"] = "1", ["ChequeNumberTextField"] = "chq-" + tag, ["NarrationTextArea"] = "भुक्तानी " + tag, ["IsAcPayeeCheckBox"] = "on",
-        }, file: ("DocsFUF", "scan.png", Scan));
+        }, file: ("DocsFUF", "scan.png", Png));
 
         Assert.Contains("VoucherPrintPreview.aspx?JVId=", saved.Url.ToString());
         Assert.Equal("PaymentVoucher", saved.Document.QuerySelector("h2.rv-name").TextContent);
@@ -95,7 +92,7 @@ public class VouchersTests(ProgramFixture program)
         var form = browser.Get($"{Entry}?formType=CopyVoucher&VType=Receipt&voucherNumber={number}&fiscalYearId=1");
         Assert.Contains("धरौटी जम्मा " + tag, form.Value("NarrationTextArea"));
         Assert.Contains("धरौटी " + tag, form.Value("JournalVoucherStore"));
-        var saved = browser.Post(form, "AddNewButton", values: new Dictionary<string, string> { ["FiscalYearComboBox"] = "1" }, file: ("DocsFUF", "scan.png", Scan));
+        var saved = browser.Post(form, "AddNewButton", values: new Dictionary<string, string> { ["FiscalYearComboBox"] = "1" }, file: ("DocsFUF", "scan.png", Png));
 
         Assert.Equal("ReceiptVoucher", saved.Document.QuerySelector("h2.rv-name").TextContent);
         Assert.Equal(2, program.Scalar(@"SELECT COUNT(*) FROM JournalVoucherView WHERE Narration=@N AND JournalVoucherId<>@Id AND VoucherType=N'आम्दानी'
@@ -129,7 +126,7 @@ public class VouchersTests(ProgramFixture program)
         var saved = browser.Post(form, "AddNewButton", values: new Dictionary<string, string>
         {
             ["JournalVoucherStore"] = lines.ToJsonString(), ["NarrationTextArea"] = "पेश्की र कर " + tag,
-        }, file: ("DocsFUF", "scan.png", Scan));
+        }, file: ("DocsFUF", "scan.png", Png));
 
         Assert.Contains("भौचरको विवरण सम्पादन गरीएको छ", saved.Script);
         Assert.Equal("पेश्की र कर " + tag, program.Scalar("SELECT Narration FROM JournalVouchers WHERE JournalVoucherId=@Id AND VoucherNumber=@No AND EntryDate1 IS NOT NULL;", ("@Id", id), ("@No", number)));
@@ -144,7 +141,7 @@ public class VouchersTests(ProgramFixture program)
         string tag = Unique();
         int payable = Head(2, "मर्मत बक्यौता " + tag), cash = Head(1, "नगद " + tag, 3);
         var (id, number) = Voucher("खर्च", "मर्मत " + tag, "", (payable, 1, 250), (cash, 2, 250));
-        File.WriteAllBytes(Path.Combine(program.DataDir, $@"D:\Database Backup\Voucher Docs\IXVOTIA\JVID-{id}.jpg"), Scan);
+        File.WriteAllBytes(Path.Combine(program.DataDir, $@"D:\Database Backup\Voucher Docs\IXVOTIA\JVID-{id}.jpg"), Png);
         var browser = program.SignIn();
         var opened = browser.Post(browser.Get(List), "ShowVoucherDetailButton", values: new Dictionary<string, string>
         {
@@ -158,7 +155,7 @@ public class VouchersTests(ProgramFixture program)
         Assert.Contains("मर्मत " + tag, voucher.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent);
         var docs = browser.Post(voucher, "ShowDocsButton");
         string image = docs.Document.QuerySelector($"img[src*='JVID-{id}.jpg']").GetAttribute("src");
-        Assert.Equal(Scan, browser.Fetch(HttpMethod.Get, image).Content.ReadAsByteArrayAsync().Result);
+        Assert.Equal(Png, browser.Fetch(HttpMethod.Get, image).Content.ReadAsByteArrayAsync().Result);
     }
 
     [Fact]
@@ -257,6 +254,4 @@ public class VouchersTests(ProgramFixture program)
         }
         return (id, number);
     }
-
-    private static string Unique() => Guid.NewGuid().ToString("N")[..6];
 }
