@@ -5,8 +5,8 @@ namespace IxtaBex.Tests;
 
 // Accounts: the chart of account heads and their descriptions, the supplier enlistment register
 // (Suchidarta), budget entry and transfer, and the budget and budget transfer reports. The heads the
-// tests add are liabilities (master head 2), so the dashboard's asset, income and expense figures
-// that other tests check stay as they are.
+// tests add are liabilities (master head 2) or an income head without entries, so the dashboard's
+// asset, income and expense figures that other tests check stay as they are.
 [Collection("Program")]
 public class AccountHeadsBudgetsTests(ProgramFixture program)
 {
@@ -14,7 +14,7 @@ public class AccountHeadsBudgetsTests(ProgramFixture program)
     public void AccountHeadIsAddedWithItsOpeningBalanceAndEdited()
     {
         string name = "धरौटी खाता " + Unique();
-        int parent = Head("चालु दायित्व " + Unique(), null);
+        const int parent = 2; // the seeded root of the liabilities
         var browser = program.SignIn();
         var form = browser.Get("/Sites/Accounts/AccountHeads/AccountHeadAddModify.aspx?formType=AddForm");
         form = browser.Post(form, "MasterAccountHeadComboBox", "select", new Dictionary<string, string> { ["MasterAccountHeadComboBox"] = "2" });
@@ -53,22 +53,31 @@ public class AccountHeadsBudgetsTests(ProgramFixture program)
     }
 
     [Fact]
-    public void ATariffMapsToOneHeadOnly()
+    public void AHeadIsMappedToATariffParticularFromTheListOnce()
     {
-        int tariff = Random.Shared.Next(100000, 999999);
-        int parent = Head("दायित्व समूह " + Unique(), null);
-        program.Execute("UPDATE AccountHeads SET TariffSettingsId=@T WHERE AccountHeadId=@Id;", ("@T", tariff), ("@Id", parent));
+        string particular = "धारा जडान " + Unique();
         var browser = program.SignIn();
-        var form = browser.Get("/Sites/Accounts/AccountHeads/AccountHeadAddModify.aspx?formType=AddForm");
+        browser.Post(browser.Get("/Sites/Billing/OtherRateSettings/OtherRateSettingAddModify.aspx?formType=AddForm"), "AddNewButton",
+            values: new Dictionary<string, string> { ["TariffNameTextField"] = particular, ["RateField"] = "500" });
+        string tariff = program.Scalar("SELECT OtherTariffSettingId FROM OtherTariffSettings WHERE TariffName=@N;", ("@N", particular)).ToString();
+        var values = new Dictionary<string, string> { ["MasterAccountHeadComboBox"] = "3", ["AccountMappingComboBox"] = "1" };
 
-        var refused = browser.Post(form, "AddNewButton", values: new Dictionary<string, string>
+        Page Mapped()
         {
-            ["MasterAccountHeadComboBox"] = "2", ["ParentAccountHeadComboBox"] = parent.ToString(), ["AccountHeadNameTextField"] = "महसुल " + Unique(),
-            ["AccountTypeComboBox"] = "1", ["OpeningBalanceField"] = "0", ["TariffNameComboBox"] = tariff.ToString(),
-        });
+            var form = browser.Get("/Sites/Accounts/AccountHeads/AccountHeadAddModify.aspx?formType=AddForm");
+            form = browser.Post(form, "MasterAccountHeadComboBox", "select", values);
+            form = browser.Post(form, "AccountMappingComboBox", "select", values);
+            Assert.Contains(form.Document.QuerySelectorAll("#TariffNameComboBox option"), o => o.GetAttribute("value") == tariff && o.TextContent == particular);
+            return browser.Post(form, "TariffNameComboBox", "select", new Dictionary<string, string>(values) { ["TariffNameComboBox"] = tariff });
+        }
+        var form = Mapped();
+        Assert.Equal(particular, form.Value("AccountHeadNameTextField"));
+        var head = new Dictionary<string, string>(values) { ["ParentAccountHeadComboBox"] = "3", ["AccountTypeComboBox"] = "1", ["MonthlyPratibedanComboBox"] = "0" };
 
-        Assert.Contains("यो आम्दानी शिर्षक पहिलेनै प्रयोग भईसकेको छ", refused.Script);
-        Assert.Equal(1, program.Scalar("SELECT COUNT(*) FROM AccountHeads WHERE TariffSettingsId=@T;", ("@T", tariff)));
+        Assert.Contains("नयाँ लेखा शिर्षक बनाईएको छ", browser.Post(form, "AddNewButton", values: head).Script);
+        Assert.Contains("यो आम्दानी शिर्षक पहिलेनै प्रयोग भईसकेको छ", browser.Post(Mapped(), "AddNewButton", values: head).Script);
+        Assert.Equal(1, program.Scalar("SELECT COUNT(*) FROM AccountHeads WHERE TariffSettingsId=@T AND ParentAccountHeadId=3 AND AccountHeadName=@N;",
+            ("@T", tariff), ("@N", particular)));
     }
 
     [Fact]

@@ -16,7 +16,8 @@ public class BillingReportsTests(ProgramFixture program)
         $"{page.Value("NepaliDateBSYearFrom")}/{page.Value("NepaliDateBSMonthFrom")}/{page.Value("NepaliDateBSDateFrom")}";
 
     // A cash receipt of today with one line of the particular; returns its receipt number.
-    private int Receipt(int customerId, string dateBS, double amount, int particularsId = 1, string gateway = "", bool cancelled = false)
+    private int Receipt(int customerId, string dateBS, double amount, int particularsId = 1, string gateway = "", bool cancelled = false,
+        double fine = 0, double discount = 0)
     {
         int number = Convert.ToInt32(program.Scalar("SELECT ISNULL(MAX(ReceiptNumber), 0) + 1 FROM CustomerLedgers WHERE FiscalYearId=1;"));
         int ledgerId = Convert.ToInt32(program.Scalar(
@@ -27,8 +28,8 @@ public class BillingReportsTests(ProgramFixture program)
               SELECT SCOPE_IDENTITY();",
             ("@Number", number), ("@Customer", customerId), ("@DateBS", dateBS), ("@Amount", amount),
             ("@TranId", gateway == "" ? "" : "TX" + number), ("@Gateway", gateway), ("@Cancelled", cancelled ? 1 : 0)));
-        program.Execute("INSERT INTO CustomerLedgerDetails(CustomerLedgerId, ParticularsId, MeterReadingFiscalYearId, MonthSN, TotalAmount) VALUES (@L, @P, 1, 8, @A);",
-            ("@L", ledgerId), ("@P", particularsId), ("@A", amount));
+        program.Execute("INSERT INTO CustomerLedgerDetails(CustomerLedgerId, ParticularsId, MeterReadingFiscalYearId, MonthSN, TotalAmount, Fine, Discount) VALUES (@L, @P, 1, 8, @A, @F, @D);",
+            ("@L", ledgerId), ("@P", particularsId), ("@A", amount), ("@F", fine), ("@D", discount));
         return number;
     }
 
@@ -156,27 +157,62 @@ public class BillingReportsTests(ProgramFixture program)
         Assert.Contains("कृपया रसिद नं. सम्मको अंक देखिको अंक भन्दा बढी हाल्नुहोस्", refused.Script);
     }
 
+    // A head added through the head form under the root of its master head; mapped to a tariff
+    // particular from the list, it takes the particular's name.
+    private int AddHead(Browser browser, int master, string name, string tariff = "")
+    {
+        var values = new Dictionary<string, string>
+        {
+            ["MasterAccountHeadComboBox"] = master.ToString(), ["ParentAccountHeadComboBox"] = master.ToString(), ["AccountHeadNameTextField"] = name,
+            ["AccountTypeComboBox"] = "1", ["MonthlyPratibedanComboBox"] = "0", ["AccountMappingComboBox"] = tariff == "" ? "" : "1", ["TariffNameComboBox"] = tariff,
+        };
+        var form = browser.Post(browser.Get("/Sites/Accounts/AccountHeads/AccountHeadAddModify.aspx?formType=AddForm"), "MasterAccountHeadComboBox", "select", values);
+        if (tariff != "")
+        {
+            form = browser.Post(form, "TariffNameComboBox", "select", values);
+            values["AccountHeadNameTextField"] = form.Value("AccountHeadNameTextField");
+        }
+        Assert.Contains("नयाँ लेखा शिर्षक बनाईएको छ", browser.Post(form, "AddNewButton", values: values).Script);
+        return Convert.ToInt32(program.Scalar("SELECT MAX(AccountHeadId) FROM AccountHeads WHERE AccountHeadName=@N;", ("@N", values["AccountHeadNameTextField"])));
+    }
+
     [Fact]
-    public void VoucherEntryTurnsTheCollectionIntoReceiptVoucherLines()
+    public void VoucherEntryTurnsTheCollectionIntoABalancedReceiptVoucherWithFineAndDiscount()
     {
         string tag = Unique();
-        int particular = Convert.ToInt32(program.Scalar("INSERT INTO OtherTariffSettings(TariffName, Rate) VALUES (@N, 0); SELECT SCOPE_IDENTITY();", ("@N", "शुल्क " + tag)));
-        int head = Convert.ToInt32(program.Scalar(
-            "INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName, TariffSettingsId) VALUES (3, @N, @P); SELECT SCOPE_IDENTITY();", ("@N", "शुल्क आम्दानी " + tag), ("@P", particular)));
-        program.Execute(@"INSERT INTO AccountHeads(MasterAccountHeadId, AccountHeadName)
-              SELECT 2, N'अग्रिम जम्मा' WHERE NOT EXISTS (SELECT 1 FROM AccountHeads WHERE AccountHeadName=N'अग्रिम जम्मा');");
         var browser = program.SignIn();
+        string Particular(string name) => program.Scalar("SELECT OtherTariffSettingId FROM OtherTariffSettings WHERE TariffName=@N;", ("@N", name)).ToString();
+        int bill = AddHead(browser, 3, "", Particular("मासिक पानी महशुल")), discount = AddHead(browser, 4, "", Particular("छुट")),
+            fine = AddHead(browser, 3, "", Particular("हर्जाना")), advance = AddHead(browser, 2, "", Particular("अग्रिम जम्मा")), cash = AddHead(browser, 1, "नगद " + tag);
         var page = browser.Get(Reports + "CashCollectionReport.aspx");
-        Receipt(program.SeedCustomer("भौचर " + tag), Today(page), 275, particular);
-        var report = browser.Post(page, "ShowReportButton", values: Values(("ReportTypeComboBox", "1"), ("FiscalYearsComboBox", "1")));
+        int first = Receipt(program.SeedCustomer("छिटो " + tag), Today(page), 330, discount: 20);
+        int last = Receipt(program.SeedCustomer("ढिलो " + tag), Today(page), 440, fine: 40);
+        page = browser.Post(page, "ReportTypeComboBox", "select", Values(("ReportTypeComboBox", "4")));
+        var report = browser.Post(page, "ShowReportButton", values: Values(("ReportTypeComboBox", "4"), ("FiscalYearsComboBox", "1"),
+            ("ReceiptNumberFrom", first.ToString()), ("ReceiptNumberTo", last.ToString())));
 
-        var opened = browser.Post(report, "VoucherEntryButton");
-        Assert.Contains("VoucherAddModify.aspx", opened.Script);
-        Assert.Contains("ReceiptAuto", opened.Script);
+        Assert.Contains("VType: 'ReceiptAuto'", browser.Post(report, "VoucherEntryButton").Script);
         var voucher = browser.Get("/Sites/Accounts/Vouchers/VoucherAddModify.aspx?formType=AddForm&VType=ReceiptAuto");
+        var values = Values(("FiscalYearComboBox", "1"), ("DrCrComboBox", "1"));
+        voucher = browser.Post(voucher, "DrCrComboBox", "select", values);
+        values["MasterAccountHeadComboBox"] = "1";
+        voucher = browser.Post(voucher, "MasterAccountHeadComboBox", "select", values);
+        values["AccountHeadComboBox"] = cash.ToString();
+        voucher = browser.Post(voucher, "AccountHeadComboBox", "select", values);
+        values["AmountField"] = "770";
+        voucher = browser.Post(voucher, "__DirectMethod", "AddToTable", values, new object[0]);
+        var saved = browser.Post(voucher, "AddNewButton", values: Values(("FiscalYearComboBox", "1"), ("NarrationTextArea", "संकलन " + tag)));
 
-        Assert.Equal(System.Net.HttpStatusCode.OK, voucher.Status);
-        Assert.Equal(275.0, Convert.ToDouble(program.Scalar("SELECT CreditAmount FROM TempJournalVoucherDetails WHERE UserSessionId='1' AND AccountHeadId=@H;", ("@H", head))));
+        Assert.Contains("VoucherPrintPreview.aspx?JVId=", saved.Url.ToString());
+        int id = Convert.ToInt32(program.Scalar("SELECT JournalVoucherId FROM JournalVouchers WHERE Narration=@N;", ("@N", "संकलन " + tag)));
+        decimal Line(int head, string column) => Convert.ToDecimal(program.Scalar(
+            $"SELECT ISNULL(SUM({column}), 0) FROM JournalVoucherDetails WHERE JournalVoucherId=@Id AND AccountHeadId=@H;", ("@Id", id), ("@H", head)));
+        Assert.Equal(750m, Line(bill, "CreditAmount"));
+        Assert.Equal(40m, Line(fine, "CreditAmount"));
+        Assert.Equal(20m, Line(discount, "DebitAmount"));
+        Assert.Equal(0m, Line(advance, "CreditAmount"));
+        Assert.Equal(770m, Line(cash, "DebitAmount"));
+        Assert.Equal(0, program.Scalar("SELECT COUNT(*) FROM JournalVoucherDetails WHERE JournalVoucherId=@Id AND SupplierId IS NOT NULL;", ("@Id", id)));
     }
 
     [Fact]

@@ -284,6 +284,33 @@ public class CustomersTests(ProgramFixture program)
     }
 
     [Fact]
+    public void OtherRepairIsSavedListedPrintedAndCompleted()
+    {
+        string work = "पम्प हाउस मर्मत " + Unique();
+        const string List = "/Sites/CustomersInfo/TapRepairs/OtherRepairsList.aspx", Form = "/Sites/CustomersInfo/TapRepairs/OtherRepairAddModify.aspx";
+        var browser = program.SignIn();
+        Assert.Contains("OtherRepairAddModify.aspx', params: { formType: 'AddForm'}", browser.Post(browser.Get(List), "__DirectMethod", "AddNew", extraParams: new object[0]).Script);
+
+        var saved = browser.Post(browser.Get(Form + "?formType=AddForm"), "__DirectMethod", "Save",
+            new Dictionary<string, string> { ["FiscalYearsComboBox"] = "1", ["RemarksTextArea"] = work }, new object[0]);
+        Assert.Contains("मर्मत विवरण थपीएको छ", saved.Script);
+        int id = Convert.ToInt32(program.Scalar("SELECT TapRepairId FROM TapRepairs WHERE RepairDescription=@W AND CustomerId IS NULL AND IsCompleted=0;", ("@W", work)));
+        Assert.Contains($"TRID: '{id}', FT: 'TR'", saved.Script);
+        Assert.Contains(work, browser.Get(List).Html);
+        var print = browser.Get($"/Sites/Reports/PrintWindow.aspx?TRID={id}&FT=TR");
+        Assert.Equal("TapRepairForm", print.Document.QuerySelector("h2.rv-name").TextContent);
+        Assert.Contains(work, print.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent);
+
+        var edit = browser.Get($"{Form}?formType=EditForm&selectedId={id}");
+        Assert.Equal(work, edit.Value("RemarksTextArea"));
+        browser.Post(edit, "__DirectMethod", "Save", new Dictionary<string, string>
+        {
+            ["IsCompletedCheckBox"] = "on", ["RepairYear"] = "2083", ["RepairMonth"] = "8", ["RepairDay"] = "21",
+        }, new object[0]);
+        Assert.Equal("2083/08/21", program.Scalar("SELECT RepairDateBS FROM TapRepairs WHERE TapRepairId=@Id AND IsCompleted=1;", ("@Id", id)));
+    }
+
+    [Fact]
     public void ProfileOpensWithAnEmptyLedger()
     {
         var browser = program.SignIn();

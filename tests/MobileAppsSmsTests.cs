@@ -88,7 +88,6 @@ public class MobileAppsSmsTests(ProgramFixture program)
     public void NoticeIsPublishedWithAPushMessageToTheAppTopic()
     {
         string title = "सुचना " + Unique();
-        program.Execute("UPDATE OrganizationInfo SET FirebaseNoticeTopics=N'SampleWater';");
         var browser = program.SignIn();
         Assert.Contains("/Sites/MobileApps/NewsEventAddModify.aspx",
             browser.Post(browser.Get("/Sites/MobileApps/NewsEventsList.aspx"), "__DirectMethod", "AddNew", extraParams: new object[0]).Script);
@@ -101,7 +100,7 @@ public class MobileAppsSmsTests(ProgramFixture program)
 
         Assert.Contains("नयाँ सुचना थपिएको छ", added.Script);
         Assert.Equal(true, program.Scalar("SELECT IsActive FROM Notices WHERE Title=@Title AND NoticeDate='2083/08/27';", ("@Title", title)));
-        Assert.Contains($"to=/topics/samplewater title={title} body=पानी बन्द रहने -> 200",
+        Assert.Contains($"to=/topics/notices title={title} body=पानी बन्द रहने -> 200",
             File.ReadAllText(Path.Combine(program.DataDir, "push-messages.log")));
     }
 
@@ -182,6 +181,33 @@ public class MobileAppsSmsTests(ProgramFixture program)
         Assert.Contains("Total SMS Send: 1", sent.Script);
         Assert.Contains("Total Invalid Numbers: 1", sent.Script);
         Assert.Equal("9841000004", program.Scalar("SELECT PhoneNumber FROM SMSHistory WHERE Message=@Text;", ("@Text", text)));
+    }
+
+    [Fact]
+    public void CustomersWithBillsUnpaidForNDaysAreListedAndMessaged()
+    {
+        string text = "Bill reminder " + Unique();
+        string Reading(int daysAgo, int paymentStatus)
+        {
+            string mobile = "9841" + Unique();
+            int customer = program.SeedCustomer("ग्राहक " + mobile, "MobileNumber=@M", ("@M", mobile));
+            program.Execute(@"INSERT INTO MeterReadingEntries(MeterReadingDateAD, MeterReadingDateBS, FiscalYearId, MonthId, CustomerId, PaymentStatus)
+                SELECT DATEADD(DAY, -@D, CONVERT(date, GETDATE())), N'2082/01/01', 1, 1, @C, @S;", ("@D", daysAgo), ("@C", customer), ("@S", paymentStatus));
+            return mobile;
+        }
+        string overdue = Reading(500, 0), paid = Reading(500, 1), recent = Reading(10, 0);
+        var browser = program.SignIn();
+        ConfigureGateway(browser);
+        var page = browser.Get("/Sites/SMS/BulkSMSCustomer.aspx");
+
+        var listed = browser.Post(page, "ListButton", values: new Dictionary<string, string> { ["SMSTypeComboBox"] = "2", ["InputNumberField"] = "400" });
+        Assert.Contains(overdue, listed.Text);
+        Assert.DoesNotContain(paid, listed.Text);
+        Assert.DoesNotContain(recent, listed.Text);
+        var sent = browser.Post(listed, "SendSMSButton", values: new Dictionary<string, string> { ["MessageTextArea"] = text });
+
+        Assert.Contains("Total SMS Send: 1", sent.Script);
+        Assert.Equal(overdue, program.Scalar("SELECT PhoneNumber FROM SMSHistory WHERE Message=@Text;", ("@Text", text)));
     }
 
     [Fact]

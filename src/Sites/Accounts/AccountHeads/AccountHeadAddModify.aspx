@@ -10,6 +10,8 @@
     <ext:ResourceManager ID="ResourceManager1" runat="server" />
     <asp:SqlDataSource ID="PayrollParticularsSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
         SelectCommand="SELECT ParticularsId, ParticularsName FROM PayrollSettings ORDER BY ParticularsId;" />
+    <asp:SqlDataSource ID="TariffNameSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
+        SelectCommand="SELECT OtherTariffSettingId, TariffName FROM OtherTariffSettings ORDER BY OtherTariffSettingId;" />
     <script src="/Resources/Scripts/IxtaBex.js"></script>
     <asp:SqlDataSource ID="ParentAccountHeadsSqlDataSource" runat="server" ConnectionString="<%$ ConnectionStrings:IxtaBexConnectionString %>"
         SelectCommand="SELECT * FROM AccountHeads WHERE IsActive=1 ORDER BY AccountHeadName;">
@@ -61,7 +63,10 @@
                         </Items>
                         <DirectEvents><Select OnEvent="AccountMappingComboBox_Select" /></DirectEvents>
                     </ext:ComboBox>
-                    <ext:ComboBox ID="TariffNameComboBox" runat="server" FieldLabel="आम्दानी शिर्षक" Hidden="true" Width="350">
+                    <ext:ComboBox ID="TariffNameComboBox" runat="server" FieldLabel="आम्दानी शिर्षक" Hidden="true" Width="350" DisplayField="TariffName" ValueField="OtherTariffSettingId">
+                        <Store>
+                            <ext:Store ID="TariffNameStore" runat="server" DataSourceID="TariffNameSqlDataSource" />
+                        </Store>
                         <DirectEvents><Select OnEvent="TariffNameComboBox_Select" /></DirectEvents>
                     </ext:ComboBox>
                     <ext:ComboBox ID="PayrollParticularsComboBox" runat="server" FieldLabel="तलबी शिर्षक" Hidden="true" Width="350" DisplayField="ParticularsName" ValueField="ParticularsId">

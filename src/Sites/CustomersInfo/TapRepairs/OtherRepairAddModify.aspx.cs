@@ -130,6 +130,9 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                         objSqlCommand.Parameters.AddWithValue("@RepairDescription", RemarksTextArea.Text.Trim());
                         objSqlCommand.Parameters.AddWithValue("@RepairByUserId", 1);
                         objSqlCommand.Parameters.AddWithValue("@IsCompleted", IsCompletedCheckBox.Value);
+                        objSqlCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
+                        objSqlCommand.Parameters.AddWithValue("@ComplainTypeId", DBNull.Value);
+                        objSqlCommand.Parameters.AddWithValue("@RepairByStaffId", DBNull.Value);
 
                         string thirdPartyRepairId;
                         try
@@ -191,6 +194,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthId", DataExtractionClass.GetNepaliMonthId(NepaliDateBSMonth.Text.Trim()));
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthSN", NepaliDateBSMonth.Text.Trim());
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
 
                                                                     try
                                                                     {
@@ -308,6 +312,9 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                         objSqlCommand.Parameters.AddWithValue("@RepairDescription", RemarksTextArea.Text.Trim());
                         objSqlCommand.Parameters.AddWithValue("@IsCompleted", IsCompletedCheckBox.Value);
                         objSqlCommand.Parameters.AddWithValue("@TapRepairId", SelectedId.Value.ToString());
+                        objSqlCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
+                        objSqlCommand.Parameters.AddWithValue("@ComplainTypeId", DBNull.Value);
+                        objSqlCommand.Parameters.AddWithValue("@RepairByStaffId", DBNull.Value);
 
                         try
                         {
@@ -370,6 +377,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthId", DataExtractionClass.GetNepaliMonthId(NepaliDateBSMonth.Text.Trim()));
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthSN", NepaliDateBSMonth.Text.Trim());
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
 
                                                                     try
                                                                     {

@@ -65,6 +65,7 @@
                             <Columns>
                                 <ext:RowNumbererColumn />
                                 <ext:Column DataIndex="ComplainDateBS" Header="उजुरी मिति" Width="85" />
+                                <ext:Column DataIndex="RepairDescription" Header="मर्मत विवरण" Width="200" />
                                 <ext:Column DataIndex="CustomerCode" Header="ग्राहक कोड" Width="70" />
                                 <ext:Column DataIndex="CustomerName" Header="ग्राहकको नाम" Width="160" />
                                 <ext:Column DataIndex="Address" Header="ठेगाना" Width="160" />

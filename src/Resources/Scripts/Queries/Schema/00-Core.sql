@@ -43,8 +43,8 @@ CREATE TABLE OrganizationInfo
     [IsReadingPostByLockdownMethod] bit NOT NULL DEFAULT (0),
     [OnlineBackupStatus] bit NOT NULL DEFAULT (0),
     [AvgCalculationMonths] int NOT NULL DEFAULT (3),
-    [ApiURL] nvarchar(255) NOT NULL DEFAULT (N''),
-    [FirebaseNoticeTopics] nvarchar(255) NOT NULL DEFAULT (N''),
+    [ApiURL] nvarchar(255) NOT NULL DEFAULT (N''), -- the meter-reading API (seeded: its stand-in at ./start's port)
+    [FirebaseNoticeTopics] nvarchar(255) NOT NULL DEFAULT (N''), -- the push topic of the notices
     CONSTRAINT PK_OrganizationInfo PRIMARY KEY (OrganizationInfoId)
 );
 GO
@@ -256,7 +256,7 @@ INSERT INTO OrganizationInfo (OrganizationInfoId, OrganizationName, Organization
 VALUES (1, N'नमुना खानेपानी तथा सरसफाई उपभोक्ता संस्था', N'Sample Water Supply And Sanitation Users Committee',
     N'नमुना नगरपालिका-१, काठमाडौं', N'Sample Municipality-1, Kathmandu', N'SWSUC', N'स्वच्छ खानेपानी, स्वस्थ जीवन',
     N'2060', N'101', N'300000001', N'01-4000000', N'01-4000000', N'', N'info@example.org', N'www.example.org', NULL,
-    N'', N'', N'', N'NP', 0, 0, 0, 3, N'', N'');
+    N'', N'', N'', N'NP', 0, 0, 0, 3, N'http://127.0.0.1:8090', N'notices');
 SET IDENTITY_INSERT OrganizationInfo OFF;
 GO
 

@@ -202,3 +202,11 @@ INSERT INTO MasterAccountHeads (MasterAccountHeadId, MasterAccountName, MasterAc
 INSERT INTO MasterAccountHeads (MasterAccountHeadId, MasterAccountName, MasterAccountNameEnglish) VALUES (3, N'आम्दानी', N'Income');
 INSERT INTO MasterAccountHeads (MasterAccountHeadId, MasterAccountName, MasterAccountNameEnglish) VALUES (4, N'खर्च', N'Expense');
 GO
+
+-- The root head of each master head (AccountHeadId = MasterAccountHeadId): the head form lists as
+-- parents the heads whose parent is that number, and a new fiscal year puts its capital fund under 2.
+SET IDENTITY_INSERT AccountHeads ON;
+INSERT INTO AccountHeads (AccountHeadId, MasterAccountHeadId, ParentAccountHeadId, AccountHeadName, AccountHeadNameEnglish, IsActive, IsSystem)
+SELECT MasterAccountHeadId, MasterAccountHeadId, NULL, MasterAccountName, MasterAccountNameEnglish, 1, 1 FROM MasterAccountHeads;
+SET IDENTITY_INSERT AccountHeads OFF;
+GO

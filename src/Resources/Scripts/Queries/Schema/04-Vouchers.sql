@@ -4,7 +4,8 @@
 
 -- Lines of the voucher being entered or modified. The amounts are float: the code inserts and
 -- updates them as text. Modify copies saved lines (JournalVoucherDetailId <> 0) and flags removed
--- ones; a new line has JournalVoucherDetailId 0. SupplierId 0 (or '') means none.
+-- ones; a new line has JournalVoucherDetailId 0. SupplierId 0 (or '') means none; the receipt
+-- voucher's lines leave it to this default.
 CREATE TABLE TempJournalVoucherDetails
 (
     [Id] int IDENTITY(1,1) NOT NULL,
@@ -17,7 +18,7 @@ CREATE TABLE TempJournalVoucherDetails
     [DebitAmount] float NOT NULL DEFAULT (0),
     [CreditAmount] float NOT NULL DEFAULT (0),
     [StatementReference] nvarchar(255) NULL,
-    [SupplierId] int NULL,
+    [SupplierId] int NULL DEFAULT (0),
     [SupplierName] nvarchar(255) NULL,
     [IsTDSCalculated] bit NOT NULL DEFAULT (0),
     [IsRecordRemoved] bit NOT NULL DEFAULT (0),

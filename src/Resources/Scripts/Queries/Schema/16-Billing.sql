@@ -46,7 +46,8 @@ FROM UnitTariffSettings u
 GO
 
 -- Other charges (particulars). Ids 1-4 are fixed: 1 monthly water bill, 2 advance deposit,
--- 3 old outstanding, 4 meter-reading related charge.
+-- 3 old outstanding, 4 meter-reading related charge. The receipt voucher also reads the discount
+-- and fine particulars by name.
 CREATE TABLE OtherTariffSettings
 (
     [OtherTariffSettingId] int IDENTITY(1,1) NOT NULL,
@@ -172,6 +173,15 @@ FROM MeterReadingEntries m
     LEFT JOIN TapStatus ts ON ts.TapStatusId = m.TapStatusId
     LEFT JOIN Users u ON u.UserId = m.MeterReaderId
     LEFT JOIN MeterReadingRemarks r ON r.RemarksId = m.RemarksId;
+GO
+
+-- Each reading's payment status and date with the customer's mobile number, as the bulk SMS to
+-- customers overdue by N days reads it (IXVOTIA.DBO.PaymentDueView).
+CREATE VIEW PaymentDueView
+AS
+SELECT m.MeterReadingEntryId, m.CustomerId, c.MobileNumber AS ContactNumber, m.PaymentStatus, m.MeterReadingDateAD AS MeterReadingDate
+FROM MeterReadingEntries m
+    INNER JOIN CustomersInfo c ON c.CustomerId = m.CustomerId;
 GO
 
 -- Check-in/out logs of the readers' app (LogMode 1 in, 2 out; CustomerNumber = readings so far).
@@ -633,8 +643,10 @@ GO
 
 INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'मासिक पानी महशुल', 0, 0);
 INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'अग्रिम जम्मा', 0, 0);
-INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'पुरानो बक्यौता', 0, 0);
+INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'बक्यौता', 0, 0);
 INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'मिटर भाडा', 0, 0);
+INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'छुट', 0, 0);
+INSERT INTO OtherTariffSettings (TariffName, Rate, IsMonthlyRecurring) VALUES (N'हर्जाना', 0, 0);
 GO
 
 INSERT INTO Reports (ReportName, ReportPath) VALUES (N'ReadingBill', N'Sites/Reports/Billing/ReadingBill.rdlc');
