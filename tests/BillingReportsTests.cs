@@ -193,14 +193,7 @@ public class BillingReportsTests(ProgramFixture program)
 
         Assert.Contains("VType: 'ReceiptAuto'", browser.Post(report, "VoucherEntryButton").Script);
         var voucher = browser.Get("/Sites/Accounts/Vouchers/VoucherAddModify.aspx?formType=AddForm&VType=ReceiptAuto");
-        var values = Values(("FiscalYearComboBox", "1"), ("DrCrComboBox", "1"));
-        voucher = browser.Post(voucher, "DrCrComboBox", "select", values);
-        values["MasterAccountHeadComboBox"] = "1";
-        voucher = browser.Post(voucher, "MasterAccountHeadComboBox", "select", values);
-        values["AccountHeadComboBox"] = cash.ToString();
-        voucher = browser.Post(voucher, "AccountHeadComboBox", "select", values);
-        values["AmountField"] = "770";
-        voucher = browser.Post(voucher, "__DirectMethod", "AddToTable", values, new object[0]);
+        voucher = VouchersTests.Line(browser, voucher, 1, 1, cash, "770");
         var saved = browser.Post(voucher, "AddNewButton", values: Values(("FiscalYearComboBox", "1"), ("NarrationTextArea", "संकलन " + tag)));
 
         Assert.Contains("VoucherPrintPreview.aspx?JVId=", saved.Url.ToString());

@@ -221,7 +221,7 @@ public class VouchersTests(ProgramFixture program)
 
     // One line as the user adds it: debit (1) or credit (2), master head, head (its balance and
     // budget load), then Add; without an amount the difference filled in on the Dr/Cr pick stays.
-    private static Page Line(Browser browser, Page page, int drCr, int master, int head, string amount = null, Dictionary<string, string> more = null)
+    internal static Page Line(Browser browser, Page page, int drCr, int master, int head, string amount = null, Dictionary<string, string> more = null)
     {
         var values = new Dictionary<string, string> { ["FiscalYearComboBox"] = "1", ["DrCrComboBox"] = drCr.ToString() };
         page = browser.Post(page, "DrCrComboBox", "select", values);
