@@ -511,7 +511,7 @@ namespace IxtaBex.Sites.Accounts.AccountHeads
                         if (rowCount > 0)           //atleast one row
                         {
                             masterAccountHeadId = Convert.ToInt32(dt.Rows[0]["MasterAccountHeadId"].ToString());
-                            parentAccountHeadId = Convert.ToInt32(dt.Rows[0]["ParentAccountHeadId"]);
+                            parentAccountHeadId = dt.Rows[0]["ParentAccountHeadId"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[0]["ParentAccountHeadId"]);
                             AccountHeadNameTextField.Text = dt.Rows[0]["AccountHeadName"].ToString();
                             AccountHeadNameEnglishTextField.Text = dt.Rows[0]["AccountHeadNameEnglish"].ToString();
                             OpeningBalanceField.Text = dt.Rows[0]["OpeningBalance"].ToString();
