@@ -312,7 +312,7 @@ namespace IxtaBex.Sites.Accounts
         /// </summary>
         protected void PrepareBalanceSheet(string selectedFiscalYear, string englishDateFrom, string englishDateTo)
         {
-            DatabaseOperationClass.ClearTempTable("TempBalanceSheet");
+            DatabaseOperationClass.ClearTempTable("TempBalanceSheet", LoggedUserIdHiddenField.Value.ToString());
             string errorMsg = string.Empty;
 
             string strAccountHeadId, strAccountHeadName, strMasterAccountHeadId, strMasterAccountHeadName,
