@@ -247,7 +247,7 @@ namespace IxtaBex.Sites.Accounts
         protected void SingleBalanceSheet(int showEnglishReport)
         {
             // Clear Data from temporary table
-            DatabaseOperationClass.ClearTempTable("TempBalanceSheet");
+            DatabaseOperationClass.ClearTempTable("TempBalanceSheet", LoggedUserIdHiddenField.Value.ToString());
 
             // Get the selected fiscal year value 
             int selectedFiscalYear;
@@ -319,7 +319,7 @@ namespace IxtaBex.Sites.Accounts
         protected void JointBalanceSheet(int showEnglishReport)
         {
             // Clear Data from temporary table
-            DatabaseOperationClass.ClearTempTable("TempJointBalanceSheet");
+            DatabaseOperationClass.ClearTempTable("TempJointBalanceSheet", LoggedUserIdHiddenField.Value.ToString());
 
             // Get the selected fiscal year value 
             string selectedFiscalYearId = Convert.ToString(FiscalYearComboBox.SelectedItem.Value);
@@ -1142,8 +1142,12 @@ namespace IxtaBex.Sites.Accounts
                 }
             }
 
-            // For Current Year with Operating Position other than Break Even Point
-            if (currentResultAmount != 0)
+            // For Previous Year 
+            previousTotalDebitAmount = Convert.ToDouble(DataExtractionClass.GetTotalSumFromTable("DebitAmount", "IncomeStatementView", String.Format("FiscalYearId='{0}'", previousFiscalYearFilterId)));
+            previousTotalCreditAmount = Convert.ToDouble(DataExtractionClass.GetTotalSumFromTable("CreditAmount", "IncomeStatementView", String.Format("FiscalYearId='{0}'", previousFiscalYearFilterId)));
+
+            // For Current Year or Previous Year with Operating Position other than Break Even Point
+            if (currentResultAmount != 0 || previousTotalCreditAmount != previousTotalDebitAmount)
             {
                 // Check the account for the operating position result
                 capitalAccountId = DataExtractionClass.GetCapitalAccountId();
@@ -1157,7 +1161,7 @@ namespace IxtaBex.Sites.Accounts
                 }
 
                 // Current-year operating row: TempId 2, AccountHeadId "0", master head "2". It is
-                // inserted before the previous-year result is known, and that result is later
+                // inserted with zero Previous amounts, and the previous-year result is later
                 // written onto this same row by the UPDATE on TempId 2.
                 sqlQuery = @"INSERT INTO TempJointBalanceSheet(TempId, UserSessionId, ValueDateAD, CurrentFiscalYearId, 
                             CurrentFiscalYearName, PreviousFiscalYearId, PreviousFiscalYearName, MasterAccountHeadId, 
@@ -1223,10 +1227,6 @@ namespace IxtaBex.Sites.Accounts
                 }
             }
             
-            // For Previous Year 
-            previousTotalDebitAmount = Convert.ToDouble(DataExtractionClass.GetTotalSumFromTable("DebitAmount", "IncomeStatementView", String.Format("FiscalYearId='{0}'", previousFiscalYearFilterId)));
-            previousTotalCreditAmount = Convert.ToDouble(DataExtractionClass.GetTotalSumFromTable("CreditAmount", "IncomeStatementView", String.Format("FiscalYearId='{0}'", previousFiscalYearFilterId)));
-
             // Same sign rule as the current year: credits minus debits over the whole previous
             // year. A positive result is a surplus, a negative one a deficit, and 0 is break-even
             // and leaves the TempId 2 row untouched.
@@ -1522,12 +1522,13 @@ namespace IxtaBex.Sites.Accounts
                             PreviousFiscalYearName=@PreviousFiscalYearName, AccountHeadName=@AccountHeadName, 
                             PreviousDebitAmount=@PreviousDebitAmount, PreviousCreditAmount=@PreviousCreditAmount, 
                             PreviousTotalAmount=@PreviousTotalAmount, PreviousNetAmount=@PreviousNetAmount
-                        WHERE TempId=2;";
+                        WHERE TempId=2 AND UserSessionId=@UserSessionId;";
                 // The previous-year result gets no row of its own. It is written onto the TempId 2
                 // row, which neither account pass ever uses, and which the block above inserts
-                // only when the current-year result is nonzero.
+                // when either year's result is nonzero.
                 using (SqlCommand sqlCommand = new SqlCommand(sqlQuery))
                 {
+                    sqlCommand.Parameters.AddWithValue("@UserSessionId", LoggedUserIdHiddenField.Value.ToString());
                     sqlCommand.Parameters.AddWithValue("@PreviousFiscalYearId", previousFiscalYearId);
                     sqlCommand.Parameters.AddWithValue("@PreviousFiscalYearName", previousFiscalYearName);
                     // The label joins both years' positions, for example "Surplus/Deficit" when
