@@ -59,9 +59,9 @@ namespace IxtaBex.Sites.Accounts.Budgets
             } // End of if
 
             double transferAmount = Convert.ToDouble(AmountField.Text);
-            double allocatedAmount = Convert.ToDouble(AccountHeadFromAmountHiddenField.Value);
+            double allocatedAmount = GetBudgetAmount(AccountHeadFromComboBox.SelectedItem.Value);
 
-            if (transferAmount > allocatedAmount)
+            if (transferAmount < 0 || transferAmount > allocatedAmount)
             {
                 MessageBoxClass.ShowWarningMessage(
                     "कृपया रकमान्तर गर्ने रकम विनियोजीत रकम भन्दा कम हाल्नुहोस् ।",
