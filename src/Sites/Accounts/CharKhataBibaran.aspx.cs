@@ -54,6 +54,8 @@ namespace IxtaBex.Sites.Accounts
         protected System.Web.UI.WebControls.SqlDataSource SqlDataSource2;
         protected System.Web.UI.WebControls.SqlDataSource SqlDataSource3;
 
+        private bool prepareReportFailed;
+
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!IsPostBack)
@@ -194,6 +196,11 @@ namespace IxtaBex.Sites.Accounts
             PrepareReport(FiscalYearComboBox.SelectedItem.Value, DateADFrom, DateADTo,
                                 MasterAccountHeadComboBox.SelectedItem.Value);
 
+            if (prepareReportFailed)
+            {
+                return;
+            }
+
             // Pass the data to the report viewer
             string StrNepaliDateFrom, StrNepaliDateTo;
 
@@ -222,6 +229,8 @@ namespace IxtaBex.Sites.Accounts
         {
             string SqlStatement;
             double DebitAmount, CreditAmount, Amount;
+
+            prepareReportFailed = false;
 
             // Retrieve data using select query
             string MasterAccountName, FiscalYearName, ValueDateAD, ValueDateBS, VoucherNumber, Narration, AccountHeadName, DrCrId;
@@ -329,15 +338,22 @@ namespace IxtaBex.Sites.Accounts
                                 cmdInsert.Parameters.AddWithValue("@Amount", Amount);
 
                                 // If an insert fails, rows already inserted stay in the temp
-                                // table. Returning here leaves only PrepareReport, so the caller
-                                // still redirects and reports a partial ledger.
+                                // table. Returning here marks the preparation as failed, so the
+                                // caller stops before the redirect.
                                 try
                                 {
-                                    DatabaseOperationClass.ExecuteNonQuery(cmdInsert);
+                                    string status = DatabaseOperationClass.ExecuteNonQuery(cmdInsert);
+                                    if (status != "1")
+                                    {
+                                        MessageBoxClass.ShowUserFriendlyErrorMessage(status, false, "");
+                                        prepareReportFailed = true;
+                                        return;
+                                    }
                                 }
                                 catch (SqlException ex)
                                 {
                                     MessageBoxClass.ShowErrorMessage(ex.Message, false, "NP");
+                                    prepareReportFailed = true;
                                     return;
                                 }
                             }
