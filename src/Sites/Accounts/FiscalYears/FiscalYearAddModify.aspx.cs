@@ -337,6 +337,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                         if (dt.Rows.Count > 0)
                         {
                             FiscalYearNameTextField.Text = dt.Rows[0]["FiscalYearName"].ToString();
+                            IsActiveCheckBox.Checked = Convert.ToBoolean(dt.Rows[0]["IsActive"]);
                             strStartDate = dt.Rows[0]["StartDateNep"].ToString();
                             strEndDate = dt.Rows[0]["EndDateNep"].ToString();
 
