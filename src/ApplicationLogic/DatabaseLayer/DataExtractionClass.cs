@@ -803,11 +803,12 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             }
         }
 
-        public static double GetSurplusDeficitAmount()
+        public static double GetSurplusDeficitAmount(string userSessionId)
         {
-            const string commandText = "SELECT TotalAmount FROM TempBalanceSheet WHERE TempId='2';";
+            const string commandText = "SELECT TotalAmount FROM TempBalanceSheet WHERE TempId='2' AND UserSessionId=@UserSessionId;";
             using (var cmd = new SqlCommand(commandText))
             {
+                cmd.Parameters.AddWithValue("@UserSessionId", userSessionId);
                 try
                 {
                      var result = Convert.ToDouble(DatabaseOperationClass.GetScalarValue(cmd));

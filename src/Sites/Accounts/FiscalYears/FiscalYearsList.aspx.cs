@@ -63,11 +63,11 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
         }
         public void FiscalClosingButton_Click(object sender, DirectEventArgs e)
         {
-            if (Convert.ToString(StatusHiddenField.Value) == "true")
+            if (Convert.ToString(StatusHiddenField.Value) == "true" || Convert.ToString(SelectedDataIdHiddenField.Value) == Convert.ToString(DataExtractionClass.GetCurrentFiscalYearId()))
             {
                 MessageBoxClass.ShowWarningMessage("सक्रिय आ.व. लाई बन्द गर्न मिल्दैन!", false, "");
             }
-            else if (Convert.ToString(FiscalCloseStatusHiddenField.Value) == "true")
+            else if (Convert.ToString(FiscalCloseStatusHiddenField.Value) == "true" || DataExtractionClass.IsFiscalYearClosed(Convert.ToString(SelectedDataIdHiddenField.Value)))
             {
                 MessageBoxClass.ShowWarningMessage("यो आ.व. हिसाब खाता पहिलेनै बन्द भईसकेको छ!", false, "");
             }
@@ -93,7 +93,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                 #region Backup of the database before closing fiscal year
                 //Backup of the database before closing fiscal year
                 BackupDatabase();
-                DatabaseOperationClass.ClearTempTable("TempBalanceSheet");
+                DatabaseOperationClass.ClearTempTable("TempBalanceSheet", Session["UserId"].ToString());
                 //Prepare balance sheet, run here method which stores data on TempBalanceSheet table
                 PrepareBalanceSheet(fiscalYearId);
                 //get fiscal year id which is active
@@ -107,11 +107,11 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
         }
         protected void StoreClosingButton_Click(object sender, DirectEventArgs e)
         {
-            if (Convert.ToString(StatusHiddenField.Value) == "true")
+            if (Convert.ToString(StatusHiddenField.Value) == "true" || Convert.ToString(SelectedDataIdHiddenField.Value) == Convert.ToString(DataExtractionClass.GetCurrentFiscalYearId()))
             {
                 MessageBoxClass.ShowWarningMessage("सक्रिय आ.व. लाई बन्द गर्न मिल्दैन!", false, "");
             }
-            else if (Convert.ToString(StoreCloseStatusHF.Value) == "true")
+            else if (Convert.ToString(StoreCloseStatusHF.Value) == "true" || DataExtractionClass.IsStoreFiscalYearClosed(Convert.ToString(SelectedDataIdHiddenField.Value)))
             {
                 MessageBoxClass.ShowWarningMessage("यो आ.व. हिसाब खाता पहिलेनै बन्द भईसकेको छ!", false, "");
             }
@@ -647,7 +647,8 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
             double balanceSheetPreviousYearTotalAmount, balanceSheetCurrentYearOpeningBalance;
             string balanceSheetPreviousYearAccountHeadId, balanceSheetPreviousYearAccountHeadName, balanceSheetPreviousYearDrCrId, balanceSheetPreviousYearMasterAccountHeadId, balanceSheetPreviousYearMasterAccountName,
                     balanceSheetPreviousYearParentAccountHeadId, balanceSheetPreviousYearParentAccountName;
-            double surplusDeficitAmount = DataExtractionClass.GetSurplusDeficitAmount();
+            double surplusDeficitAmount = DataExtractionClass.GetSurplusDeficitAmount(Session["UserId"].ToString());
+            bool capitalFundIncluded = false;
             //SqlConnection and Transaction Configuration
             string connectionString = ConfigurationManager.ConnectionStrings["IxtaBexConnectionString"].ConnectionString;
             #endregion
@@ -678,12 +679,13 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                     #region Insert values into account heads opening table
                     sqlCommandText = @"SELECT * FROM TempBalanceSheet WHERE 
                                 (MasterAccountHeadId='1' OR MasterAccountHeadId='2') AND 
-                                AccountHeadId <> '' AND FiscalYearId=@FiscalYearId 
+                                AccountHeadId <> '' AND FiscalYearId=@FiscalYearId AND UserSessionId=@UserSessionId 
                             ORDER BY MasterAccountHeadId;";
                     using (SqlCommand sqlCommand = new SqlCommand(sqlCommandText, sqlCon, sqlTransaction))
                     {
                         //Pass parameter values
                         sqlCommand.Parameters.AddWithValue("@FiscalYearId", previousFiscalYearId);
+                        sqlCommand.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                         using (SqlDataAdapter sqlDataAdapter = new SqlDataAdapter(sqlCommand))
                         {
                             using (DataTable dataTable = new DataTable())
@@ -705,6 +707,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                                         if (balanceSheetPreviousYearAccountHeadName == "पुँजी कोष")
                                         {
                                             balanceSheetCurrentYearOpeningBalance = balanceSheetPreviousYearTotalAmount + surplusDeficitAmount;
+                                            capitalFundIncluded = true;
                                         }
                                         else
                                         {
@@ -728,6 +731,26 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                                                 MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", ex.Number.ToString(), ex.Message), false, "");
                                                 return;
                                             }
+                                        }
+                                    }
+                                }
+                                if (!capitalFundIncluded && surplusDeficitAmount != 0)
+                                {
+                                    sqlCommandText = @"INSERT INTO AccountHeadsOB(FiscalYearId, AccountHeadId, OpeningBalance, DrCrId, EntryDate) SELECT TOP 1 @FiscalYearId, AccountHeadId, @OpeningBalance, 2, @EntryDate FROM AccountHeads WHERE AccountHeadName=N'पुँजी कोष';";
+                                    using (SqlCommand sqlCommandFund = new SqlCommand(sqlCommandText, sqlCon, sqlTransaction))
+                                    {
+                                        sqlCommandFund.Parameters.AddWithValue("@FiscalYearId", currentFiscalYearId);
+                                        sqlCommandFund.Parameters.AddWithValue("@OpeningBalance", surplusDeficitAmount);
+                                        sqlCommandFund.Parameters.AddWithValue("@EntryDate", fiscalYearStartDate);
+                                        try
+                                        {
+                                            sqlCommandFund.ExecuteNonQuery();
+                                        }
+                                        catch (SqlException ex)
+                                        {
+                                            sqlTransaction.Rollback();
+                                            MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", ex.Number.ToString(), ex.Message), false, "");
+                                            return;
                                         }
                                     }
                                 }
