@@ -14,6 +14,8 @@ namespace IxtaBex.Sites.Accounts
 {
     public partial class IndividualFundStatement : BasePageClass
     {
+        private bool reportPrepared;
+
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!IsPostBack)
@@ -119,8 +121,12 @@ namespace IxtaBex.Sites.Accounts
             string formatedDateTo = FormProcessingClass.FormatedDate(NepaliDateBSMonthTo.Text, NepaliDateBSDateTo.Text, NepaliDateBSYearTo.Text);
 
 
-            DatabaseOperationClass.ClearTempTable("TempIndividualFundStatements", LoggedUserIdHiddenField.Value.ToString());
+            DatabaseOperationClass.ClearTempTable("TempIndividualFundStatements", Session["UserId"].ToString());
+            reportPrepared = false;
             PrepareReport(selectedFiscalYear, AccountHeadComboBox.SelectedItem.Value, englishDateFrom, englishDateTo);
+
+            if (!reportPrepared)
+                return;
 
 
             Response.Redirect(string.Format("~/Sites/Accounts/IndividualFundStatement.aspx?RT=1&RN={0}&DF={1}&DT={2}", AccountHeadComboBox.SelectedItem.Text, formatedDateFrom, formatedDateTo));
@@ -255,7 +261,10 @@ namespace IxtaBex.Sites.Accounts
                                 debit = creditAmount;
 
 
-                            result = (openingBalance + debit) / (netLiabilities + netAsset) * (expenseSum - incomeSum);
+                            if (netLiabilities + netAsset == 0)
+                                result = 0;
+                            else
+                                result = (openingBalance + debit) / (netLiabilities + netAsset) * (expenseSum - incomeSum);
 
                             sqlQuery = @"INSERT INTO TempIndividualFundStatements(UserSessionId, FiscalYearName, Particulars, 
                                         OpeningBalance, AddedBalance, NetBalance, AddedInterest) 
@@ -264,7 +273,7 @@ namespace IxtaBex.Sites.Accounts
 
                             using (SqlCommand cmd4 = new SqlCommand(sqlQuery))
                             {
-                                cmd4.Parameters.AddWithValue("@UserSessionId", LoggedUserIdHiddenField.Value.ToString());
+                                cmd4.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                                 cmd4.Parameters.AddWithValue("@FiscalYearName", selectedFiscalYearName);
                                 cmd4.Parameters.AddWithValue("@Particulars", accountHeadName);
                                 cmd4.Parameters.AddWithValue("@OpeningBalance", openingBalance);
@@ -291,6 +300,8 @@ namespace IxtaBex.Sites.Accounts
 
 
                         }//end for loop 
+
+                        reportPrepared = true;
                     }//end if
                     else
                     {
