@@ -52,8 +52,9 @@ namespace IxtaBex.Sites.Accounts
 
             ShowVoucherDetailButton.Disabled = true;
             string sqlCommand = string.Empty;
-            int fiscalYearId = Convert.ToInt32(FiscalYearComboBox.SelectedItem.Value);
-            string fiscalYearName = DataExtractionClass.GetFiscalYearName(fiscalYearId.ToString());
+            int fiscalYearId;
+            int.TryParse(FiscalYearComboBox.SelectedItem.Value, out fiscalYearId);
+            string fiscalYearName = FiscalYearComboBox.SelectedItem.Text == "" ? string.Empty : DataExtractionClass.GetFiscalYearName(fiscalYearId.ToString());
             string connectionString = ConfigurationManager.ConnectionStrings["IxtaBexConnectionString"].ConnectionString;
             string drCrId;
             double amt, balance, oldBalance, debitTotal, creditTotal;
@@ -99,8 +100,8 @@ namespace IxtaBex.Sites.Accounts
 
                             using (SqlTransaction transaction = con.BeginTransaction())
                             {
-                                //To Show Opening Balance
-                                if (HideOpeningBalanceCheckBox.Checked == false)
+                                //To Load Account Details And Show Opening Balance
+                                bool showOpeningBalance = HideOpeningBalanceCheckBox.Checked == false;
                                 {
                                     sqlCommand = "SELECT * FROM AccountHeadOBView WHERE FiscalYearId=@FiscalYearId AND AccountHeadId=@AccountHeadId;";
                                     using (SqlCommand cm = new SqlCommand(sqlCommand, con, transaction))
@@ -130,9 +131,12 @@ namespace IxtaBex.Sites.Accounts
 
                                                     drCrId = dt.Rows[0]["DrCrId"].ToString();
                                                     string ob = dt.Rows[0]["OpeningBalance"].ToString();
-                                                    CumulativeBalanceHiddenField.Value = ob;
+                                                    if (showOpeningBalance)
+                                                    {
+                                                        CumulativeBalanceHiddenField.Value = ob;
+                                                    }
 
-                                                    if (ob != "0.0000")
+                                                    if (showOpeningBalance && ob != "0.0000")
                                                     {
                                                         sqlCommand = "INSERT INTO TempAccountLedgers(UserSessionId, FiscalYearName, AccountHeadId, AccountHeadName, Name, Address, ContactNumber, Remarks, ValueDate, Particulars, VoucherNumber, DrCrId, DebitAmount, CreditAmount, CumulativeBalanceAmount) SELECT @UserSessionId, @FiscalYearName, @AccountHeadId, @AccountHeadName, @Name, @Address, @ContactNumber, @Remarks, @ValueDate, @Particulars, @VoucherNumber, @DrCrId, @DebitAmount, @CreditAmount, @CumulativeBalanceAmount;";
                                                         using (SqlCommand com = new SqlCommand(sqlCommand, con, transaction))
