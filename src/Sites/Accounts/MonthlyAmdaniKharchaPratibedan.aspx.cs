@@ -329,13 +329,13 @@ namespace IxtaBex.Sites.Accounts
                                     double closingAmount;
 
                                     // Closing balance depends on the master head. Take debit 500
-                                    // and credit 200. Masters 1 and 2 give 500 + 200 = 700. Master
+                                    // and credit 200. Masters 1 and 2 give 500 - 200 = 300. Master
                                     // 3 gives 200 - 500 = -300. Any other master gives 500 - 200 =
                                     // 300.
                                     if (masterAccountHeadId == "1" || masterAccountHeadId == "2")
                                     {
                                         //Debit Lai Dhanatmak banaune
-                                        closingAmount = debitAmount + creditAmount;
+                                        closingAmount = debitAmount - creditAmount;
                                     }
                                     else if (masterAccountHeadId == "3")
                                     {
