@@ -120,8 +120,8 @@ public class AccountHeadsBudgetsTests(ProgramFixture program)
         Assert.Contains(name, list.Text);
         var edit = browser.Get($"/Sites/Accounts/Suchidarta/SuchidartaAddModify.aspx?formType=EditForm&selectedId={id}");
         Assert.Equal("2083/05/10", edit.Value("DartaDateTextField"));
-        // The page does not load the row's year; the combo's AfterRender script picks the active one.
-        var saved = browser.Post(edit, "SaveButton", values: new Dictionary<string, string> { ["FiscalYearComboBox"] = "1", ["ContactNameTextField"] = "राम", ["IsActiveCheckbox"] = null });
+        Assert.Equal("1", edit.Value("FiscalYearComboBox"));
+        var saved = browser.Post(edit, "SaveButton", values: new Dictionary<string, string> { ["ContactNameTextField"] = "राम", ["IsActiveCheckbox"] = null });
         Assert.Contains("सुचीदर्ताको विवरण सम्पादन गरीएको छ", saved.Script);
         Assert.Equal(false, program.Scalar("SELECT IsActive FROM SuchidartaInfo WHERE SuchidartaId=@Id AND ContactName=N'राम';", ("@Id", id)));
 

@@ -36,7 +36,7 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
             if (!IsPostBack)
             {
                 // Session["UserId"] must be set, or ToString throws. It is copied to a hidden
-                // field so later direct events can write it as EntryByUserId.
+                // field; later direct events write EntryByUserId from the session.
                 LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
                 string formType = Request["formType"];
                 if (formType == "EditForm")
@@ -104,7 +104,7 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
                 objCommand.Parameters.AddWithValue("@PanVATNumber", PANVatNumber.Text);
                 // IsActive is written only here. The insert does not set it.
                 objCommand.Parameters.AddWithValue("@IsActive", IsActiveCheckbox.Value);
-                objCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());               
+                objCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());               
                 objCommand.Parameters.AddWithValue("@SuchidartaId", Convert.ToInt32(SelectedId.Value));             
                 
                 try
@@ -164,7 +164,7 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
                 objCommand.Parameters.AddWithValue("@URL", URLTextField.Text.Trim().ToLower());
                 objCommand.Parameters.AddWithValue("@Description", DescriptionTextArea.Text.Trim());
                 objCommand.Parameters.AddWithValue("@PanVATNumber", PANVatNumber.Text);                
-                objCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                objCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                
                 try
                 {
@@ -240,6 +240,7 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
                             URLTextField.Text = objTable.Rows[0]["URL"].ToString();
                             DescriptionTextArea.Text = objTable.Rows[0]["Description"].ToString();
                             PANVatNumber.Text = objTable.Rows[0]["PanVATNumber"].ToString();
+                            FiscalYearComboBox.SelectedItem.Value = objTable.Rows[0]["FiscalYearId"].ToString();
                             // Convert.ToBoolean on a string accepts only "True" or "False" (any
                             // case), so a NULL IsActive would throw here.
                             IsActiveCheckbox.Value = Convert.ToBoolean(objTable.Rows[0]["IsActive"].ToString());
