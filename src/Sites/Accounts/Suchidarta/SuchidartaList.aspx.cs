@@ -173,6 +173,11 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
                 data = new DataSet();
                 data.ReadXml(xmlReader);
 
+                if (data.Tables.Count == 0)
+                {
+                    return;
+                }
+
                 int columnCount = 0;
                 // Only the first table of the DataSet is printed, with one PDF column per data
                 // column.
@@ -227,7 +232,8 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
 
                 // The download file name is taken from the grid title.
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + GridPanel1.Title + ".pdf");
-                Response.OutputStream.Write(ms.GetBuffer(), 0, ms.GetBuffer().Length);
+                byte[] pdfBytes = ms.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
 
