@@ -407,7 +407,8 @@ namespace IxtaBex.Sites.Accounts
                 Response.Cache.SetCacheability(HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + FileName + ".pdf");
-                Response.OutputStream.Write(stream.GetBuffer(), 0, stream.GetBuffer().Length);
+                byte[] pdfBytes = stream.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }
