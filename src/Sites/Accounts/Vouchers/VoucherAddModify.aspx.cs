@@ -751,11 +751,12 @@ namespace IxtaBex.Sites.Accounts.Vouchers
             double debitTotal;
             double creditTotal;
             string result = string.Empty;
-            string query = @"DELETE FROM TempJournalVoucherDetails WHERE Id=@Id;";
+            string query = @"DELETE FROM TempJournalVoucherDetails WHERE Id=@Id AND UserSessionId=@UserSessionId;";
 
             using (SqlCommand command = new SqlCommand(query))
             {
                 command.Parameters.AddWithValue("Id", SelectedIdHiddenField.Value);
+                command.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
 
                 try
                 {
@@ -1315,7 +1316,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                         using (DataTable ds = new DataTable())
                         {
                             adapter.Fill(ds);
-                            if (ds.Rows.Count > 0)
+                            if (ds.Rows.Count > 0 && ds.Rows[0]["NetSalary"] != DBNull.Value)
                             {
                                 netSalary = Convert.ToDouble(ds.Rows[0]["NetSalary"]);
                                 specialAllowanceAdd = Convert.ToDouble(ds.Rows[0]["SpecialAllowanceAdd"]);
@@ -1514,7 +1515,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                         using (DataTable ds = new DataTable())
                         {
                             adapter.Fill(ds);
-                            if (ds.Rows.Count > 0)
+                            if (ds.Rows.Count > 0 && ds.Rows[0]["ProvidentFundDeduct"] != DBNull.Value)
                             {
                                 pfDeduct = Convert.ToDouble(ds.Rows[0]["ProvidentFundDeduct"]);
                                 insuranceDeduct = Convert.ToDouble(ds.Rows[0]["InsuranceDeduct"]);
