@@ -122,7 +122,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                                     cmd.Parameters.AddWithValue("@ReceivedAmount", ReceivedAmountNumberField.Text.Trim());
                                     cmd.Parameters.AddWithValue("@FiscalYearId", FiscalYearIdHiddenField.Value.ToString());
                                     cmd.Parameters.AddWithValue("@VoucherNumber", SelectedId.Value.ToString());
-                                    cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                    cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                     try
                                     {
                                         cmd.ExecuteNonQuery();
@@ -174,7 +174,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                                                                 if (journalVoucherDetailId != "0")
                                                                 {
                                                                     queryString = @"UPDATE JournalVoucherDetails SET AccountHeadId=@AccountHeadId, SupplierId=@SupplierId, 
-                                                                StatementReference=@StatementReference, IsTDSCalculated=@IsTDSCalculated,
+                                                                StatementReference=@StatementReference, IsTDSCalculated=@IsTDSCalculated, DrCrId=@DrCrId,
                                                                 DebitAmount=@DebitAmount, CreditAmount=@CreditAmount 
                                                             WHERE JournalVoucherDetailId=@JournalVoucherDetailId;";
                                                                     using (SqlCommand cmd2 = new SqlCommand(queryString, cn, trans))
@@ -459,10 +459,11 @@ namespace IxtaBex.Sites.Accounts.Vouchers
         [DirectMethod]
         public void RemoveRecord(string selectedId)
         {
-            string queryString = @"UPDATE TempJournalVoucherDetails SET DebitAmount=0, CreditAmount=0, IsRecordRemoved=1 WHERE Id=@Id;";
+            string queryString = @"UPDATE TempJournalVoucherDetails SET DebitAmount=0, CreditAmount=0, IsRecordRemoved=1 WHERE Id=@Id AND UserSessionId=@UserSessionId;";
             using (SqlCommand cmd = new SqlCommand(queryString))
             {
                 cmd.Parameters.AddWithValue("@Id", selectedId);
+                cmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                 try
                 {
                     DatabaseOperationClass.ExecuteNonQuery(cmd);
