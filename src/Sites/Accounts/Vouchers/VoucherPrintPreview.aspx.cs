@@ -12,7 +12,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
             string ChequePrnt = Context.Request.QueryString["CP"];
             string JVId = Context.Request.QueryString["JVId"];
             string VType = Context.Request.QueryString["amp;VType"];
-            string UserSessionId = Context.Request.QueryString["UID"];
+            string UserSessionId = Convert.ToString(Session["UserId"]);
             string CompanyId = Context.Request.QueryString["CID"];
 
             if(String.IsNullOrEmpty(VType))
