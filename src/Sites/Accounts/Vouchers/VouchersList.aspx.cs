@@ -88,6 +88,11 @@ namespace IxtaBex.Sites.Accounts.Vouchers
         [DirectMethod]
         public void DeleteButton_Click()
         {
+            if (Convert.ToString(Session["UserId"]) != "1")
+            {
+                return;
+            }
+
             string sqlStatement;
             string serverDateTime = string.Empty;
             string selectedVoucherId = JournalVoucherIdHiddenField.Value.ToString();
