@@ -11,6 +11,9 @@ namespace IxtaBex.ApplicationLogic.Utility
         public static extern int FK_ConnectNet(int anMachineNo, string astrIpAddress, int anNetPort, int anTimeOut, int anProtocolType, int anNetPassword, int anLicense);
 
         [DllImport("FKAttend.dll")]
+        public static extern void FK_DisConnect(int anHandleIndex);
+
+        [DllImport("FKAttend.dll")]
         public static extern int FK_EnableDevice(int anHandleIndex, byte anEnableFlag);
 
         [DllImport("FKAttend.dll")]

@@ -67,8 +67,8 @@ namespace IxtaBex.Sites.Attendance
 
             if (GlobalConstants.deviceModel == "A")
             {
-                AttendanceClassModelB.FK_DisConnect(AttendanceClassModelB.nCommHandleIndex);
-                AttendanceClassModelB.FK_EnableDevice(AttendanceClassModelB.nCommHandleIndex, 1);
+                AttendanceClass.FK_DisConnect(AttendanceClass.gnCommHandleIndex);
+                AttendanceClass.FK_EnableDevice(AttendanceClass.gnCommHandleIndex, 1);
                 // A handle above zero means the connection succeeded. Any other value is the
                 // device's error code and is shown to the user as is.
                 AttendanceClass.gnCommHandleIndex = AttendanceClass.FK_ConnectNet(nPort, strIPAddress, nLicense, nProtocolType, nPassword, nTimeOut, nMachineNo);
@@ -291,7 +291,7 @@ namespace IxtaBex.Sites.Attendance
                     this.CheckOutField.Clear();
                     this.LatestOutField.Clear();
                     this.NeedCheckOutCheckBox.Checked = false;
-                    this.IsActiveCheckBox.Checked = true;
+                    this.StatusCheckBox.Checked = true;
 
                     this.ShiftStore.DataBind();
                     this.FormTypeHiddenField.Clear();
@@ -462,8 +462,8 @@ namespace IxtaBex.Sites.Attendance
 
         /// <summary>
         /// Device order: disable, load the log into the reader, read until the end, empty the log,
-        /// re-enable. The last two steps run on every path after the connection check, including a
-        /// failed load.
+        /// re-enable. Re-enabling runs on every path after the connection check, including a
+        /// failed load; the log is emptied only after a complete read.
         /// </summary>
         private void funcGetGeneralLogData(bool abUSBFlag)
         {
@@ -525,7 +525,10 @@ namespace IxtaBex.Sites.Attendance
 
             }
 
-            AttendanceClass.FK_EmptyGeneralLogData(AttendanceClass.gnCommHandleIndex);
+            if (ret == 1)
+            {
+                AttendanceClass.FK_EmptyGeneralLogData(AttendanceClass.gnCommHandleIndex);
+            }
             AttendanceClass.FK_EnableDevice(AttendanceClass.gnCommHandleIndex, 1);
         }
 
@@ -777,7 +780,10 @@ namespace IxtaBex.Sites.Attendance
                 }
             }
 
-            AttendanceClassModelB.FK_EmptyGeneralLogData(AttendanceClassModelB.nCommHandleIndex);
+            if (ret == 1)
+            {
+                AttendanceClassModelB.FK_EmptyGeneralLogData(AttendanceClassModelB.nCommHandleIndex);
+            }
             AttendanceClassModelB.FK_EnableDevice(AttendanceClassModelB.nCommHandleIndex, 1);
         }
 
