@@ -162,6 +162,7 @@ namespace IxtaBex.Sites.Attendance
                     {
                         MessageBoxClass.ShowWarningMessage(@"<b>कुनै कर्मचारीको विवरण भेटिएन ।</b> <br/>
                                                                 कृपया पहिले कर्मचारीको विवरण हाल्नुहोस् ।", false, "");
+                        AttendanceClass.FK_EnableDevice(AttendanceClass.gnCommHandleIndex, 1);
                         return;
                     }
                 }
@@ -214,6 +215,7 @@ namespace IxtaBex.Sites.Attendance
                     {
                         MessageBoxClass.ShowWarningMessage(@"<b>कुनै कर्मचारीको विवरण भेटिएन ।</b> <br/>
                                                                 कृपया पहिले कर्मचारीको विवरण हाल्नुहोस् ।", false, "");
+                        AttendanceClassModelB.FK_EnableDevice(AttendanceClassModelB.nCommHandleIndex, 1);
                         return;
                     }
                 }
@@ -268,6 +270,7 @@ namespace IxtaBex.Sites.Attendance
                     {
                         MessageBoxClass.ShowWarningMessage(@"<b>कुनै कर्मचारीको विवरण भेटिएन ।</b> <br/>
                                                                 कृपया पहिले कर्मचारीको विवरण हाल्नुहोस् ।", false, "");
+                        AttendanceClassModelC.axCZKEM1.EnableDevice(AttendanceClassModelC.iMachineNumber, true);
                         return;
                     }
                 }
