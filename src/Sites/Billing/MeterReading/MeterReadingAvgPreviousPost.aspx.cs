@@ -80,7 +80,7 @@ namespace IxtaBex.Sites.Billing.MeterReading
                                 SELECT CustomerCode, CurrentUnit FROM MeterReadingEntryView
                                     WHERE MeterReadingEntryId = (SELECT MAX(MeterReadingEntryId) FROM MeterReadingEntryView i WHERE i.CustomerCode = MeterReadingEntryView.CustomerCode)
                                 UNION ALL
-								SELECT CustomerCode, SUM(Unit) / 3 AS CurrentUnit
+								SELECT CustomerCode, SUM(Unit) / COUNT(*) AS CurrentUnit
 								FROM (
 										SELECT * FROM (
 											SELECT CustomerCode, (CurrentUnit - PreviousUnit) AS Unit, 
@@ -108,9 +108,10 @@ namespace IxtaBex.Sites.Billing.MeterReading
 
                 try
                 {
+                    DatabaseOperationClass.ClearTempTable("TempReadingPostFromApi");
                     DatabaseOperationClass.ExecuteNonQuery(aCommand);                    
 
-                    Query = "SELECT * FROM TempReadingPostFromApi;";
+                    Query = "SELECT * FROM TempReadingPostFromApi WHERE IsPosted=0;";
                     using (SqlCommand aCommand1 = new SqlCommand(Query))
                     {
                         using (DataTable aDataTable1 = DatabaseOperationClass.GetDataTable(aCommand1))
