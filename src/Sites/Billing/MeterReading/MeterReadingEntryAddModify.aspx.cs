@@ -656,6 +656,8 @@ namespace IxtaBex.Sites.Billing.MeterReading
                                 {
                                     MessageBoxClass.ShowUserFriendlyErrorMessage(string.Format("{0} ~ {1}", sqlEx2.Number.ToString(), sqlEx2.Message), false, "CurrentUnitField");
                                     transaction.Rollback();
+
+                                    return;
                                 }
                             }
                             transaction.Commit();
