@@ -29,7 +29,7 @@ namespace IxtaBex.Sites.Billing.MeterReading
 
         protected void EditButton_Click()
         {
-            string selectedKey = SelectedDataIdHiddenField.Value.ToString();
+            string selectedKey = System.Web.HttpUtility.JavaScriptStringEncode(SelectedDataIdHiddenField.Value.ToString());
             // The id is passed as text and converted to an integer by the edit page.
             AddModifyWindow.Call("load", new Ext.Net.JRawValue("{ url: '/Sites/Billing/MeterReading/MeterReadingRemarkAddModify.aspx', params: { formType: 'EditForm', selectedId: '" + selectedKey + "'}, nocache: true}"));
             AddModifyWindow.SetTitle("कैफियतलाई सम्पादन गर्नुहोस");
