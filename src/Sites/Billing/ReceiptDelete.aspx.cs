@@ -104,12 +104,12 @@ namespace IxtaBex.Sites.Billing
                 // earlier step and returns before Commit.
                 using (SqlTransaction tran = conn.BeginTransaction())
                 {
-                    // Ledger rows are flagged as cancelled, not deleted. Every row with this
-                    // receipt number in the current year is flagged. If no row matches, no error
-                    // is raised and the later steps still run and commit.
+                    // Ledger rows are flagged as cancelled, not deleted. Every uncancelled row with
+                    // this receipt number in the current year and no online transaction id is
+                    // flagged. If no row matches, the transaction is rolled back and nothing else runs.
                     SQL = @"UPDATE CustomerLedgers SET IsCancelled=1, CancelledDateAD=@CancelledDateAD, 
                                 CancelledDateBS=@CancelledDateBS, CancelRemarks=@CancelRemarks, CancelledByUserId=@CancelledByUserId 
-                            WHERE FiscalYearId=@FiscalYearId AND ReceiptNumber=@ReceiptNumber;";
+                            WHERE FiscalYearId=@FiscalYearId AND ReceiptNumber=@ReceiptNumber AND IsCancelled=0 AND OnlinePaymentTranId = '';";
                     using (SqlCommand cmd = new SqlCommand(SQL, conn, tran))
                     {
                         cmd.Parameters.AddWithValue("@CancelledDateAD", Convert.ToDateTime(ServerDate));
@@ -122,7 +122,12 @@ namespace IxtaBex.Sites.Billing
 
                         try
                         {
-                            cmd.ExecuteNonQuery();
+                            if (cmd.ExecuteNonQuery() == 0)
+                            {
+                                MessageBoxClass.ShowWarningMessage("माफ गर्नुहोला, यस आर्थिक वर्षमा यो रसिद नं भेटिएन ।", false, "ReceiptNumber");
+                                tran.Rollback();
+                                return;
+                            }
 
                             // Existing COAR rows tied to this receipt are marked IsClear=1 before
                             // a replacement row may be inserted below.
