@@ -59,7 +59,7 @@ namespace IxtaBex.Sites.Billing.Reports
         protected void ShowReportButton_Click(object sender, DirectEventArgs e)
         {
             // Clears before validating, so a rejected input also discards the previous result.
-            DatabaseOperationClass.ClearTempTable("TempAdvanceDeposit", LoggedUserIdHiddenField.Value.ToString());
+            DatabaseOperationClass.ClearTempTable("TempAdvanceDeposit", Session["UserId"].ToString());
 
             if (AmountFrom.Text.Trim() == "")
             {
@@ -183,7 +183,7 @@ namespace IxtaBex.Sites.Billing.Reports
                             {
                                 //Add parameters, insert into temporary table
                                 cmd.Parameters.AddWithValue("@TempId", (i + 1));
-                                cmd.Parameters.AddWithValue("@UserSessionId", Convert.ToString(LoggedUserIdHiddenField.Value));
+                                cmd.Parameters.AddWithValue("@UserSessionId", Convert.ToString(Session["UserId"]));
                                 cmd.Parameters.AddWithValue("@CustomerCode", customerCode);
                                 cmd.Parameters.AddWithValue("@CustomerName", customerName);
                                 cmd.Parameters.AddWithValue("@CustomerAddress", address);
