@@ -92,6 +92,9 @@ namespace IxtaBex.Sites.Billing.Reports
             string selectStatement = string.Empty;
             string selectStatementADC = string.Empty;
 
+            // The user id always comes from the session, never from the posted field.
+            LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
+
             // Clears before validating, so a rejected input also discards the previous result.
             DatabaseOperationClass.ClearTempTable("TempCancelledReceiptReport", LoggedUserIdHiddenField.Value.ToString());
 
