@@ -235,7 +235,11 @@ namespace IxtaBex.Sites.Billing.Reports
             {
                 // In AD mode the boxes hold an AD date. Converting to BS serves only as a range
                 // check, where "" means the date cannot be converted.
-                EnglishDateFrom = Convert.ToDateTime(FormProcessingClass.FormatedDate(NepaliDateBSMonthFrom.Text, NepaliDateBSDateFrom.Text, NepaliDateBSYearFrom.Text));
+                if (!DateTime.TryParse(FormProcessingClass.FormatedDate(NepaliDateBSMonthFrom.Text, NepaliDateBSDateFrom.Text, NepaliDateBSYearFrom.Text), out EnglishDateFrom))
+                {
+                    MessageBoxClass.ShowInvalidNepaliDateMessage(NepaliDateBSDateFrom.ID);
+                    return "";
+                }
                 NepaliDateFrom = FormProcessingClass.ConvertToNepaliDate(EnglishDateFrom);
 
                 if (NepaliDateFrom == "")
@@ -250,7 +254,11 @@ namespace IxtaBex.Sites.Billing.Reports
                     NepaliDateFrom = EnglishDateFrom.ToShortDateString();
                 }
 
-                EnglishDateTo = Convert.ToDateTime(FormProcessingClass.FormatedDate(NepaliDateBSMonthTo.Text, NepaliDateBSDateTo.Text, NepaliDateBSYearTo.Text));
+                if (!DateTime.TryParse(FormProcessingClass.FormatedDate(NepaliDateBSMonthTo.Text, NepaliDateBSDateTo.Text, NepaliDateBSYearTo.Text), out EnglishDateTo))
+                {
+                    MessageBoxClass.ShowInvalidNepaliDateMessage(NepaliDateBSDateTo.ID);
+                    return "";
+                }
                 NepaliDateTo = FormProcessingClass.ConvertToNepaliDate(EnglishDateTo);
 
                 if (NepaliDateTo == "")
