@@ -418,8 +418,8 @@ namespace IxtaBex.Sites.Billing.Reports
                                                             "{ url: '/Sites/Reports/PrintWindow.aspx', " +
                                                             "params: { FT: 'OSL', USID: '" +
                                                             Session["UserId"].ToString() + "', LD: '" +
-                                                            LapsedDaysField.Text + "', AF: '" + AmountFrom.Text + "', AT: '" +
-                                                            AmountTo.Text + "'}, nocache: true}"));
+                                                            HttpUtility.JavaScriptStringEncode(LapsedDaysField.Text) + "', AF: '" + HttpUtility.JavaScriptStringEncode(AmountFrom.Text) + "', AT: '" +
+                                                            HttpUtility.JavaScriptStringEncode(AmountTo.Text) + "'}, nocache: true}"));
 
             //Window settings
             PreviewWindow.SetTitle("बक्यौता चिठ्ठी प्रिन्ट");
@@ -603,8 +603,7 @@ namespace IxtaBex.Sites.Billing.Reports
                 customerAddress, mobileNumber, tapTypeId, pipeSizeId, amountInWords,
                 tapStatusName, monthSN;
 
-            // This keeps its value across rows, including from one customer's last reading to the
-            // next customer's first, because it is declared outside the customer loop.
+            // This keeps its value across the rows of one customer and is reset for each customer.
             string prevMonthFineIdentifier = "";
             string tempFromFY = "", tempToFY = "", tempFromMonth = "",
                     tempToMonth = "";
@@ -648,6 +647,12 @@ namespace IxtaBex.Sites.Billing.Reports
                                         // It starts at 0 for each customer.
                                         totalFineAmount = 0;              //init to 0
                                         tempAmount = 0;
+                                        lapsedDays = 0;
+                                        prevMonthFineIdentifier = "";
+                                        tempFromFY = "";
+                                        tempToFY = "";
+                                        tempFromMonth = "";
+                                        tempToMonth = "";
                                         meterReadingDateAD = Convert.ToDateTime(dtbl.Rows[i]["EntryDate"]);
                                         customerId = Convert.ToString(dtbl.Rows[i]["CustomerId"]);
                                         customerCode = Convert.ToString(dtbl.Rows[i]["CustomerCode"]);
