@@ -82,10 +82,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["TotalAmount"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -137,10 +137,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["TotalAmount"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -191,10 +191,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["TotalAmount"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -246,10 +246,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["Numbers"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -277,7 +277,7 @@ namespace IxtaBex.Sites
 
                 conn.Open();
 
-                string s = "SELECT \r\n                                ReceiptNumber, PaidAmount\r\n                                FROM CustomerLedgerView \r\n                                WHERE OnlinePaymentTranId = '' AND FiscalYearId=1 and DateAD='2018-07-11'                         \r\n                                ;";
+                string s = "SELECT \r\n                                ReceiptNumber, PaidAmount\r\n                                FROM CustomerLedgerView \r\n                                WHERE OnlinePaymentTranId = '' AND DateAD = CAST(GETDATE() AS DATE)                         \r\n                                ;";
 
 
                 using (SqlCommand comm = new SqlCommand(s, conn))
@@ -301,10 +301,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["PaidAmount"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -356,10 +356,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["PaidAmount"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -410,10 +410,10 @@ namespace IxtaBex.Sites
                                 yDataValues.Append(String.Format("{0},", row["TotalUnit"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -431,10 +431,10 @@ namespace IxtaBex.Sites
                                 yDataValues1.Append(String.Format("{0},", row["TotalProductionUnit"].ToString()));
                             }
 
-                            yDataValues1.Length--;
+                            if (yDataValues1.Length > 1) yDataValues1.Length--;
                             yDataValues1.Append("]");
 
-                            xLabels1.Length--;
+                            if (xLabels1.Length > 1) xLabels1.Length--;
                             xLabels1.Append("]");
 
                             templist.Add(xLabels1.ToString());

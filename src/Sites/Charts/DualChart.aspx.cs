@@ -63,10 +63,10 @@ namespace IxtaBex.Sites.Charts
                                 yDataValues.Append(String.Format("{0},", row["TotalProductionUnit"].ToString()));
                             }
 
-                            yDataValues.Length--;
+                            if (yDataValues.Length > 1) yDataValues.Length--;
                             yDataValues.Append("]");
 
-                            xLabels.Length--;
+                            if (xLabels.Length > 1) xLabels.Length--;
                             xLabels.Append("]");
 
                             templist.Add(xLabels.ToString());
@@ -84,10 +84,10 @@ namespace IxtaBex.Sites.Charts
                                 yDataValues1.Append(String.Format("{0},", row["TotalUnit"].ToString()));
                             }
 
-                            yDataValues1.Length--;
+                            if (yDataValues1.Length > 1) yDataValues1.Length--;
                             yDataValues1.Append("]");
 
-                            xLabels1.Length--;
+                            if (xLabels1.Length > 1) xLabels1.Length--;
                             xLabels1.Append("]");
 
                             templist.Add(xLabels1.ToString());
