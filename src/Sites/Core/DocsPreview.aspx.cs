@@ -39,8 +39,10 @@ namespace IxtaBex.Sites.Core
             {
                 System.IO.File.Copy(
                                         string.Format(@"{0}\{1}", strFolderPath, strPath), 
-                                        string.Format(Server.MapPath("/Resources/TempFiles/{0}"), strPath)
+                                        string.Format(Server.MapPath("/Resources/TempFiles/{0}"), strPath),
+                                        true
                                      );
+                System.IO.File.SetLastWriteTimeUtc(string.Format(Server.MapPath("/Resources/TempFiles/{0}"), strPath), DateTime.UtcNow);
             }
             catch (System.IO.FileNotFoundException)
             {
@@ -61,9 +63,22 @@ namespace IxtaBex.Sites.Core
 
             System.IO.DirectoryInfo downloadedMessageInfo = new System.IO.DirectoryInfo(strPath);
 
+            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
+
             foreach (System.IO.FileInfo file in downloadedMessageInfo.GetFiles())
             {
-                file.Delete();
+                if (file.LastWriteTimeUtc >= cutoff) continue;
+
+                try
+                {
+                    file.Delete();
+                }
+                catch (System.IO.IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
     }

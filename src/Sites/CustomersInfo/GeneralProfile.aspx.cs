@@ -32,7 +32,8 @@ namespace IxtaBex.Sites.CustomersInfo
             try
             {
                 File.Copy($@"{backUpFolderLocation}\{fileName}",
-                    Server.MapPath($"/Resources/TempFiles/{fileName}"));
+                    Server.MapPath($"/Resources/TempFiles/{fileName}"), true);
+                File.SetLastWriteTimeUtc(Server.MapPath($"/Resources/TempFiles/{fileName}"), DateTime.UtcNow);
             }
             catch (FileNotFoundException)
             {
@@ -52,8 +53,12 @@ namespace IxtaBex.Sites.CustomersInfo
         {
             string localSavingPath = Server.MapPath($"/Resources/TempFiles");
             DirectoryInfo directory = new DirectoryInfo(localSavingPath);
+            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
             foreach (FileInfo file in directory.GetFiles())
-                file.Delete();
+            {
+                if (file.LastWriteTimeUtc >= cutoff) continue;
+                try { file.Delete(); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+            }
         }
     }
 }

@@ -83,9 +83,8 @@ namespace IxtaBex.Sites.Accounts.Vouchers {
 
             //S007: Try extracting the file...
             try {
-                // File.Copy does not overwrite, so an existing target would throw. Only the two
-                // not-found cases below are caught.
-                File.Copy(path + String.Format(@"\JVID-{0}.jpg", str_JVID), Server.MapPath(String.Format(@"/Resources/TempFiles/JVID-{0}.jpg", str_JVID)));
+                File.Copy(path + String.Format(@"\JVID-{0}.jpg", str_JVID), Server.MapPath(String.Format(@"/Resources/TempFiles/JVID-{0}.jpg", str_JVID)), true);
+                File.SetLastWriteTimeUtc(Server.MapPath(String.Format(@"/Resources/TempFiles/JVID-{0}.jpg", str_JVID)), DateTime.UtcNow);
             }
             catch (FileNotFoundException) {
                 MessageBoxClass.ShowWarningMessage("तपाईले छान्नुभएको कागजात फेला परेन ।", false, "");
@@ -119,17 +118,19 @@ namespace IxtaBex.Sites.Accounts.Vouchers {
         }
 
         /// <summary>
-        /// Deleting a file that is in use throws, and that is not caught here.
+        /// Files copied within the session timeout stay; a file in use is left in place.
         /// </summary>
         protected void DeleteOldFiles() {
             //S001: Clears files from TempFiles folder...
             string path = Server.MapPath("/Resources/TempFiles");
             DirectoryInfo info = new DirectoryInfo(path);
             FileInfo[] files = info.GetFiles();
+            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
             for (int i = 0; i < files.Length; i++) {
                 FileInfo file = files[i];
+                if (file.LastWriteTimeUtc >= cutoff) continue;
                 //delete file 
-                file.Delete();
+                try { file.Delete(); } catch (IOException) { } catch (UnauthorizedAccessException) { }
             }
         }
     }
