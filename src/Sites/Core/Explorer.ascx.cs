@@ -460,10 +460,6 @@ namespace IxtaBex.Sites.Core
                 }
             }
 
-            // These lines run after the loop, so both panels leave LoadMenu hidden whatever rows
-            // the user has, including the grants from ids 0, 1, 12 and 15.
-            OfficeAdministrationMenuPanel.Hidden = true;
-            WaterLabMenuPanel.Hidden = true;
         }
 
         /// <summary>
