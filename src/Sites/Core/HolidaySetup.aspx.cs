@@ -26,8 +26,7 @@ namespace IxtaBex.Sites.Core
                 // clock.
                 DateTime serverDate = DataExtractionClass.GetServerDate();
                 LoadCurrentNepaliDate(serverDate.Date);
-                // Throws if the session has no UserId. The stored value is later written as
-                // EntryByUserId on each insert.
+                // Throws if the session has no UserId. Inserts take EntryByUserId from the session.
                 LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
 
                 FiscalYearsComboBox.Focus();
@@ -69,7 +68,7 @@ namespace IxtaBex.Sites.Core
                         cmd.Parameters.AddWithValue("@DateBS", bsDate);
                         cmd.Parameters.AddWithValue("@HolidayName", HolidayNameTextField.Text.Trim());
                         cmd.Parameters.AddWithValue("@AllowGracePeriod", AllowGracePeriod.Value);
-                        cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                         try
                         {
@@ -118,7 +117,11 @@ namespace IxtaBex.Sites.Core
                 
                 try
                 {
-                    DatabaseOperationClass.ExecuteNonQuery(cmd);
+                    string result = DatabaseOperationClass.ExecuteNonQuery(cmd);
+                    if (result != "1")
+                    {
+                        MessageBoxClass.ShowUserFriendlyErrorMessage(result, false, ""); return;
+                    }
                     MessageBoxClass.ShowInformationMessage("विदाको विवरण हटाईएको छ ।", false, "");
                     LoadGrid();
 
