@@ -31,7 +31,9 @@ namespace IxtaBex.Sites.Core
             string strCustomerCode;
             string strReadingUnit;
 
-            string strGet = @"SELECT * FROM TempReadingPostFromApi;";
+            bool blnHasError = false;
+
+            string strGet = @"SELECT * FROM TempReadingPostFromApi WHERE ISNULL(IsPosted, 0) = 0;";
             using (SqlCommand cmdGet = new SqlCommand(strGet))
             {
                 // SELECT READINGS TO POST
@@ -75,6 +77,7 @@ namespace IxtaBex.Sites.Core
                                             catch (SqlException sqlExc)
                                             {
                                                 StatusLabel.Text = string.Format("Status: SQL Error: {0}", sqlExc.Message);
+                                                blnHasError = true;
                                             }
                                         }
                                     }
@@ -82,12 +85,16 @@ namespace IxtaBex.Sites.Core
                                 catch (WebException wex)
                                 {
                                     StatusLabel.Text = string.Format("Status: Web Error: {0}", wex.Message);
+                                    blnHasError = true;
                                 }
                             }
                         }
 
                         // COMPLETION MESSAGE
-                        StatusLabel.Text = "Status: Done";
+                        if (!blnHasError)
+                        {
+                            StatusLabel.Text = "Status: Done";
+                        }
                     }
                     else
                     {
