@@ -962,9 +962,10 @@ namespace IxtaBex.Sites.CustomersInfo
                                               + "                                                SpouseName=@SpouseName, CitizenshipNumber=@CitizenshipNumber, CitizenshipIssueDistrictId=@CitizenshipIssueDistrictId, \r\n"
                                               + "                                                CitizenshipIssueDate=@CitizenshipIssueDate, NomineeName=@NomineeName, RelationId=@RelationId, \r\n"
                                               + "                                                MapNumber=@MapNumber, KittaNumber=@KittaNumber, KittaArea=@KittaArea, ENNeighbourCode=@ENNeighbourCode, \r\n"
-                                              + "                                                WSNeighbourCode=@WSNeighbourCode, MeterReadingNeighbourCode=@MeterReadingNeighbourCode,  \r\n"
-                                              + "                                                StartingUnit=@StartingUnit, DiscountUnit=@DiscountUnit, AdvanceAmount=@AdvanceAmount, OutstandingAmount=@OutstandingAmount, \r\n"
-                                              + "                                                EntryDate=GETDATE(), EntryByUserId=@EntryByUserId, IsDiscountFromMinUnit=@IsDiscountFromMinUnit, CategoryId=@CategoryId,\r\n"
+                                              + "                                                WSNeighbourCode=@WSNeighbourCode,  \r\n"
+                                              + "                                                StartingUnit=COALESCE(NULLIF(@StartingUnit, ''), StartingUnit), DiscountUnit=COALESCE(NULLIF(@DiscountUnit, ''), DiscountUnit), \r\n"
+                                              + "                                                AdvanceAmount=COALESCE(NULLIF(@AdvanceAmount, ''), AdvanceAmount), OutstandingAmount=COALESCE(NULLIF(@OutstandingAmount, ''), OutstandingAmount), \r\n"
+                                              + "                                                EntryDate=GETDATE(), EntryByUserId=@EntryByUserId, CategoryId=@CategoryId,\r\n"
                                               + "                                                MeterDistanceInFeet=@MeterDistanceInFeet, MeterDistanceInMeter=@MeterDistanceInMeter, \r\n"
                                               + "                                                MeterSN=@MeterSN, SedalSize=@SedalSize, DiscountPercent=@DiscountPercent, DateOfBirth=@DateOfBirth   \r\n"
                                               + "                                            WHERE CustomerId=@CustomerId;";
@@ -1012,13 +1013,11 @@ namespace IxtaBex.Sites.CustomersInfo
                                         transferCommand.Parameters.AddWithValue("@KittaArea", KittaAreaTextField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@ENNeighbourCode", ENNeighbourCodeTextField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@WSNeighbourCode", WSNeighbourCodeTextField.Text.Trim());
-                                        transferCommand.Parameters.AddWithValue("@MeterReadingNeighbourCode", MeterReadingNeighbourCodeTextField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@StartingUnit", StartingUnitNumberField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@DiscountUnit", DiscountUnitNumberField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@AdvanceAmount", AdvanceAmountField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@OutstandingAmount", OutstandingAmountField.Text.Trim());
                                         transferCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
-                                        transferCommand.Parameters.AddWithValue("@IsDiscountFromMinUnit", DiscountFromUnitCheckBox.Value);
                                         if (GenderComboBox.SelectedItem.Value == "4")
                                         {
                                             transferCommand.Parameters.AddWithValue("@CategoryId", 9);
@@ -1177,6 +1176,7 @@ namespace IxtaBex.Sites.CustomersInfo
                             KittaAreaTextField.Text = customerData.Rows[0]["KittaArea"].ToString();
                             ENNeighbourCodeTextField.Text = customerData.Rows[0]["ENNeighbourCode"].ToString();
                             WSNeighbourCodeTextField.Text = customerData.Rows[0]["WSNeighbourCode"].ToString();
+                            MeterReadingNeighbourCodeTextField.Text = customerData.Rows[0]["MeterReadingNeighbourCode"].ToString();
                             MeterReadingSNHiddenField.Value = customerData.Rows[0]["MeterReadingSN"].ToString();
                             StartingUnitNumberField.Text = customerData.Rows[0]["StartingUnit"].ToString();
                             DiscountUnitNumberField.Text = customerData.Rows[0]["DiscountUnit"].ToString();
@@ -1381,8 +1381,11 @@ namespace IxtaBex.Sites.CustomersInfo
 
                 try
                 {
-                    DatabaseOperationClass.ExecuteNonQuery(command);
-                    MessageBoxClass.ShowInformationMessage("ग्राहकको दस्तखत हटाईएको छ ।", false, "");
+                    string result = DatabaseOperationClass.ExecuteNonQuery(command);
+                    if (result == "1")
+                        MessageBoxClass.ShowInformationMessage("ग्राहकको दस्तखत हटाईएको छ ।", false, "");
+                    else
+                        MessageBoxClass.ShowUserFriendlyErrorMessage(result);
                 }
                 catch (SqlException err)
                 {
@@ -1419,8 +1422,11 @@ namespace IxtaBex.Sites.CustomersInfo
 
                 try
                 {
-                    DatabaseOperationClass.ExecuteNonQuery(command);
-                    MessageBoxClass.ShowInformationMessage("यस ग्राहकको फोटो हटाईएको छ ।", false, "");
+                    string result = DatabaseOperationClass.ExecuteNonQuery(command);
+                    if (result == "1")
+                        MessageBoxClass.ShowInformationMessage("यस ग्राहकको फोटो हटाईएको छ ।", false, "");
+                    else
+                        MessageBoxClass.ShowUserFriendlyErrorMessage(result);
                 }
                 catch (SqlException err)
                 {
