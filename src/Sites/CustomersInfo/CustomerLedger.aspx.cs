@@ -42,7 +42,7 @@ namespace IxtaBex.Sites.CustomersInfo
         {
             ValidateBeforeLedgerPrint();
 
-            this.PreviewWindow.Call("load", new Ext.Net.JRawValue("{ url: '/Sites/Reports/PrintWindow.aspx', params: { USID: '" + this.LoggedUserIdHiddenField.Value.ToString() + "', FT: 'CL', FYN: '" + this.FiscalYearsComboBox.SelectedItem.Text + "', CID: '" + this.CustomerIdHiddenField.Value.ToString() + "' }, nocache: true}"));
+            this.PreviewWindow.Call("load", new Ext.Net.JRawValue("{ url: '/Sites/Reports/PrintWindow.aspx', params: { USID: '" + HttpUtility.JavaScriptStringEncode(this.LoggedUserIdHiddenField.Value.ToString()) + "', FT: 'CL', FYN: '" + HttpUtility.JavaScriptStringEncode(this.FiscalYearsComboBox.SelectedItem.Text) + "', CID: '" + HttpUtility.JavaScriptStringEncode(this.CustomerIdHiddenField.Value.ToString()) + "' }, nocache: true}"));
             this.PreviewWindow.SetTitle("ग्राहक लेजर");
             this.PreviewWindow.Reload();
             this.PreviewWindow.Show();
@@ -224,7 +224,7 @@ namespace IxtaBex.Sites.CustomersInfo
                                         }
                                     }
 
-                                    sql = @"SELECT MeterReadingDateAD, MeterReadingDateBS, MonthSN, MonthName, TotalUnit, 
+                                    sql = @"SELECT MeterReadingDateAD, MeterReadingDateBS, FiscalYearId, MonthSN, MonthName, TotalUnit, 
                                                 Discount, Remarks, TotalAmount, PaymentStatus, TotalUnit, TotalAmountToPay,
                                                 ReceiptFYID, ReceiptNumber   
                                             FROM MeterReadingEntryView 
@@ -258,6 +258,7 @@ namespace IxtaBex.Sites.CustomersInfo
                                                         receiptFYID = Convert.ToString(subTable.Rows[r]["ReceiptFYID"]);
                                                         receiptNumber = Convert.ToString(subTable.Rows[r]["ReceiptNumber"]);
 
+                                                        meterReadingFiscalYearId = Convert.ToString(subTable.Rows[r]["FiscalYearId"]);
                                                         cumulativePayableAmount += totalAmountToPay;
 
                                                         sql = @"SELECT CreditSalesDateAD, CreditSalesDateBS, TariffName,  
@@ -266,7 +267,7 @@ namespace IxtaBex.Sites.CustomersInfo
                                                                     IsMonthlyRecurring=1;";
                                                         using (SqlCommand subCmd = new SqlCommand(sql, con, tran))
                                                         {
-                                                            subCmd.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
+                                                            subCmd.Parameters.AddWithValue("@FiscalYearId", meterReadingFiscalYearId);
                                                             subCmd.Parameters.AddWithValue("@CustomerId", customerId);
                                                             subCmd.Parameters.AddWithValue("@MonthSN", monthSN);
                                                             using (SqlDataAdapter subAdapter = new SqlDataAdapter(subCmd))
