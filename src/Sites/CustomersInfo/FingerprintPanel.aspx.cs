@@ -40,8 +40,11 @@ namespace IxtaBex.Sites.CustomersInfo
                 command.Parameters.AddWithValue("@Type", FingerTypeComboBox.SelectedItem.Value);
                 try
                 {
-                    DatabaseOperationClass.ExecuteNonQuery(command);
-                    MessageBoxClass.ShowInformationMessage("औँठाछाप हटाईएको छ ।", false);
+                    string result = DatabaseOperationClass.ExecuteNonQuery(command);
+                    if (result == "1")
+                        MessageBoxClass.ShowInformationMessage("औँठाछाप हटाईएको छ ।", false);
+                    else
+                        MessageBoxClass.ShowUserFriendlyErrorMessage(result);
                 }
                 // ReSharper disable once RedundantCatchClause
                 catch (SqlException exception)
@@ -68,7 +71,7 @@ namespace IxtaBex.Sites.CustomersInfo
                 SqlParameter imageTypeParameter = new SqlParameter("@Type", FingerTypeComboBox.SelectedItem.Value);
                 command.Parameters.Add(imageTypeParameter);
 
-                SqlParameter loggedUserIdParameter = new SqlParameter("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                SqlParameter loggedUserIdParameter = new SqlParameter("@EntryByUserId", Session["UserId"].ToString());
                 command.Parameters.Add(loggedUserIdParameter);
                 try
                 {
