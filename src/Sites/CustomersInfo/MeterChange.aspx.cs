@@ -167,14 +167,16 @@ namespace IxtaBex.Sites.CustomersInfo
         {
             // The customer comes from CustomerIdHiddenField, not from the selected record, so the
             // grid must still belong to the customer in that field. The selected record is
-            // soft-deleted first. Then the customer's record with the highest MeterChangeRecordId
-            // is marked as the last record.
-            string sqlQuery = @"UPDATE CustomersInfo SET MeterSN='' WHERE CustomerId=@CustomerId;
+            // soft-deleted first. Then the customer's remaining record with the highest
+            // MeterChangeRecordId is marked as the last record.
+            string sqlQuery = @"UPDATE CustomersInfo SET MeterSN='' WHERE CustomerId=@CustomerId
+                                AND NOT EXISTS (SELECT 1 FROM MeterChangeRecords WHERE CustomerId=@CustomerId 
+                                    AND IsDeleted=0 AND MeterChangeRecordId > @MeterChangeRecordId);
                             UPDATE MeterChangeRecords SET IsDeleted=1, DeleteByUserId=@DeleteByUserId, DeleteDate=GETDATE() 
                                 WHERE MeterChangeRecordId=@MeterChangeRecordId;
                             UPDATE MeterChangeRecords SET IsLastRecord=1 
                             WHERE MeterChangeRecordId = (SELECT MAX(MeterChangeRecordId) 
-                                                                FROM MeterChangeRecords WHERE CustomerId=@CustomerId);";
+                                                                FROM MeterChangeRecords WHERE CustomerId=@CustomerId AND IsDeleted=0);";
             using (SqlCommand sqlCommand = new SqlCommand(sqlQuery))
             {
                 sqlCommand.Parameters.AddWithValue("@MeterChangeRecordId", selectedId);
