@@ -156,7 +156,7 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
                     MessageBoxClass.ShowWarningMessage("कृपया नमुना प्रतिशत हाल्नुहोस् ।", false, "SamplePercentField");
                     return;
                 }
-                else if (Convert.ToInt32(SamplePercentField.Text) > 100)
+                else if (Convert.ToDouble(SamplePercentField.Text) > 100)
                 {
                     // Values above 100 are rejected.
                     MessageBoxClass.ShowWarningMessage("कृपया नमुना प्रतिशत १०० भन्दा कम हाल्नुहोस् ।", false, "SamplePercentField");
