@@ -56,8 +56,11 @@ namespace IxtaBex.Sites.CustomersInfo
                 myCMD.Parameters.AddWithValue("@CustomerId", IdHiddenField.Value.ToString());
                 try
                 {
-                    DatabaseOperationClass.ExecuteNonQuery(myCMD);
-                    MessageBoxClass.ShowInformationMessage("ग्राहकको दस्तखत हटाईएको छ ।");
+                    string result = DatabaseOperationClass.ExecuteNonQuery(myCMD);
+                    if (result == "1")
+                        MessageBoxClass.ShowInformationMessage("ग्राहकको दस्तखत हटाईएको छ ।");
+                    else
+                        MessageBoxClass.ShowUserFriendlyErrorMessage(result);
                 }
                 catch (SqlException sqlEx)
                 {
@@ -84,7 +87,7 @@ namespace IxtaBex.Sites.CustomersInfo
                 param.Value = fpImage;
                 myCMD.Parameters.Add(param);
 
-                SqlParameter par5 = new SqlParameter("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                SqlParameter par5 = new SqlParameter("@EntryByUserId", Session["UserId"].ToString());
                 myCMD.Parameters.Add(par5);
                 //Execute the command
                 try
