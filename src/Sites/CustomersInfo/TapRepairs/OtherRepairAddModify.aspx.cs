@@ -128,7 +128,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                         objSqlCommand.Parameters.AddWithValue("@RepairDateAD", repairDateAD);
                         objSqlCommand.Parameters.AddWithValue("@RepairDateBS", repairDateBS);
                         objSqlCommand.Parameters.AddWithValue("@RepairDescription", RemarksTextArea.Text.Trim());
-                        objSqlCommand.Parameters.AddWithValue("@RepairByUserId", 1);
+                        objSqlCommand.Parameters.AddWithValue("@RepairByUserId", LoggedUserIdHiddenField.Value.ToString());
                         objSqlCommand.Parameters.AddWithValue("@IsCompleted", IsCompletedCheckBox.Value);
                         objSqlCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
                         objSqlCommand.Parameters.AddWithValue("@ComplainTypeId", DBNull.Value);
