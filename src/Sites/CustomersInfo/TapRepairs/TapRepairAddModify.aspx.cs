@@ -109,11 +109,12 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                         this.RateHiddenField.Text = dt.Rows[0]["Rate"].ToString();
 
                         queryString = "SELECT SUM(StockOfStaff) AS StockOfStaff FROM DemandFormView " +
-                                    "WHERE ItemUsageId=2 AND StaffId=@StaffId AND TariffSettingsId=@TariffSettingsId;";
+                                    "WHERE ItemUsageId=2 AND StaffId=@StaffId AND TariffSettingsId=@TariffSettingsId AND DemandFormDetailId=@DemandFormDetailId;";
                         using (SqlCommand query = new SqlCommand(queryString))
                         {
                             query.Parameters.AddWithValue("@StaffId", this.StaffNameComboBox.SelectedItem.Value);
                             query.Parameters.AddWithValue("@TariffSettingsId", this.StockItemsComboBox.SelectedItem.Value);
+                            query.Parameters.AddWithValue("@DemandFormDetailId", dt.Rows[0]["DemandFormDetailId"].ToString());
                             try
                             {
                                 this.StockOfStaffHiddenField.Value = Convert.ToString(
@@ -249,7 +250,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                         command.Parameters.AddWithValue("@RepairDateAD", repairEngDate);
                         command.Parameters.AddWithValue("@RepairDateBS", repairNepDate);
                         command.Parameters.AddWithValue("@RepairDescription", this.RemarksTextArea.Text.Trim());
-                        command.Parameters.AddWithValue("@RepairByUserId", 1);
+                        command.Parameters.AddWithValue("@RepairByUserId", this.LoggedUserId());
                         command.Parameters.AddWithValue("@EntryByUserId", this.LoggedUserId());
                         if (this.StaffNameComboBox.Text == "")
                         {
@@ -407,7 +408,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                     String queryString =
                     @"UPDATE TapRepairs SET ComplainDateAD=@ComplainDateAD, ComplainDateBS=@ComplainDateBS, FiscalYearId=@FiscalYearId, 
                             ComplainTypeId=@ComplainTypeId, CustomerId=@CustomerId, RepairDateAD=@RepairDateAD, RepairDateBS=@RepairDateBS, 
-                            RepairDescription=@RepairDescription, RepairByStaffId=@RepairByStaffId, IsCompleted=@IsCompleted,
+                            RepairDescription=@RepairDescription, RepairByStaffId=COALESCE(@RepairByStaffId, RepairByStaffId), IsCompleted=@IsCompleted,
                             EntryDate=GETDATE(), EntryByUserId=@EntryByUserId         
                         WHERE TapRepairId=@TapRepairId;";
 

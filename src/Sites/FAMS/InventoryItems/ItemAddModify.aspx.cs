@@ -337,11 +337,12 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                                 UnitTextField.Text = returnedValue.Rows[0]["UnitShortName"].ToString();
 
                                 query = @"SELECT SUM(StockOfStaff) AS StockOfStaff FROM DemandFormView 
-                                            WHERE ItemUsageId=2 AND StaffId=@StaffId AND StockItemId=@StockItemId;";
+                                            WHERE ItemUsageId=2 AND StaffId=@StaffId AND StockItemId=@StockItemId AND DemandFormDetailId=@DemandFormDetailId;";
                                 using (SqlCommand cmd = new SqlCommand(query))
                                 {
                                     cmd.Parameters.AddWithValue("@StaffId", StaffNameComboBox.SelectedItem.Value);
                                     cmd.Parameters.AddWithValue("@StockItemId", StockItemsComboBox.SelectedItem.Value);
+                                    cmd.Parameters.AddWithValue("@DemandFormDetailId", DemandFormDetailIdHiddenField.Value.ToString());
                                     try
                                     {
                                         StockOfStaffHiddenField.Value = Convert.ToString(DatabaseOperationClass.GetScalarValue(cmd));
