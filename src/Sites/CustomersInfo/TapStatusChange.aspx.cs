@@ -154,7 +154,10 @@ namespace IxtaBex.Sites.CustomersInfo
                             UPDATE TapStatusChangeRecords SET IsLastRecord=1 
                             WHERE TapStatusChangeRecordId = (SELECT MAX(TapStatusChangeRecordId) 
                                                                 FROM TapStatusChangeRecords WHERE CustomerId=@CustomerId);
-                            UPDATE CustomersInfo SET TapStatusId=1 WHERE CustomerId=@CustomerId;";
+                            UPDATE CustomersInfo SET TapStatusId=ISNULL((SELECT TapStatusId FROM TapStatusChangeRecords 
+                                WHERE TapStatusChangeRecordId = (SELECT MAX(TapStatusChangeRecordId) 
+                                                                FROM TapStatusChangeRecords WHERE CustomerId=@CustomerId)), 1) 
+                            WHERE CustomerId=@CustomerId;";
 
             using (SqlCommand myCommand = new SqlCommand(strSQLQuery))
             {
