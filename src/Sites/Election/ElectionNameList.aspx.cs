@@ -213,24 +213,24 @@ namespace IxtaBex.Sites.Election {
 	                                                    WardNumber, ToleName, StreetName, GrandFatherName, FatherName, SpouseName, CitizenshipNumber, TapStatusId, TapStatusName,
 	                                                    TotalAmountToPay, PaymentStatus FROM CustomersElectionList 
                                                     WHERE FiscalYearId='{0}' AND MonthSN='{1}' AND PaymentStatus <> 0 AND 
-                                                TapStatusId IN (1, 2, 3, 4, 5, 6, 8) {3} {4}
+                                                TapStatusId='{5}' {3} {4}
                                                 UNION ALL
                                                 SELECT 0, 0, '', 0, '', 0,
 	                                                    CustomerId, CustomerCode, TapTypeId, TapUsageId, PipeSizeId, CustomerName, GenderId, GenderName, MobileNumber,  AreaNumber, 
 	                                                    WardNumber, ToleName, StreetName, GrandFatherName, FatherName, SpouseName, CitizenshipNumber, TapStatusId, TapStatusName, 
 	                                                    0, 1 FROM CustomerInfoView 
-                                                    WHERE TapInstallationDateAD <= '{2}' and TapStatusId not in (7) {3} {4}
-                                                ", requestFiscalYearId, requestMonthSN, requestTillDate, WardAreaWhereClauses, FilterTapUsages);
+                                                    WHERE TapInstallationDateAD <= '{2}' and TapStatusId='{5}' {3} {4}
+                                                ", requestFiscalYearId, requestMonthSN, requestTillDate, WardAreaWhereClauses, FilterTapUsages, requestReportType);
 
 							insertQuery = String.Format(
 								@"INSERT INTO TempCustomerICard(CustomerId, CustomerCode) 
                                                     SELECT CustomerId, CustomerCode FROM CustomersElectionList 
                                                     WHERE FiscalYearId='{0}' AND MonthSN='{1}' AND PaymentStatus <> 0 AND 
-                                                TapStatusId IN (1, 4, 5, 6, 8) {3} {4}
+                                                TapStatusId='{5}' {3} {4}
                                                 UNION ALL
                                                 SELECT CustomerId, CustomerCode FROM CustomerInfoView 
-                                                    WHERE TapInstallationDateAD <= '{2}' and TapStatusId not in (2, 3, 7) {3} {4}
-                                                ", requestFiscalYearId, requestMonthSN, requestTillDate, WardAreaWhereClauses, FilterTapUsages);
+                                                    WHERE TapInstallationDateAD <= '{2}' and TapStatusId='{5}' {3} {4}
+                                                ", requestFiscalYearId, requestMonthSN, requestTillDate, WardAreaWhereClauses, FilterTapUsages, requestReportType);
 						}
 					}
 
