@@ -109,22 +109,22 @@ namespace IxtaBex.Sites.Election
                     // customer is in none of the excluded sets. Those sets are: unpaid meter
                     // readings, uncleared COAR balances, open credit sales, a missing or
                     // zero-length Photo, and ledger rows with particulars 1 or 4 dated on or after
-                    // CPD. FiscalYearId and MonthId are compared separately. With MID 5, a month-8
-                    // reading from any earlier fiscal year is not counted. If any subquery yields
+                    // CPD. A reading, sale or ledger row of an earlier fiscal year counts whatever its month;
+                    // in the chosen fiscal year only months up to MID count. If any subquery yields
                     // a NULL CustomerId, NOT IN matches no row and the list comes out empty.
                     sqlQuery = @"SELECT * FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
 
                     // This must keep the same WHERE as sqlQuery above, so the ids written to
@@ -133,16 +133,16 @@ namespace IxtaBex.Sites.Election
                                                 SELECT CustomerId, CustomerCode FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
                 }
                 else
@@ -153,16 +153,16 @@ namespace IxtaBex.Sites.Election
                         sqlQuery = @"SELECT * FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate AND WardNumber=@WardAreaNumber
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
 
                         // Same filter as the ward select just above, written into
@@ -171,16 +171,16 @@ namespace IxtaBex.Sites.Election
                                                     SELECT CustomerId, CustomerCode FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate AND WardNumber=@WardAreaNumber
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
                     }
                     else
@@ -189,16 +189,16 @@ namespace IxtaBex.Sites.Election
                         sqlQuery = @"SELECT * FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate AND AreaNumber=@WardAreaNumber
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
 
                         // This has to change together with the area select above, or the temp
@@ -207,16 +207,16 @@ namespace IxtaBex.Sites.Election
                                                     SELECT CustomerId, CustomerCode FROM CustomerICardView 
                                                     WHERE TapInstallationDateAD <= @OutstandingTillDate AND AreaNumber=@WardAreaNumber
                                                         AND CustomerId NOT IN (
-                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM MeterReadingEntries WHERE PaymentStatus=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM COAR WHERE OutstandingAmount>0 AND IsClear=0 and FiscalYearId<=@FiscalYearId
                                                         UNION
-                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and FiscalYearId<=@FiscalYearId and MonthId<=@MonthId
+                                                        SELECT CustomerId FROM CreditSales WHERE Status=0 and (FiscalYearId<@FiscalYearId or (FiscalYearId=@FiscalYearId and MonthId<=@MonthId))
                                                         UNION
                                                         SELECT CustomerId FROM CustomerICardView WHERE (Photo IS NULL OR CONVERT(varbinary(max), Photo) = 0x )
                                                         UNION
-                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND MeterReadingFiscalYearId<=@FiscalYearId AND
-                                                            MonthId<=@MonthId AND ParticularsId IN (1,4)
+                                                        SELECT CustomerId FROM CustomerLedgerView WHERE DateAD>=@CashPaidDate AND (MeterReadingFiscalYearId<@FiscalYearId OR (MeterReadingFiscalYearId=@FiscalYearId AND
+                                                            MonthId<=@MonthId)) AND ParticularsId IN (1,4)
                                                     );";
                     }
 
