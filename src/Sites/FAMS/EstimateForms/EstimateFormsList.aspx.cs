@@ -35,7 +35,7 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
         {
             string selectedDataId = SelectedDataIdHiddenField.Value.ToString();
 
-            string str = "{ url: '/Sites/FAMS/EstimateForms/EstimateFormAddModify.aspx', params: { formType: 'EditForm', selectedId: '" + selectedDataId + "'}, nocache: true}";
+            string str = "{ url: '/Sites/FAMS/EstimateForms/EstimateFormAddModify.aspx', params: { formType: 'EditForm', selectedId: '" + System.Web.HttpUtility.JavaScriptStringEncode(selectedDataId) + "'}, nocache: true}";
             AddModifyWindow.Call("load", new Ext.Net.JRawValue(str));
             AddModifyWindow.SetTitle("इष्टिमेट फारम सम्पादन गर्नुहोस्");
             AddModifyWindow.Reload();
@@ -72,7 +72,7 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
         {      
             string selectedId = SelectedFormNumberHiddenField.Value.ToString();
 
-            string str = "{ url: '/Sites/Reports/PrintWindow.aspx', params: { FN: '" + selectedId + "', FYID: '" + FiscalYearsComboBox.SelectedItem.Value + "', FT: 'EF'}, nocache: true}";
+            string str = "{ url: '/Sites/Reports/PrintWindow.aspx', params: { FN: '" + System.Web.HttpUtility.JavaScriptStringEncode(selectedId) + "', FYID: '" + System.Web.HttpUtility.JavaScriptStringEncode(FiscalYearsComboBox.SelectedItem.Value) + "', FT: 'EF'}, nocache: true}";
             PreviewWindow.Call("load", new Ext.Net.JRawValue(str));
             PreviewWindow.SetTitle("इष्टिमेट फारम");
             PreviewWindow.Reload();
