@@ -121,7 +121,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                 {
                     ApplicationLogic.Utility.MessageBoxClass.ShowWarningMessage("कृपया सम्पत्तिको नाम छान्नुहोस् ।", false, "AssetsComboBox");
                 }
-                else if (AmountField.Text.Trim() == "")
+                else if (AmountField.Text.Trim() == "" || IsZeroAmount(AmountField.Text))
                 {
                     ApplicationLogic.Utility.MessageBoxClass.ShowWarningMessage("अपलेखन हुने सम्पत्तिको रकम शुन्य हुनु हुँदैन ।", false, "");
                 }
@@ -180,7 +180,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                 {
                     ApplicationLogic.Utility.MessageBoxClass.ShowWarningMessage("कृपया सम्पत्तिको नाम छान्नुहोस् ।", false, "AssetsComboBox");
                 }
-                else if (AmountField.Text.Trim() == "")
+                else if (AmountField.Text.Trim() == "" || IsZeroAmount(AmountField.Text))
                 {
                     ApplicationLogic.Utility.MessageBoxClass.ShowWarningMessage("अपलेखन हुने सम्पत्तिको रकम शुन्य हुनु हुँदैन ।", false, "");
                 }
@@ -207,6 +207,12 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
             NepaliDateBSDate.Text = splitedDate[2];
             NepaliDateBSMonth.Text = splitedDate[1];
             NepaliDateBSYear.Text = splitedDate[0];
+        }
+
+        private static bool IsZeroAmount(string amountText)
+        {
+            decimal amount;
+            return decimal.TryParse(amountText.Trim(), out amount) && amount == 0;
         }
         #endregion
     }
