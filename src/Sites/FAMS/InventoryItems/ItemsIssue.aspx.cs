@@ -223,17 +223,24 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                                     SqlComm.ExecuteNonQuery();
 
                                     //Stock Update 
-                                    SqlQueryString = "UPDATE StockItemsOB SET StockQuantity=@StockQuantity WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId;";
+                                    SqlQueryString = "UPDATE StockItemsOB SET StockQuantity=StockQuantity-@Quantity WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND StockQuantity>=@Quantity;";
 
                                     using (SqlCommand SqlComm2 = new SqlCommand(SqlQueryString, SqlConn, Tran))
                                     {
-                                        SqlComm2.Parameters.AddWithValue("@StockQuantity", stockQuantityRemaining);
+                                        SqlComm2.Parameters.AddWithValue("@Quantity", outputQuantity);
                                         SqlComm2.Parameters.AddWithValue("@FiscalYearId", FiscalYearHiddenField.Value.ToString());
                                         SqlComm2.Parameters.AddWithValue("@StockItemId", ItemIdHiddenField.Value.ToString());
 
                                         try
                                         {
-                                            SqlComm2.ExecuteNonQuery();
+                                            if (SqlComm2.ExecuteNonQuery() == 0)
+                                            {
+                                                MessageBoxClass.ShowWarningMessage("Inventory quantity you want to issue is more than stock quantity!");
+
+                                                Tran.Rollback();
+
+                                                return;
+                                            }
                                         }
                                         catch (SqlException Ex)
                                         {
