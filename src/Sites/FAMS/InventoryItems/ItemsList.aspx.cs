@@ -156,7 +156,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                 XmlTextReader reader = new XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
                 reader.XmlResolver = null;
                 ds = new DataSet();
-                ds.ReadXml(reader);
+                ds.ReadXml(reader, XmlReadMode.InferSchema);
 
                 int colCount = ds.Tables[0].Columns.Count;
 
