@@ -74,6 +74,7 @@ namespace IxtaBex.Sites.FAMS.InventoryTypes
             string todayDate;
             string stockItemId, stockItemSQL;
             int noOfItemsToAdd,assetSL;
+            double? splitAmount = null;
             double quantity, rate, amount, baseAmount;
             double decimalAdjustmentRate = 0;
 
@@ -151,6 +152,9 @@ namespace IxtaBex.Sites.FAMS.InventoryTypes
                                 noOfItemsToAdd = 1;
                             else
                                 noOfItemsToAdd = Convert.ToInt32(OpeningQuantityField.Text);
+                            // The total amount is shared across the split rows.
+                            if (noOfItemsToAdd > 1)
+                                splitAmount = amount / noOfItemsToAdd;
                             // Each split row gets an opening quantity of 1 in StockItemsOB.
                             quantity = 1;
                         }
@@ -315,10 +319,11 @@ namespace IxtaBex.Sites.FAMS.InventoryTypes
                                     obCommand.Parameters.AddWithValue("@StockItemId", stockItemId);
                                     // Stock on hand starts equal to the opening quantity.
                                     obCommand.Parameters.AddWithValue("@OpeningQuantity", quantity);
-                                    // TotalAmount comes from the field text, not from the amount
-                                    // variable. For a parent group the field was set to "0" above,
+                                    // TotalAmount comes from the field text, except for split
+                                    // asset rows, which each get their share of the amount.
+                                    // For a parent group the field was set to "0" above,
                                     // and the new-asset check handler also sets it to "0".
-                                    obCommand.Parameters.AddWithValue("@TotalAmount", TotalAmountField.Text);
+                                    obCommand.Parameters.AddWithValue("@TotalAmount", splitAmount.HasValue ? (object)splitAmount.Value : TotalAmountField.Text);
                                     obCommand.Parameters.AddWithValue("@StockQuantity", quantity);
                                     obCommand.Parameters.AddWithValue("@EntryDate", todayDate);
                                     // The opening row is always written with IsNewAssets 0. A new
