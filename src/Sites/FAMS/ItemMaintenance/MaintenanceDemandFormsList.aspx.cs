@@ -88,8 +88,12 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
             string strSql;
             string result = string.Empty;
             string selectedId = SelectedDataIdHiddenField.Value.ToString();
+            string selectedFyId = FiscalYearIdHF.Value.ToString();
+            string formNumber = SelectedFormNumberHiddenField.Value.ToString();
 
             if (String.IsNullOrEmpty(selectedId))
+            { }
+            else if (DataExtractionClass.IsStoreFiscalYearClosed(selectedFyId) || !DataExtractionClass.IsLastItem(selectedFyId, formNumber, "MaintenanceDemandForms"))
             { }
             else
             {
