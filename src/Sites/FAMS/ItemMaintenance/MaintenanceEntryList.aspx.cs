@@ -156,8 +156,8 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
         }
 
         /// <summary>
-        /// This is called from the confirmation script only after ConfirmBox has passed its
-        /// closed-year and latest-entry checks.
+        /// This is called from the confirmation script after ConfirmBox has passed its
+        /// closed-year and latest-entry checks, and repeats them.
         /// </summary>
         [Ext.Net.DirectMethod]
         public void DeleteButton_Click()
@@ -165,8 +165,13 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
             string query;
             string returnMessage = String.Empty;
             string selID = SelectedDataIdHiddenField.Value.ToString();
+            string selectedFYId = FiscalYearIdHF.Value.ToString();
 
             if (string.IsNullOrEmpty(selID))
+                return;
+
+            if (ApplicationLogic.DatabaseLayer.DataExtractionClass.IsStoreFiscalYearClosed(selectedFYId)
+                || !ApplicationLogic.DatabaseLayer.DataExtractionClass.IsLastItem(selectedFYId, SelectedFormNumberHiddenField.Value.ToString(), "MaintenanceDemandForms"))
                 return;
 
             // This is a soft delete. Every record of the demand form is flagged with who deleted
@@ -225,7 +230,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
             }
 
             //IS this the last item.. 
-            if (!ApplicationLogic.DatabaseLayer.DataExtractionClass.IsLastItem(selectedFYId, selID, "MaintenanceDemandForms"))
+            if (!ApplicationLogic.DatabaseLayer.DataExtractionClass.IsLastItem(selectedFYId, SelectedFormNumberHiddenField.Value.ToString(), "MaintenanceDemandForms"))
             {
                 ApplicationLogic.Utility.MessageBoxClass.ShowWarningMessage("<b>माफ गर्नुहोला यो " + "मर्मत दाखिलालाई" + " हटाउन मिल्दैन । </b> <br/> अन्तिमको मर्मत दाखिलालाई मात्र हटाउन सकिनेछ ।", false, "");
                 return;
