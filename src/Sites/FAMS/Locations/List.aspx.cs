@@ -167,6 +167,8 @@ namespace IxtaBex.Sites.FAMS.Locations
                 xmlreader.XmlResolver = null;
                 ds = new DataSet();
                 ds.ReadXml(xmlreader);
+                // With no submitted records there is no table to print, so the page renders as usual.
+                if (ds.Tables.Count == 0) return;
 
                 // Step 2:  Create the PDF Table with Correct Number of Columns in the Data
                 int totalcolumn = ds.Tables[0].Columns.Count;
