@@ -145,6 +145,7 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
 
                 // The PDF gets one column per field of the first table read from the grid data.
                 // Header cells use the column names.
+                if (ds.Tables.Count == 0) { return; }
                 int chart = ds.Tables[0].Columns.Count; // Count the Number of Columns in DataSet
                 PdfPTable table = new PdfPTable(chart);
 
@@ -194,7 +195,8 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
                 Response.Cache.SetCacheability(HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + GridPanel1.Title + ".pdf");
-                Response.OutputStream.Write(memoryStream.GetBuffer(), 0, memoryStream.GetBuffer().Length);
+                byte[] pdfBytes = memoryStream.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }// IF closed..
