@@ -144,6 +144,10 @@ namespace IxtaBex.Sites.FAMS.UnitSettings
                 ds = new DataSet();
                 //read xml into dataset
                 ds.ReadXml(xtr);
+                if (ds.Tables.Count == 0)
+                {
+                    return;
+                }
 
                 //Create table with required columns
                 int totalCols = ds.Tables[0].Columns.Count;
@@ -203,7 +207,8 @@ namespace IxtaBex.Sites.FAMS.UnitSettings
                 Response.AppendHeader("Content-Type", "application/pdf");
                 // The download is named after the grid title followed by ".pdf".
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + this.GridPanel1.Title + ".pdf");
-                Response.OutputStream.Write(memoryStream.GetBuffer(), 0, memoryStream.GetBuffer().Length);
+                byte[] pdfBytes = memoryStream.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }
