@@ -978,14 +978,13 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             }
         }
         /// <summary>
-        /// The reader is picked by the upper end of a range only: the row returned has SNTo at or
-        /// above the given serial number.
+        /// Returns the reader whose range SNFrom..SNTo holds the given serial number.
         /// </summary>
         public static string GetMeterReaderName(string meterReadingSN)
         {
             string meterReaderName;
 
-            string sql = "SELECT TOP 1 FullName FROM MeterReadingRangeListView WHERE SNTo >= @MeterReadingSN;";
+            string sql = "SELECT TOP 1 FullName FROM MeterReadingRangeListView WHERE SNFrom <= @MeterReadingSN AND SNTo >= @MeterReadingSN ORDER BY SNTo ASC;";
             using (SqlCommand cmd = new SqlCommand(sql))
             {
                 cmd.Parameters.AddWithValue("@MeterReadingSN", meterReadingSN);
