@@ -457,14 +457,16 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                             {
                                 _CBQuery = @"SELECT AdvanceAmount FROM CustomersInfo 
                                     WHERE CustomerId=@CustomerId;";
-                                // This fallback command is not given con or tran; it runs through
-                                // DatabaseOperationClass.
+                                // This fallback command runs on the same connection and
+                                // transaction.
                                 using (SqlCommand _CBCmdInner = new SqlCommand(_CBQuery))
                                 {
                                     _CBCmdInner.Parameters.AddWithValue("@CustomerId", customerId);
+                                    _CBCmdInner.Connection = con;
+                                    _CBCmdInner.Transaction = tran;
                                     try
                                     {
-                                        _AdvanceAmount = Convert.ToString(DatabaseOperationClass.GetScalarValue(_CBCmdInner));
+                                        _AdvanceAmount = Convert.ToString(_CBCmdInner.ExecuteScalar());
                                         if (_AdvanceAmount == "")
                                         {
                                             _advance_outstanding_amount[0] = "0";
