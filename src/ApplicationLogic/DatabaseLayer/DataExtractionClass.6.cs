@@ -209,12 +209,12 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                             #endregion
 
                             #region "Pending Meter Reading"
-                            // This picks every other unpaid reading for the customer. The subquery
-                            // returns MonthSN values only, so a reading is left out by month
-                            // number alone, whatever its fiscal year.
+                            // This picks every other unpaid reading for the customer. Only the
+                            // reading for the requested month of the current fiscal year is left
+                            // out.
                             sqlText = "SELECT FiscalYearId, MonthSN, MeterReadingDateAD, TotalAmountToPay, CurrentUnit - PreviousUnit AS TotalUnit FROM MeterReadingEntryView \r\n" +
-                                                    "                                                WHERE CustomerId=@CustomerId AND PaymentStatus=0 AND MonthSN NOT IN \r\n" +
-                                                    "                                            (SELECT MonthSN FROM MeterReadingEntryView WHERE FiscalYearRank=@FiscalYearRank AND MonthSN=@MonthSN);";
+                                                    "                                                WHERE CustomerId=@CustomerId AND PaymentStatus=0 AND NOT \r\n" +
+                                                    "                                            (FiscalYearRank=@FiscalYearRank AND MonthSN=@MonthSN);";
 
                             using (SqlCommand cmd1 = new SqlCommand(sqlText, con, tran))
                             {
@@ -544,11 +544,12 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 result[9] = creditSalesAmount.ToString();
                 result[10] = advanceAmount;
                 result[11] = outstandingAmountForCustomer.ToString();
-                // Net payable is meter amount plus fine plus credit sales plus all outstandings,
-                // less the advance. The discount is reported in [7] but is not part of this sum.
-                // For example, 1112 + 0 + 300 + 5500 - 700 = 6212. The result is negative when the
+                // Net payable is the fine-adjusted meter amount plus credit sales plus all
+                // outstandings, less the advance. The discount and fine are reported in [7] and [8]
+                // but are not added separately.
+                // For example, 1112 + 300 + 5500 - 700 = 6212. The result is negative when the
                 // advance exceeds the dues.
-                result[12] = Convert.ToString((meterReadingAmount + meterReadingFine + creditSalesAmount + outstandingAmountForCustomer) - Convert.ToDouble(advanceAmount));
+                result[12] = Convert.ToString((meterReadingAmount + creditSalesAmount + outstandingAmountForCustomer) - Convert.ToDouble(advanceAmount));
 
                 return result;
             }
@@ -956,7 +957,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             string finePercent;
 
             string sqlText = "SELECT TOP 1 FinePercent FROM FineDiscountSettings \r\n" +
-                            "                            WHERE DayTo  >= (SELECT DATEDIFF(day,@DueDate, GETDATE()));";
+                            "                            WHERE DayTo  >= (SELECT DATEDIFF(day,@DueDate, GETDATE())) ORDER BY DayTo;";
 
 
             using (SqlCommand cmd = new SqlCommand(sqlText))
@@ -990,7 +991,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             string finePercent;
 
             string sqlText = "SELECT TOP 1 FinePercent FROM FineDiscountSettings \r\n" +
-                            "                            WHERE DayTo  >= (SELECT DATEDIFF(day,@DueDate, GETDATE()));";
+                            "                            WHERE DayTo  >= (SELECT DATEDIFF(day,@DueDate, GETDATE())) ORDER BY DayTo;";
 
 
             using (SqlCommand cmd = new SqlCommand(sqlText, con, tran))
