@@ -231,7 +231,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             string query = @"SELECT TOP 1 ServiceCharge FROM UnitTariffSettings
                     WHERE EndingUnit >= @EndingUnit AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY EndingUnit;";
             using (SqlCommand cmd = new SqlCommand(query))
             {
                 cmd.Parameters.AddWithValue("@EndingUnit", unit);
@@ -269,7 +269,8 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             string query = @"SELECT TOP 1 OrderId FROM UnitTariffSettings
                     WHERE EndingUnit >= @EndUnit AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId
+                    ORDER BY EndingUnit;";
             using (SqlCommand cmd = new SqlCommand(query))
             {
                 cmd.Parameters.AddWithValue("@EndUnit", endUnit);
@@ -305,7 +306,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             string query = @"SELECT TOP 1 OrderId FROM UnitTariffSettings
                     WHERE EndingUnit > @EndUnit AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY EndingUnit;";
             using (SqlCommand cmd = new SqlCommand(query))
             {
                 cmd.Parameters.AddWithValue("@EndUnit", endUnit);
@@ -332,15 +333,16 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
         }
 
         /// <summary>
-        /// Matches every slab from orderNumber upward, and callers expect the starting unit of slab
-        /// orderNumber itself.
+        /// Matches every slab from orderNumber upward; ordered by OrderId, the first row is slab
+        /// orderNumber itself, whose starting unit the callers expect.
         /// </summary>
         public static int GetStartingUnit(int orderNumber, string tapTypeId, string pipeSizeId)
         {
             string query = @"SELECT StartingUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId
+                    ORDER BY OrderId;";
             using (SqlCommand cmd = new SqlCommand(query))
             {
                 cmd.Parameters.AddWithValue("@OrderId", orderNumber);
@@ -377,14 +379,14 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 {
                     query = @"SELECT OldRatePerUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
                 else
                 {
                     query = @"SELECT OldRatePerUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
             }
             else
@@ -393,14 +395,15 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 {
                     query = @"SELECT RatePerUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
                 else
                 {
                     query = @"SELECT RatePerUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId
+                    ORDER BY OrderId;";
                 }
             }
 
@@ -448,14 +451,14 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 {
                     query = @"SELECT OldRatePerUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
                 else
                 {
                     query = @"SELECT OldRatePerUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
             }
             else
@@ -464,14 +467,14 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 {
                     query = @"SELECT RatePerUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
                 else
                 {
                     query = @"SELECT RatePerUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
                 }
             }
 
@@ -510,14 +513,15 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             {
                 query = @"SELECT EndingUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
             }
             else
             {
                 query = @"SELECT EndingUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId
+                    ORDER BY OrderId;";
             }
             using (SqlCommand cmd = new SqlCommand(query))
             {
@@ -554,14 +558,14 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             {
                 query = @"SELECT EndingUnit FROM UnitTariffSettings
                     WHERE TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
             }
             else
             {
                 query = @"SELECT EndingUnit FROM UnitTariffSettings
                     WHERE OrderId >= @OrderId AND 
                         TapTypeId=@TapTypeId AND
-                        PipeSizeId=@PipeSizeId;";
+                        PipeSizeId=@PipeSizeId ORDER BY OrderId;";
             }
             using (SqlCommand cmd = new SqlCommand(query, con, tran))
             {
@@ -828,7 +832,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 // multiply the obtained rate with the total unit to get total charge.
                 query = @"SELECT TOP 1 RatePerUnit FROM UnitTariffSettings 
                             WHERE EndingUnit>=@TotalUnit AND TapTypeId=@TapTypeId AND 
-                            PipeSizeId=@PipeSizeId AND ChargeType=N'प्रतियुनिट';";
+                            PipeSizeId=@PipeSizeId AND ChargeType=N'प्रतियुनिट' ORDER BY EndingUnit;";
                 using (SqlCommand cmd = new SqlCommand(query))
                 {
                     cmd.Parameters.AddWithValue("@TotalUnit", totalUnit);
@@ -856,7 +860,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             // multiply the obtained rate with the total unit less the min. unit discount to get total charge.
             query = @"SELECT TOP 1 RatePerUnit FROM UnitTariffSettings 
                             WHERE EndingUnit>=@TotalUnit AND TapTypeId=@TapTypeId AND 
-                            PipeSizeId=@PipeSizeId AND ChargeType=N'प्रतियुनिट';";
+                            PipeSizeId=@PipeSizeId AND ChargeType=N'प्रतियुनिट' ORDER BY EndingUnit;";
             using (SqlCommand cmd = new SqlCommand(query))
             {
                 cmd.Parameters.AddWithValue("@TotalUnit", totalUnit);
@@ -927,7 +931,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                         // the waterusageCharge.
                     {
                         perUnitRate = GetPerUnitRate(totalTariffInstallment, tapTypeId, pipeSizeId, applyOldRate);
-                        waterUsageCharge = waterUsageCharge + perUnitRate * (totalUnit - firstEndingUnit);
+                        waterUsageCharge = waterUsageCharge + perUnitRate * Math.Max(0, totalUnit - firstEndingUnit);
                     }
                 }
             return waterUsageCharge;
