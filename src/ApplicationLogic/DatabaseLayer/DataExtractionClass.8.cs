@@ -27,12 +27,12 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
             if (calculationDate == null)
             {
                 selectQuery = @"SELECT TOP 1 * FROM FineDiscountSettingsView 
-                            WHERE DayTo  >= (SELECT DATEDIFF(day,@MeterReadingDate, GETDATE() - @NoOfHoliday) + 1);";
+                            WHERE DayTo  >= (SELECT DATEDIFF(day,@MeterReadingDate, GETDATE() - @NoOfHoliday) + 1) ORDER BY DayTo;";
             }
             else
             {
                 selectQuery = @"SELECT TOP 1 * FROM FineDiscountSettingsView 
-                            WHERE DayTo  >= (SELECT DATEDIFF(day, @MeterReadingDate, DATEADD(day, -@NoOfHoliday, @CalculationDate)) + 1);";
+                            WHERE DayTo  >= (SELECT DATEDIFF(day, @MeterReadingDate, DATEADD(day, -@NoOfHoliday, @CalculationDate)) + 1) ORDER BY DayTo;";
             }
 
             SqlCommand cmdCheckRecordExist = new SqlCommand(selectQuery);
@@ -134,12 +134,10 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                                         {
                                             monthlyClearDiscountAmount = (fineClearDiscount * clearedDiscountValue) / 100;
                                             monthlyClearDiscountAmount = monthlyClearDiscountAmount + ((totalDueAmount * clearedDiscountValue) / 100);
-                                            totalDueAmount = totalDueAmount - monthlyClearDiscountAmount;
                                         }
                                         else
                                         {
                                             monthlyClearDiscountAmount = clearedDiscountValue;
-                                            totalDueAmount = totalDueAmount - monthlyClearDiscountAmount;
                                         }
                                     }
                                 }
