@@ -195,7 +195,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
                 try
                 {
                     // ReSharper disable UseObjectOrCollectionInitializer
-                    using(DataView tempView=new DataView(GetDataTable(command)))
+                    DataView tempView=new DataView(GetDataTable(command));
                     // ReSharper restore UseObjectOrCollectionInitializer
                     {
                         return tempView;
@@ -222,13 +222,13 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
 
             if (command != null)
             {
-                using (SqlConnection con = new SqlConnection(connStr))
+                SqlConnection con = new SqlConnection(connStr);
                 {
                     try
                     {
                         command.Connection = con;
 
-                        using (SqlDataAdapter adpt = new SqlDataAdapter(command))
+                        SqlDataAdapter adpt = new SqlDataAdapter(command);
                         {
                             return adpt;
                         }
@@ -286,7 +286,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
         #region APPLICATION SPECIFIC TASKS
 
         /// <summary>
-        ///  Emptys table and returns 1.
+        ///  Emptys table and returns 1, or 0 on SQL errors.
         /// </summary>
         /// <param name="tableName">Destinaltion table's name</param>
         /// <returns>1-success</returns>
@@ -299,8 +299,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
 
                 try
                 {
-                    ExecuteNonQuery(cmd);
-                    return 1;
+                    return ExecuteNonQuery(cmd) == "1" ? 1 : 0;
                 }
                 catch (Exception ex)
                 {
@@ -320,8 +319,7 @@ namespace IxtaBex.ApplicationLogic.DatabaseLayer
 
                 try
                 {
-                    ExecuteNonQuery(cmd);
-                    return 1;
+                    return ExecuteNonQuery(cmd) == "1" ? 1 : 0;
                 }
                 catch (Exception ex)
                 {
