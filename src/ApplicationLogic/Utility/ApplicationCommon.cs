@@ -651,8 +651,8 @@ namespace IxtaBex.ApplicationLogic.Utility
         /// </summary>
         public static string SendSMS(string token, string senderId, string apiUrl, string numberTo, string message)
         {
-            // The values are inserted into the query string exactly as given.
-            string parameterString = string.Format("sender={0}&to={1}&message={2}&token={3}", senderId, numberTo, message, token);
+            // The values are URL-encoded before they are inserted into the query string.
+            string parameterString = string.Format("sender={0}&to={1}&message={2}&token={3}", HttpUtility.UrlEncode(senderId), HttpUtility.UrlEncode(numberTo), HttpUtility.UrlEncode(message), HttpUtility.UrlEncode(token));
 
             try
             {
@@ -662,9 +662,10 @@ namespace IxtaBex.ApplicationLogic.Utility
                 SMSrequest.Method = "GET";
                 SMSrequest.Accept = "application/json";
 
-                var SMSresponse = (HttpWebResponse)SMSrequest.GetResponse();
-
-                return SMSresponse.StatusCode.ToString();
+                using (var SMSresponse = (HttpWebResponse)SMSrequest.GetResponse())
+                {
+                    return SMSresponse.StatusCode.ToString();
+                }
             }
             catch (WebException webEx)
             {
@@ -782,7 +783,7 @@ namespace IxtaBex.ApplicationLogic.Utility
         /// </summary>
         public static SMSResponse SendSMS(string senderId, string numberTo, string message, string token, string apiUrl)
         {
-            string parameterString = string.Format("sender={0}&to={1}&message={2}&token={3}", senderId, numberTo, message, token);
+            string parameterString = string.Format("sender={0}&to={1}&message={2}&token={3}", HttpUtility.UrlEncode(senderId), HttpUtility.UrlEncode(numberTo), HttpUtility.UrlEncode(message), HttpUtility.UrlEncode(token));
 
             // The request is created outside the try block, so a malformed apiUrl throws to the
             // caller instead of returning a response.
