@@ -312,11 +312,22 @@ namespace IxtaBex.ApplicationLogic.Utility
             string ms = errorNumber;
             switch (ms)
             {
-                // SQL Server 547 is a FOREIGN KEY or CHECK constraint conflict. Here it is treated
-                // as a delete blocked by dependent rows, and the user is told to deactivate the
-                // record instead.
+                // SQL Server 547 is a FOREIGN KEY or CHECK constraint conflict. Known CHECK
+                // constraints get their own text; anything else is treated as a delete blocked by
+                // dependent rows, and the user is told to deactivate the record instead.
                 case "547":
-                    usefulErrorMessage = "<b>माफ गर्नुहोला यो विवरणलाई हटाउन मिल्दैन !</b> <br/>                                 \r\n                                यदि यो विवरण नचाहिने भएमा यस विवरणलाई सम्पादन गरी निष्क्रिय गर्नुहोस् ।";
+                    if (detailMessage.Contains("CustomersInfo_MeterReadingSN_ck"))
+                    {
+                        usefulErrorMessage = "मिटर रिडिङ्ग क्र.सं. १ भन्दा कम हुनुहुदैन ।";
+                    }
+                    else if (detailMessage.Contains("MeterReadingEntries_PU_CU_ck"))
+                    {
+                        usefulErrorMessage = "<b>हालको यूनिट अंक मिलेन ।</b> <br/>कृपया हालको अंक साविक अंक भन्दा बढि हाल्नुहोस् ।";
+                    }
+                    else
+                    {
+                        usefulErrorMessage = "<b>माफ गर्नुहोला यो विवरणलाई हटाउन मिल्दैन !</b> <br/>                                 \r\n                                यदि यो विवरण नचाहिने भएमा यस विवरणलाई सम्पादन गरी निष्क्रिय गर्नुहोस् ।";
+                    }
                     break;
                 // SQL Server 2601 is a duplicate key in a unique index. The index name is looked
                 // for as a substring of the detail text, and the first matching branch wins. A new
