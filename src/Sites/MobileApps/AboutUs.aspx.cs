@@ -52,6 +52,7 @@ namespace IxtaBex.Sites.MobileApps
                         if (status == "1")
                         {
                             MessageBoxClass.ShowInformationMessage("संस्थाको परिचय दाखीला गरीएको छ ।", false);
+                            LoadDetails();
                         }
                         else
                         {
