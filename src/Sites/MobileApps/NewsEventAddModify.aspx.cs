@@ -59,7 +59,13 @@ namespace IxtaBex.Sites.MobileApps
                     if (status == "1")
                     {
                         string firebaseTopics = DataExtractionClass.GetFirebaseNoticeTopics();
-                        PushNotification(TitleTextField.Text.Trim(), DescriptionField.Text.Trim(), firebaseTopics);
+                        try
+                        {
+                            PushNotification(TitleTextField.Text.Trim(), DescriptionField.Text.Trim(), firebaseTopics);
+                        }
+                        catch (WebException)
+                        {
+                        }
 
                         MessageBoxClass.ShowInformationMessage("नयाँ सुचना थपिएको छ ।", false);
                         AddModifyFormPanel.Reset();
