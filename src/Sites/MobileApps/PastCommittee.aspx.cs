@@ -57,6 +57,7 @@ namespace IxtaBex.Sites.MobileApps
                     if (returnValue == "1")
                     {
                         MessageBoxClass.ShowInformationMessage("भू.पू. संचालक समिति दाखीला गरीएको छ ।", false, "");
+                        LoadDetails();
                     }
                     else
                     {
