@@ -57,6 +57,7 @@ namespace IxtaBex.Sites.MobileApps
                     if (returnValue == "1")
                     {
                         MessageBoxClass.ShowInformationMessage("मुख्य विशेषता दाखीला गरीएको छ ।", false, "");
+                        LoadDetails();
                     }
                     else
                     {
