@@ -57,6 +57,7 @@ namespace IxtaBex.Sites.MobileApps
                     if (returnValue == "1")
                     {
                         MessageBoxClass.ShowInformationMessage("पानी महशुल विवरण दाखीला गरीएको छ ।", false, "");
+                        LoadDetails();
                     }
                     else
                     {
