@@ -24,8 +24,8 @@ namespace IxtaBex.Sites.OfficeAdministration.IncomingLetters
 
             if (!IsPostBack)
             {
-                // Captured once on first load; every later insert or update writes this hidden
-                // value as EntryByUserId. A session without UserId makes this line throw.
+                // Captured once on first load; inserts and updates take EntryByUserId from the
+                // session. A session without UserId makes this line throw.
                 LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
                 DateTime todayDate = DataExtractionClass.GetServerDate();
                 // The entry date defaults to today's server date shown in the local calendar. In
@@ -122,7 +122,7 @@ namespace IxtaBex.Sites.OfficeAdministration.IncomingLetters
             dCmd.Parameters.AddWithValue("@Particulars", ParticularsTextField.Text.Trim());
             dCmd.Parameters.AddWithValue("@ReceivedByStaffId", StaffNameComboBox.SelectedItem.Value);            
             dCmd.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-            dCmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+            dCmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
             try
             {
@@ -254,7 +254,7 @@ namespace IxtaBex.Sites.OfficeAdministration.IncomingLetters
             dCmd.Parameters.AddWithValue("@Particulars", ParticularsTextField.Text.Trim());
             dCmd.Parameters.AddWithValue("@ReceivedByStaffId", StaffNameComboBox.SelectedItem.Value);
             dCmd.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-            dCmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+            dCmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
             dCmd.Parameters.AddWithValue("@RecordId", SelectedId.Value.ToString());
 
             try
