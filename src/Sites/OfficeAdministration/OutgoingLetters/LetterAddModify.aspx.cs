@@ -94,7 +94,7 @@ namespace IxtaBex.Sites.OfficeAdministration.OutgoingLetters
             insertCommand.Parameters.AddWithValue("@ReceiverAddress", ReceiverAddressTextField.Text.Trim());
             insertCommand.Parameters.AddWithValue("@Particulars", ParticularsTextField.Text.Trim());
             insertCommand.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-            insertCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+            insertCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
             #endregion
 
             //--- Try To Execute The InsertCommand ---
@@ -185,7 +185,7 @@ namespace IxtaBex.Sites.OfficeAdministration.OutgoingLetters
             updateCommand.Parameters.AddWithValue("@ReceiverAddress", ReceiverAddressTextField.Text.Trim());
             updateCommand.Parameters.AddWithValue("@Particulars", ParticularsTextField.Text.Trim());
             updateCommand.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-            updateCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+            updateCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
             updateCommand.Parameters.AddWithValue("@RecordId", SelectedId.Value.ToString());
             #endregion
 
