@@ -35,7 +35,11 @@ namespace IxtaBex.Sites.Reports
                     bool showHeader = DataExtractionClass.ShowHeaderInReport(userSessionId);
                     if (reportType == "CMRBP")
                     {
-                        userSessionId = Request["USID"];
+                        if (Request["USID"] != userSessionId)
+                        {
+                            MessageBoxClass.ShowErrorMessage("तपाईले प्रिन्ट गर्न खोज्नुभएको रिपोर्ट भेटिएन ।", false, "NP");
+                            return;
+                        }
                         SqlDataSource2.SelectCommand = @"SELECT * FROM TempMeterReadingBill WHERE UserSessionId=@UserSessionId;";
                         SqlDataSource2.SelectParameters.Add("UserSessionId", userSessionId);
                         string reportPath = DataExtractionClass.GetReportPath("ReadingBill");
@@ -147,7 +151,11 @@ namespace IxtaBex.Sites.Reports
                     {
                         isLedgerReport = true;
 
-                        userSessionId = Request["USID"];
+                        if (Request["USID"] != userSessionId)
+                        {
+                            MessageBoxClass.ShowErrorMessage("तपाईले प्रिन्ट गर्न खोज्नुभएको रिपोर्ट भेटिएन ।", false, "NP");
+                            return;
+                        }
                         string customerId = Request["CID"];
 
                         SqlDataSource2.SelectCommand = @"SELECT * FROM TempLedgerPrintWithCumulative WHERE UserSessionId=@UserSessionId;";
@@ -224,7 +232,11 @@ namespace IxtaBex.Sites.Reports
                     }
                     else if (reportType == "OSL")
                     {
-                        userSessionId = Request["USID"];
+                        if (Request["USID"] != userSessionId)
+                        {
+                            MessageBoxClass.ShowErrorMessage("तपाईले प्रिन्ट गर्न खोज्नुभएको रिपोर्ट भेटिएन ।", false, "NP");
+                            return;
+                        }
                         string lapsedDays = Request["LD"];
                         string amountFrom = Request["AF"];
                         string amountTo = Request["AT"];
