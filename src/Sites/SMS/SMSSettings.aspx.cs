@@ -38,9 +38,10 @@ namespace IxtaBex.Sites.SMS
             }
             else
             {
-                // This only updates, so a row must already exist in SMSSettings. Every row present
+                // This updates existing rows, or inserts one when SMSSettings is empty. Every row present
                 // gets the same values.
-                string Query = "UPDATE SMSSettings SET SenderId=@SenderId, Token=@Token, ApiUrl=@ApiUrl;";
+                string Query = "IF EXISTS (SELECT 1 FROM SMSSettings) UPDATE SMSSettings SET SenderId=@SenderId, Token=@Token, ApiUrl=@ApiUrl; " +
+                               "ELSE INSERT INTO SMSSettings (SenderId, Token, ApiUrl) VALUES (@SenderId, @Token, @ApiUrl);";
 
                 using (SqlCommand cmd = new SqlCommand(Query))
                 {
@@ -53,7 +54,8 @@ namespace IxtaBex.Sites.SMS
 
                     try
                     {
-                        DatabaseOperationClass.ExecuteNonQuery(cmd);
+                        string status = DatabaseOperationClass.ExecuteNonQuery(cmd);
+                        if (status != "1") { MessageBoxClass.ShowUserFriendlyErrorMessage(status, false, ""); return; }
                         MessageBoxClass.ShowInformationMessage(@"<b>SMS settings saved successfully!</b> <br/>
                                                                 You can send the test message to check the configuration. <br/> <br/>
                                                             <b>INFO:</b> 1 SMS balance will be deducted from your total SMS balance.", false, "");
