@@ -143,8 +143,8 @@ namespace IxtaBex.Sites.WaterLab.LabSampleSourceTypes
                     // If no row is found, the fields stay empty and a not-found message is shown.
                     if (dt.Rows.Count > 0)
                     {
-                        // The stored type is put into the combo box through its Text.
-                        LabSampleSourceTypeComboBox.Text = dt.Rows[0]["LabSampleSourceType"].ToString();
+                        // The stored type is selected in the combo box through its value.
+                        LabSampleSourceTypeComboBox.SelectedItem.Value = dt.Rows[0]["LabSampleSourceType"].ToString();
                         LabSampleSourceTypeNameTextField.Text = dt.Rows[0]["LabSampleSourceTypeName"].ToString();
                         IsActiveCheckBox.Value = Convert.ToBoolean(dt.Rows[0]["IsActive"].ToString());
                     }
