@@ -34,7 +34,7 @@
                             <ext:ComboBox ID="SearchComboBox" runat="server" StoreID="Store1" DisplayField="UnitName" ValueField="UnitId"
                                 EmptyText="ईकाइ खोज्नुहोस्..." Width="200">
                                 <Listeners>
-                                    <Select Handler="#{SelectedDataIdHiddenField}.setValue(this.getValue()); #{EditButton}.enable(); #{DeleteButton}.enable();" />
+                                    <Select Handler="#{SelectedDataIdHiddenField}.setValue(this.getValue()); #{IsSystemHiddenField}.setValue(record.data.IsSystem); #{EditButton}.enable(); #{DeleteButton}.enable();" />
                                 </Listeners>
                             </ext:ComboBox>
                             <ext:Button ID="HelpButton" runat="server" Icon="Help" Hidden="true" />
