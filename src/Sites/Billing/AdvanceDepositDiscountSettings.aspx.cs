@@ -48,7 +48,7 @@ namespace IxtaBex.Sites.Billing
                     queryCommand.Parameters.AddWithValue("@AmountTo", AmountToField.Text.Trim());
                     queryCommand.Parameters.AddWithValue("@DiscountPercent", DiscountPercentNumberField.Text.Trim());
                     queryCommand.Parameters.AddWithValue("@NoDiscountForMinUnit", NoDiscountToMinUnitCheckBox.Value);
-                    queryCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                    queryCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                     try
                     {
                         resultString = DatabaseOperationClass.ExecuteNonQuery(queryCommand);

@@ -167,7 +167,7 @@ namespace IxtaBex.Sites.Billing
                                             {
                                                 updateCOARCommand.Parameters.AddWithValue("@CustomerId", CustomerIdHiddenField.Value.ToString());
                                                 updateCOARCommand.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
-                                                updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                 updateCOARCommand.Parameters.AddWithValue("@OutstandingAmount", 0);
                                                 updateCOARCommand.Parameters.AddWithValue("@AdvanceAmount", atAdvanceAmountRemained);
                                                 updateCOARCommand.Parameters.AddWithValue("@IsClear", 0);
@@ -192,7 +192,7 @@ namespace IxtaBex.Sites.Billing
                                                 {
                                                     updateCOARCommand.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
                                                     updateCOARCommand.Parameters.AddWithValue("@CustomerId", TransferToCustomerIdHiddenField.Value.ToString());
-                                                    updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                    updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                     updateCOARCommand.Parameters.AddWithValue("@OutstandingAmount", 0);
                                                     updateCOARCommand.Parameters.AddWithValue("@AdvanceAmount", atRestOfAdvanceAmount);
                                                     updateCOARCommand.Parameters.AddWithValue("@IsClear", 0);
@@ -220,7 +220,7 @@ namespace IxtaBex.Sites.Billing
                                                 updateCOARCommand.Parameters.AddWithValue("@CustomerIdFrom", CustomerIdHiddenField.Value.ToString());
                                                 updateCOARCommand.Parameters.AddWithValue("@CustomerIdTo", TransferToCustomerIdHiddenField.Value.ToString());
                                                 updateCOARCommand.Parameters.AddWithValue("@Amount", AmountField.Text.ToString());
-                                                updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                updateCOARCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                 updateCOARCommand.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.ToString());
                                                 try
                                                 {

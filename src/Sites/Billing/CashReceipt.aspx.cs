@@ -606,7 +606,7 @@ namespace IxtaBex.Sites.Billing
                         cmd.Parameters.AddWithValue("@PaidAmount", paidAmount.ToString());
                         cmd.Parameters.AddWithValue("@ReturnAmount", returnAmount.ToString());
                         cmd.Parameters.AddWithValue("@TotalAmountInWords", totalAmountInWords);
-                        cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                         cmd.Parameters.AddWithValue("@OnlinePaymentTranId", "");
                         cmd.Parameters.AddWithValue("@LastConsumedUnit", lastConsumedUnit);
                         
@@ -705,7 +705,7 @@ namespace IxtaBex.Sites.Billing
                                                             using (SqlCommand cmdM = new SqlCommand(sql, connection, transaction))
                                                             {
                                                                 cmdM.Parameters.AddWithValue("@EntryDate", Convert.ToDateTime(proFormedDate));
-                                                                cmdM.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                cmdM.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                 cmdM.Parameters.AddWithValue("@CustomerId", CustomerIdHiddenField.Value.ToString());
                                                                 cmdM.Parameters.AddWithValue("@ParticularsId", particularsId);
                                                                 cmdM.Parameters.AddWithValue("@ReceiptNumber", receiptNumber);
@@ -846,7 +846,7 @@ namespace IxtaBex.Sites.Billing
                                                             cmdIW.Parameters.AddWithValue("@ParticularsId", particularsId);
                                                             cmdIW.Parameters.AddWithValue("@Amount", instAmount);
                                                             cmdIW.Parameters.AddWithValue("@PaidAmountFromAdvance", 0);
-                                                            cmdIW.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                            cmdIW.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                             cmdIW.Parameters.AddWithValue("@MeterReadingEntryId", 0);
                                                             cmdIW.Parameters.AddWithValue("@MonthId", monthId);
                                                             cmdIW.Parameters.AddWithValue("@ReceiptNumber", receiptNumber);
@@ -883,7 +883,7 @@ namespace IxtaBex.Sites.Billing
                                                 {
                                                     cmdCOAR.Parameters.AddWithValue("@FiscalYearId", FiscalYearIdHiddenField.Value.ToString());
                                                     cmdCOAR.Parameters.AddWithValue("@CustomerId", CustomerIdHiddenField.Value.ToString());
-                                                    cmdCOAR.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                    cmdCOAR.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                     cmdCOAR.Parameters.AddWithValue("@OutstandingAmount", 0);
                                                     cmdCOAR.Parameters.AddWithValue("@AdvanceAmount", actualFromAdvance);
                                                     cmdCOAR.Parameters.AddWithValue("@ReceiptNumber", receiptNumber);

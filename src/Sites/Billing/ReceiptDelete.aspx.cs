@@ -216,7 +216,7 @@ namespace IxtaBex.Sites.Billing
                                                                         {
                                                                             cmdNaya.Parameters.AddWithValue("@FiscalYearId", CurrentFiscalYearIdHiddenField.Value.ToString());
                                                                             cmdNaya.Parameters.AddWithValue("@CustomerId", CashCustomerId);
-                                                                            cmdNaya.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                            cmdNaya.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                             cmdNaya.Parameters.AddWithValue("@OutstandingAmount", TotalOutstandingAmount);
                                                                             cmdNaya.Parameters.AddWithValue("@AdvanceAmount", 0);
 

@@ -44,7 +44,7 @@ namespace IxtaBex.Sites.MobileApps
                 using (SqlCommand command = new SqlCommand(query))
                 {
                     command.Parameters.AddWithValue("@Description", AboutUsHtmlEditor.Text);
-                    command.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                    command.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                     try
                     {
@@ -84,7 +84,7 @@ namespace IxtaBex.Sites.MobileApps
                 using (SqlCommand command = new SqlCommand(query))
                 {
                     command.Parameters.AddWithValue("@Description", AboutUsHtmlEditor.Text);
-                    command.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                    command.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                     command.Parameters.AddWithValue("@EntryDate", DateTime.Today);
                     command.Parameters.AddWithValue("@Id", IdHiddenField.Value.ToString());
 

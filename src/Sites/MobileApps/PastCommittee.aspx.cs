@@ -49,7 +49,7 @@ namespace IxtaBex.Sites.MobileApps
             using (SqlCommand cmd = new SqlCommand(countString))
             {
                 cmd.Parameters.AddWithValue("@Description", DescriptionHtmlEditor.Text);
-                cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                 try
                 {
@@ -88,7 +88,7 @@ namespace IxtaBex.Sites.MobileApps
                 using (SqlCommand cmd = new SqlCommand(countString))
                 {
                     cmd.Parameters.AddWithValue("@Description", DescriptionHtmlEditor.Text);
-                    cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                    cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                     cmd.Parameters.AddWithValue("@EntryDate", DateTime.Today);
                     
                     cmd.Parameters.AddWithValue("@Id", IdHiddenField.Value.ToString());

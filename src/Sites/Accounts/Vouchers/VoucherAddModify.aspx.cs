@@ -387,7 +387,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                                     command.Parameters.AddWithValue("@ReceivedAmount", receivedAmount);
                                     command.Parameters.AddWithValue("@IsAcPayee", IsAcPayeeCheckBox.Value);
                                     
-                                    command.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                    command.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                                     try
                                     {

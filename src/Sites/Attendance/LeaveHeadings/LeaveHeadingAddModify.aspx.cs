@@ -52,7 +52,7 @@ namespace IxtaBex.Sites.Attendance.LeaveHeadings
                 cmd.Parameters.AddWithValue("@LeaveHeadingName", LeaveHeadingNameTextField.Text.Trim());
                 cmd.Parameters.AddWithValue("@TotalLeaves", TotalLeavesField.Text.Trim());
                 cmd.Parameters.AddWithValue("@IsCummulative", IsCummulativeCheckbox.Value);
-                cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 try
                 {
                     result = DatabaseOperationClass.ExecuteNonQuery(cmd);
@@ -91,7 +91,7 @@ namespace IxtaBex.Sites.Attendance.LeaveHeadings
                 cmd.Parameters.AddWithValue("@TotalLeaves", TotalLeavesField.Text.Trim());
                 cmd.Parameters.AddWithValue("@IsCummulative", IsCummulativeCheckbox.Value);
                 cmd.Parameters.AddWithValue("@IsActive", IsActiveCheckBox.Value);
-                cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 cmd.Parameters.AddWithValue("@LeaveHeadingId", this.SelectedId.Value.ToString());
                     try
                     {

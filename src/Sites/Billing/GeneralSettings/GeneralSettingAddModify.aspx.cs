@@ -69,7 +69,7 @@ namespace IxtaBex.Sites.Billing.GeneralSettings
             using (SqlCommand aCommand = new SqlCommand(Query))
             {
                 aCommand.Parameters.AddWithValue("@Name", this.SettingNameTextField.Text.Trim());
-                aCommand.Parameters.AddWithValue("@EntryByUserId", this.LoggedUserIdHiddenField.Value.ToString());
+                aCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 if (SettingsTag != null)
                 {
                     aCommand.Parameters.AddWithValue("@TariffCalculationMethodId", SettingsTag);
@@ -126,7 +126,7 @@ namespace IxtaBex.Sites.Billing.GeneralSettings
             {
                 aCommand.Parameters.AddWithValue("@Name", this.SettingNameTextField.Text.Trim());
                 aCommand.Parameters.AddWithValue("@IsActive", this.IsActiveCheckBox.Value);
-                aCommand.Parameters.AddWithValue("@EntryByUserId", this.LoggedUserIdHiddenField.Value.ToString());
+                aCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 aCommand.Parameters.AddWithValue("@Id", Convert.ToInt32(this.SelectedId.Value));
 
                 try

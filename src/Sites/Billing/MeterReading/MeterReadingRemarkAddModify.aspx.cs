@@ -62,7 +62,7 @@ namespace IxtaBex.Sites.Billing.MeterReading
             {
                 insCmd.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
                 insCmd.Parameters.AddWithValue("@IsTapRepairTopic", IsTapRepairTopicCheckbox.Value);
-                insCmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                insCmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                 try
                 {
@@ -105,7 +105,7 @@ namespace IxtaBex.Sites.Billing.MeterReading
                 updCmd.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
                 updCmd.Parameters.AddWithValue("@IsTapRepairTopic", IsTapRepairTopicCheckbox.Value);
                 updCmd.Parameters.AddWithValue("@IsActive", IsActiveCheckBox.Value);
-                updCmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                updCmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 updCmd.Parameters.AddWithValue("@RemarksId", Convert.ToInt32(SelectedId.Value));
 
                 try

@@ -193,7 +193,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@Amount", rate);
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthId", DataExtractionClass.GetNepaliMonthId(NepaliDateBSMonth.Text.Trim()));
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthSN", NepaliDateBSMonth.Text.Trim());
-                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
 
                                                                     try
@@ -376,7 +376,7 @@ namespace IxtaBex.Sites.CustomersInfo.TapRepairs
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@Amount", rate);
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthId", DataExtractionClass.GetNepaliMonthId(NepaliDateBSMonth.Text.Trim()));
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@MonthSN", NepaliDateBSMonth.Text.Trim());
-                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                    insertCreditSalesCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                     insertCreditSalesCommand.Parameters.AddWithValue("@CustomerId", DBNull.Value);
 
                                                                     try

@@ -668,7 +668,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                                         cmd.Parameters.AddWithValue("@PurchaseType", TypeComboBox.SelectedItem.Value);
                                     }
                                     cmd.Parameters.AddWithValue("@Remarks", RemarksTextArea.Text.Trim());
-                                    cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                    cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                     cmd.Parameters.AddWithValue("@PurchaseRecordNumber", purchaseRecordNumber);
 
                                     purchaseRecordId = Convert.ToString(cmd.ExecuteScalar());
@@ -792,7 +792,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                                                                                                             );
                                                                                 com.Parameters.AddWithValue("@DepreciatedAmount", "0");
                                                                                 com.Parameters.AddWithValue("@IsNewAssets", "0");
-                                                                                com.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                                com.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                                 try
                                                                                 {
                                                                                     com.ExecuteNonQuery();
@@ -893,7 +893,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                                                                     com.Parameters.AddWithValue("@StockQuantity", Math.Round(quantity, 2));
                                                                     com.Parameters.AddWithValue("@FiscalYearId",
                                                                             FiscalYearComboBox.SelectedItem.Value);
-                                                                    com.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                                                    com.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                                                 }
                                                                 try
                                                                 {
@@ -989,7 +989,7 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                             command.Parameters.AddWithValue("@SupplierId", SuppliersComboBox.SelectedItem.Value);
                         }
                         command.Parameters.AddWithValue("@Remarks", RemarksTextArea.Text.Trim());
-                        command.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        command.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                         command.Parameters.AddWithValue("@PurchaseRecordId", SelectedId.Value.ToString());
                         try
                         {

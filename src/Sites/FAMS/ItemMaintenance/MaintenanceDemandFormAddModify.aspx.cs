@@ -332,7 +332,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                         cmd.Parameters.AddWithValue("@StaffId ", StaffNameComboBox.SelectedItem.Value);
                         cmd.Parameters.AddWithValue("@MaintenanceTopicId", MaintenanceTopicsComboBox.SelectedItem.Value);
                         cmd.Parameters.AddWithValue("@Remarks", RemarksTextArea.Text.Trim());
-                        cmd.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                         try
                         {
@@ -457,7 +457,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                 dbCommand.Parameters.AddWithValue("@DateAD", engDate);
                 dbCommand.Parameters.AddWithValue("@StaffId", StaffNameComboBox.SelectedItem.Value);
                 dbCommand.Parameters.AddWithValue("@Remarks", RemarksTextArea.Text.Trim());
-                dbCommand.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                dbCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 dbCommand.Parameters.AddWithValue("@MaintenanceDemandFormId", SelectedId.Value.ToString());
 
                 try

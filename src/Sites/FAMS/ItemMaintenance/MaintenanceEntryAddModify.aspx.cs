@@ -280,7 +280,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                                         cmd2.Parameters.AddWithValue("@Quantity", Math.Round(quantity, 2));
                                         cmd2.Parameters.AddWithValue("@UnitId", unitId);
                                         cmd2.Parameters.AddWithValue("@Amount", Math.Round(amount, 2));
-                                        cmd2.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                        cmd2.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                         try
                                         {
                                             cmd2.ExecuteNonQuery();
@@ -435,7 +435,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                                         cmd2.Parameters.AddWithValue("@Quantity", Math.Round(quantity,2));
                                         cmd2.Parameters.AddWithValue("@UnitId", unitId);
                                         cmd2.Parameters.AddWithValue("@Amount", Math.Round(amount,2));
-                                        cmd2.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                                        cmd2.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                                         try
                                         {
                                             cmd2.ExecuteNonQuery();

@@ -174,7 +174,7 @@ namespace IxtaBex.Sites.WaterLab.LabSamples
                 cmd.Parameters.AddWithValue("@SampleSourceId", this.SampleSourceComboBox.SelectedItem.Value);
                 cmd.Parameters.AddWithValue("@SampleTypeId", this.SampleTypeComboBox.SelectedItem.Value);
                 cmd.Parameters.AddWithValue("@Remarks", this.RemarksTextField.Text.Trim());
-                cmd.Parameters.AddWithValue("@EntryByUserId", this.LoggedUserIdHiddenField.Value.ToString());
+                cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                 try
                 {
@@ -236,7 +236,7 @@ namespace IxtaBex.Sites.WaterLab.LabSamples
                 cmd.Parameters.AddWithValue("@SampleSourceId", this.SampleSourceComboBox.SelectedItem.Value);
                 cmd.Parameters.AddWithValue("@SampleTypeId", this.SampleTypeComboBox.SelectedItem.Value);
                 cmd.Parameters.AddWithValue("@Remarks", this.RemarksTextField.Text.Trim());
-                cmd.Parameters.AddWithValue("@EntryByUserId", this.LoggedUserIdHiddenField.Value.ToString());
+                cmd.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
                 cmd.Parameters.AddWithValue("@LabTestSampleId", Convert.ToInt32(this.SelectedId.Value));
 

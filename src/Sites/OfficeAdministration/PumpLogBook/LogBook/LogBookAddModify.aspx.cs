@@ -97,7 +97,7 @@ namespace IxtaBex.Sites.OfficeAdministration.PumpLogBook.LogBook
                         cmdObj.Parameters.AddWithValue("@ProductionCurrentUnit", CurrentUnitField.Text);
                         cmdObj.Parameters.AddWithValue("@PumpOperatorId", StaffNameComboBox.SelectedItem.Value);
                         cmdObj.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-                        cmdObj.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        cmdObj.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                         cmdObj.Parameters.AddWithValue("@FuelConsumption", FuelConsumptionField.Text);
                         try
                         {
@@ -183,7 +183,7 @@ namespace IxtaBex.Sites.OfficeAdministration.PumpLogBook.LogBook
                         cmdObj.Parameters.AddWithValue("@ProductionCurrentUnit", CurrentUnitField.Text);
                         cmdObj.Parameters.AddWithValue("@PumpOperatorId", StaffNameComboBox.SelectedItem.Value);
                         cmdObj.Parameters.AddWithValue("@Remarks", RemarksTextField.Text.Trim());
-                        cmdObj.Parameters.AddWithValue("@EntryByUserId", LoggedUserIdHiddenField.Value.ToString());
+                        cmdObj.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                         cmdObj.Parameters.AddWithValue("@FuelConsumption", FuelConsumptionField.Text);
                         cmdObj.Parameters.AddWithValue("@PumpLogId", SelectedId.Value.ToString());
                         try
