@@ -426,7 +426,8 @@ namespace IxtaBex.Sites.Accounts
                 System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
                 xmlReader.XmlResolver = null;
                 ds = new DataSet();
-                ds.ReadXml(xmlReader);
+                ds.ReadXml(xmlReader, XmlReadMode.InferSchema);
+                if (ds.Tables.Count == 0) return;
 
                 int columnCount = ds.Tables[0].Columns.Count;
 
@@ -475,7 +476,8 @@ namespace IxtaBex.Sites.Accounts
                 Response.Cache.SetCacheability(System.Web.HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + title + ".pdf");
-                Response.OutputStream.Write(PDFData.GetBuffer(), 0, PDFData.GetBuffer().Length);
+                byte[] pdfBytes = PDFData.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
 

@@ -365,7 +365,8 @@ namespace IxtaBex.Sites.Accounts
             {
                 XmlTextReader xtr = new XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
                 ds = new DataSet();
-                ds.ReadXml(xtr);
+                ds.ReadXml(xtr, XmlReadMode.InferSchema);
+                if (ds.Tables.Count == 0) return;
                 int colCount = ds.Tables[0].Columns.Count;
                 PdfPTable dt = new PdfPTable(colCount);
                 dt.DefaultCell.Padding = 4;

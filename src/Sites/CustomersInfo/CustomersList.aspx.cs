@@ -455,7 +455,8 @@ namespace IxtaBex.Sites.CustomersInfo
                 //for sorting by datasets
                 XmlTextReader xtr = new XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
                 ds = new DataSet();
-                ds.ReadXml(xtr);
+                ds.ReadXml(xtr, XmlReadMode.InferSchema);
+                if (ds.Tables.Count == 0) return;
 
                 // Only the first table is used. The column count comes from the posted data, so
                 // every posted column gets a PDF column.
@@ -511,7 +512,8 @@ namespace IxtaBex.Sites.CustomersInfo
                 Response.Cache.SetCacheability(HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf"); // fixes pdf prob for ie
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + fileName + ".pdf");
-                Response.OutputStream.Write(msReport.GetBuffer(), 0, msReport.GetBuffer().Length);
+                byte[] pdfBytes = msReport.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
 

@@ -563,7 +563,8 @@ namespace IxtaBex.Sites.CustomersInfo
             {
                 XmlTextReader xtreader = new XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
                 ds = new DataSet();
-                ds.ReadXml(xtreader);
+                ds.ReadXml(xtreader, XmlReadMode.InferSchema);
+                if (ds.Tables.Count == 0) return;
 
                 // The submitted XML must yield at least one table. The column count and header
                 // text come from the first table's columns.
@@ -620,7 +621,8 @@ namespace IxtaBex.Sites.CustomersInfo
                 Response.Cache.SetCacheability(HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + FilePathName + ".pdf");
-                Response.OutputStream.Write(FilePdf.GetBuffer(), 0, FilePdf.GetBuffer().Length);
+                byte[] pdfBytes = FilePdf.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }

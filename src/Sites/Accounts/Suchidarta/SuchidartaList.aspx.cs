@@ -171,7 +171,7 @@ namespace IxtaBex.Sites.Accounts.Suchidarta
                 // DataSet.
                 xmlReader.DtdProcessing = DtdProcessing.Prohibit;
                 data = new DataSet();
-                data.ReadXml(xmlReader);
+                data.ReadXml(xmlReader, XmlReadMode.InferSchema);
 
                 if (data.Tables.Count == 0)
                 {

@@ -441,7 +441,8 @@ namespace IxtaBex.Sites.Accounts.Vouchers
             {
                 XmlTextReader xmlReader = new XmlTextReader(xmlNode.OuterXml, XmlNodeType.Element, null);
                 ds = new DataSet();
-                ds.ReadXml(xmlReader);
+                ds.ReadXml(xmlReader, XmlReadMode.InferSchema);
+                if (ds.Tables.Count == 0) return;
 
                 int colCount = ds.Tables[0].Columns.Count;
                 PdfPTable pdfTable = new PdfPTable(colCount);
@@ -484,7 +485,8 @@ namespace IxtaBex.Sites.Accounts.Vouchers
                 Response.Cache.SetCacheability(HttpCacheability.Public);
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + fileName + ".pdf");
-                Response.OutputStream.Write(PDFData.GetBuffer(), 0, PDFData.GetBuffer().Length);
+                byte[] pdfBytes = PDFData.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }

@@ -129,7 +129,8 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                 XmlTextReader reader = new XmlTextReader(xml.OuterXml, XmlNodeType.Element, null);
 
                 objData = new DataSet();
-                objData.ReadXml(reader);
+                objData.ReadXml(reader, XmlReadMode.InferSchema);
+                if (objData.Tables.Count == 0) return;
                 // One PDF column per column of the first table; the header row uses the column
                 // names.
                 int iColumns = objData.Tables[0].Columns.Count;
@@ -195,7 +196,8 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + strFileName + ".pdf");
                 // The document was closed above, so the memory stream holds the finished PDF.
-                Response.OutputStream.Write(m.GetBuffer(), 0, m.GetBuffer().Length);
+                byte[] pdfBytes = m.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 // Closing the output stream ends the response body after the PDF bytes.
                 Response.OutputStream.Close();

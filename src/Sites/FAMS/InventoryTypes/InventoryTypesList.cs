@@ -266,7 +266,8 @@ namespace IxtaBex.Sites.FAMS.InventoryTypes
                 System.Xml.XmlTextReader xtr = new System.Xml.XmlTextReader(xml.OuterXml, System.Xml.XmlNodeType.Element, null);
                 xtr.XmlResolver = null;
                 dsData = new System.Data.DataSet();
-                dsData.ReadXml(xtr);
+                dsData.ReadXml(xtr, XmlReadMode.InferSchema);
+                if (dsData.Tables.Count == 0) return;
 
                 // Only the first table is exported. Its column count sets the width of the PDF
                 // table.
@@ -318,7 +319,8 @@ namespace IxtaBex.Sites.FAMS.InventoryTypes
                 Response.AppendHeader("Content-Type", "application/pdf");
                 Response.AppendHeader("Content-Disposition", "attachment; filename=" + this.GridPanel1.Title + ".pdf");
 
-                Response.OutputStream.Write(PDFData.GetBuffer(), 0, PDFData.GetBuffer().Length);
+                byte[] pdfBytes = PDFData.ToArray();
+                Response.OutputStream.Write(pdfBytes, 0, pdfBytes.Length);
                 Response.OutputStream.Flush();
                 Response.OutputStream.Close();
             }

@@ -166,7 +166,7 @@ namespace IxtaBex.Sites.FAMS.Locations
                 xmlreader.DtdProcessing = DtdProcessing.Prohibit;
                 xmlreader.XmlResolver = null;
                 ds = new DataSet();
-                ds.ReadXml(xmlreader);
+                ds.ReadXml(xmlreader, XmlReadMode.InferSchema);
                 // With no submitted records there is no table to print, so the page renders as usual.
                 if (ds.Tables.Count == 0) return;
 

@@ -141,7 +141,7 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
                 xtr.XmlResolver = null;
 
                 ds = new DataSet();
-                ds.ReadXml(xtr);
+                ds.ReadXml(xtr, XmlReadMode.InferSchema);
 
                 // The PDF gets one column per field of the first table read from the grid data.
                 // Header cells use the column names.

@@ -143,7 +143,7 @@ namespace IxtaBex.Sites.FAMS.UnitSettings
                 xtr.XmlResolver = null;
                 ds = new DataSet();
                 //read xml into dataset
-                ds.ReadXml(xtr);
+                ds.ReadXml(xtr, XmlReadMode.InferSchema);
                 if (ds.Tables.Count == 0)
                 {
                     return;
