@@ -81,6 +81,24 @@ public class AdminTests(ProgramFixture program)
     }
 
     [Fact]
+    public void UserGrantedOfficeWorkSeesItsMenu()
+    {
+        string name = "clerk" + Unique();
+        var browser = program.SignIn();
+        var form = browser.Get("/Sites/Users/UserAddModify.aspx?formType=AddForm");
+        form = browser.Post(form, "ChangeMenuPermissionCheckBox", "check", new Dictionary<string, string> { ["ChangeMenuPermissionCheckBox"] = "on" });
+        browser.Post(form, "AddNewButton", values: new Dictionary<string, string>
+        {
+            ["RoleComboBox"] = "1", ["UserNameTextField"] = name, ["FullNameTextField"] = "office clerk",
+            ["PasswordTextField"] = "secret", ["RetypePasswordTextField"] = "secret", ["MenuNamesComboBox"] = "12",
+        }, file: ("PhotoUpload", "me.png", Png));
+        int userId = Convert.ToInt32(program.Scalar("SELECT UserId FROM Users WHERE UserName=@Name;", ("@Name", name)));
+
+        var panel = program.SignIn(userId).Get("/Sites/Default.aspx").Document.QuerySelector("#AdminExplorer_OfficeAdministrationMenuPanel");
+        Assert.DoesNotContain("display:none", panel.GetAttribute("style") ?? "");
+    }
+
+    [Fact]
     public void LoggingOutAUserEndsTheirSession()
     {
         string name = "online" + Unique();

@@ -18,10 +18,10 @@ public class BillingTests(ProgramFixture program)
     }
 
     // Slabs 0-10 at a flat 100, 11-20 at 15 and 21-1000 at 20 a unit for tap type 1 and the pipe.
-    private Page AddTariff(Browser browser, int pipeSizeId)
+    private Page AddTariff(Browser browser, int pipeSizeId, string tapTypeId = "1")
     {
         var form = browser.Get("/Sites/Billing/BillRateSettings/BillRateSettingAddModify.aspx?formType=AddForm");
-        form = browser.Post(form, "TapTypesComboBox", "select", new Dictionary<string, string> { ["TapTypesComboBox"] = "1" });
+        form = browser.Post(form, "TapTypesComboBox", "select", new Dictionary<string, string> { ["TapTypesComboBox"] = tapTypeId });
         form = browser.Post(form, "PipeSizesComboBox", "select", new Dictionary<string, string> { ["PipeSizesComboBox"] = pipeSizeId.ToString() });
         foreach (var (to, rate) in new[] { ("10", "100"), ("20", "15"), ("1000", "20") })
             form = browser.Post(form, "__DirectMethod", "Save", new Dictionary<string, string> { ["UnitToField"] = to, ["RatePerUnitField"] = rate }, new object[0]);
@@ -29,13 +29,13 @@ public class BillingTests(ProgramFixture program)
     }
 
     // A billed customer (tap status normal) on tap type 1 and the pipe; returns id and code.
-    private (int Id, string Code) AddCustomer(Browser browser, int pipeSizeId)
+    private (int Id, string Code) AddCustomer(Browser browser, int pipeSizeId, string tapTypeId = "1")
     {
         string name = "ग्राहक " + Unique();
         var form = browser.Get("/Sites/CustomersInfo/CustomerAddModify.aspx?formType=AddForm");
         browser.Post(form, "__DirectMethod", "Save", new Dictionary<string, string>
         {
-            ["TapTypeComboBox"] = "1", ["TapUsageComboBox"] = "1", ["PipeSizeComboBox"] = pipeSizeId.ToString(), ["CustomerNameNepaliTextField"] = name,
+            ["TapTypeComboBox"] = tapTypeId, ["TapUsageComboBox"] = "1", ["PipeSizeComboBox"] = pipeSizeId.ToString(), ["CustomerNameNepaliTextField"] = name,
             ["GenderComboBox"] = "1", ["CategoryComboBox"] = "2", ["WardNumberField"] = "3", ["ToleNameTextField"] = "टोल",
             ["VDCMunicipalityNameTextField"] = "नगर", ["DistrictNameComboBox"] = "30",
         }, new object[0]);
@@ -142,6 +142,19 @@ public class BillingTests(ProgramFixture program)
         var list = browser.Get("/Sites/Billing/MeterReading/MeterReadingsList.aspx");
         var listed = browser.Post(list, "__DirectMethod", "ListAllRecords", new Dictionary<string, string> { ["CustomerCodeTextField"] = code, ["FiscalYearsComboBox"] = "1" }, new object[0]);
         Assert.Contains("350.00", listed.Html);
+    }
+
+    [Fact]
+    public void SecondMultiplicationMethodBillsAReadingInsideTheFirstSlabItsFlatCharge()
+    {
+        var browser = program.SignIn();
+        string tapType = program.Scalar("INSERT INTO TapTypes(Name, TariffCalculationMethodId) VALUES (@N, 3); SELECT SCOPE_IDENTITY();", ("@N", "धारा " + Unique())).ToString();
+        int pipe = AddPipeSize(browser, "पाईप " + Unique());
+        AddTariff(browser, pipe, tapType);
+        var (id, code) = AddCustomer(browser, pipe, tapType);
+
+        Assert.Contains("मिटर रिडिङ्ग दर्ता गरीएको छ", EnterReading(browser, code, "5").Html);
+        Assert.Equal(100.0, Convert.ToDouble(program.Scalar("SELECT TotalAmount FROM MeterReadingEntries WHERE CustomerId=@Id;", ("@Id", id))));
     }
 
     [Fact]

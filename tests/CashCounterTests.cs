@@ -108,6 +108,10 @@ public class CashCounterTests(ProgramFixture program)
         Assert.Contains("रसिद रद्द गरीएको छ", done.Script);
         Assert.True(Convert.ToBoolean(program.Scalar("SELECT IsCancelled FROM CustomerLedgers WHERE CustomerId=@Id;", ("@Id", id))));
         Assert.Equal(0L, Convert.ToInt64(program.Scalar("SELECT PaymentStatus FROM MeterReadingEntries WHERE CustomerId=@Id;", ("@Id", id))));
+
+        object outstandings = program.Scalar("SELECT COUNT(*) FROM COAR WHERE CustomerId=@Id;", ("@Id", id));
+        Assert.Contains("रसिद नं भेटिएन", browser.Post(confirm, "__DirectMethod", "DeleteReceipt", values, new object[0]).Script);
+        Assert.Equal(outstandings, program.Scalar("SELECT COUNT(*) FROM COAR WHERE CustomerId=@Id;", ("@Id", id)));
     }
 
     [Fact]
@@ -215,6 +219,31 @@ public class CashCounterTests(ProgramFixture program)
         Assert.Contains("अग्रिम रकम रकमान्तर भएको छ", saved.Script);
         Assert.Equal(200.0, Convert.ToDouble(program.Scalar("SELECT AdvanceAmount FROM COAR WHERE CustomerId=@Id AND IsClear=0;", ("@Id", toId))));
         Assert.Equal(300.0, Convert.ToDouble(program.Scalar("SELECT AdvanceAmount FROM COAR WHERE CustomerId=@Id AND IsClear=0;", ("@Id", fromId))));
+    }
+
+    [Fact]
+    public void AdvanceTransfersToAnUnpaidBillAddUp()
+    {
+        var browser = program.SignIn();
+        var (fromId, fromCode) = AddCustomer(browser);
+        var (toId, toCode) = AddCustomer(browser);
+        program.Execute("INSERT INTO COAR(FiscalYearId, CustomerId, AdvanceAmount, OutstandingAmount, IsClear) VALUES (1, @Id, 500, 0, 0);", ("@Id", fromId));
+        program.Execute(@"INSERT INTO MeterReadingEntries(MeterReadingDateAD, MeterReadingDateBS, FiscalYearId, MonthId, CustomerId, TotalAmount)
+            VALUES (CONVERT(date, GETDATE()), N'2083/08/01', 1, 5, @C, 300);", ("@C", toId));
+
+        foreach (string amount in new[] { "100", "150" })
+        {
+            var page = browser.Get("/Sites/Billing/AdvanceTransfer.aspx");
+            var values = Values(("CustomerCodeTextField", fromCode));
+            page = browser.Post(page, "CustomerCodeTextField", "blur", values);
+            values["TransferToCustomerCodeTextField"] = toCode;
+            page = browser.Post(page, "TransferToCustomerCodeTextField", "blur", values);
+            values["AmountField"] = amount;
+            values["RemarksTextField"] = "स्थानान्तरण";
+            Assert.Contains("अग्रिम रकम रकमान्तर भएको छ", browser.Post(page, "SaveButton", values: values).Script);
+        }
+        Assert.Equal(250.0, Convert.ToDouble(program.Scalar("SELECT PaidAmountFromAdvance FROM MeterReadingEntries WHERE CustomerId=@Id;", ("@Id", toId))));
+        Assert.Equal(50.0, Convert.ToDouble(program.Scalar("SELECT TotalAmountToPay FROM MeterReadingEntries WHERE CustomerId=@Id AND PaymentStatus=0;", ("@Id", toId))));
     }
 
     [Fact]

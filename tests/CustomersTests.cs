@@ -101,6 +101,7 @@ public class CustomersTests(ProgramFixture program)
         string name = "पुरानो " + Unique(), newName = "नयाँ " + Unique();
         var browser = program.SignIn();
         int id = AddCustomer(browser, name);
+        program.Execute("UPDATE CustomersInfo SET AdvanceAmount=50, OutstandingAmount=70, StartingUnit=5 WHERE CustomerId=@Id;", ("@Id", id));
         var form = browser.Get($"/Sites/CustomersInfo/CustomerAddModify.aspx?formType=TapTransfer&selectedId={id}");
 
         var refused = browser.Post(form, "__DirectMethod", "Save", new Dictionary<string, string> { ["CustomerNameNepaliTextField"] = newName }, new object[0]);
@@ -112,6 +113,7 @@ public class CustomersTests(ProgramFixture program)
 
         Assert.Contains("धारा नामसारी गरीएको छ", saved.Script);
         Assert.Equal(newName, Customer(id, "CustomerName"));
+        Assert.Equal("50|70|5", $"{Convert.ToDouble(Customer(id, "AdvanceAmount"))}|{Convert.ToDouble(Customer(id, "OutstandingAmount"))}|{Convert.ToDouble(Customer(id, "StartingUnit"))}");
         Assert.Equal(name, program.Scalar("SELECT CustomerName FROM TapTransferRecords WHERE CustomerCode=@Code AND TapTransferTypeId=1;", ("@Code", Customer(id, "CustomerCode"))));
     }
 

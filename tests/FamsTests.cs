@@ -23,7 +23,9 @@ public class FamsTests(ProgramFixture program)
 
         var setting = browser.Get(Fams + "UnitSettings/UnitSettingAddModify.aspx?formType=AddForm");
         browser.Post(setting, "AddNewButton", values: Values(("UnitSettingNameTextField", "dozen " + tag), ("BaseUnitComboBox", unitId), ("CompareUnitComboBox", unitId), ("ValueNumberField", "12")));
-        Assert.Contains("Dozen " + tag, browser.Get(Fams + "UnitSettings/UnitSettingsList.aspx").Value("Store1"));
+        var list = browser.Get(Fams + "UnitSettings/UnitSettingsList.aspx");
+        Assert.Contains("Dozen " + tag, list.Value("Store1"));
+        Assert.Equal(200, (int)browser.Post(list, "PdfExport", values: Values(("FormatTypeHiddenField", "[]"))).Status);
         Assert.Contains("Box " + tag, browser.Get(Fams + "Units/UnitsList.aspx").Value("Store1"));
     }
 
@@ -82,6 +84,7 @@ public class FamsTests(ProgramFixture program)
         browser.Post(form, "AddNewButton", values: Values(("ItemTypeComboBox", "2"), ("ParentInventoryItemComboBox", "2"), ("StockItemNameTextField", "printer " + tag),
             ("UnitsComboBox", unit.ToString()), ("LocationComboBox", location), ("DepreciationRateField", "20"), ("OpeningQuantityField", "3"), ("TotalAmountField", "9000"), ("StatusComboBox", "1")));
         Assert.Equal(3, program.Scalar("SELECT COUNT(DISTINCT CodeNumber) FROM StockItemsOBView WHERE StockItemName=@N AND ItemType=2 AND OpeningQuantity=1 AND CodeNumber>0;", ("@N", "Printer " + tag)));
+        Assert.Equal(9000.0, Convert.ToDouble(program.Scalar("SELECT SUM(TotalAmount) FROM StockItemsOBView WHERE StockItemName=@N AND ItemType=2;", ("@N", "Printer " + tag))));
     }
 
     [Fact]
@@ -132,6 +135,10 @@ public class FamsTests(ProgramFixture program)
         Assert.Contains("Item issued successfully", issued.Script);
         Assert.Equal(2.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
         Assert.Equal(4.0, program.Scalar("SELECT Quantity FROM StockItemsIssue WHERE StockItemId=@Id AND IssuedToUserId=1 AND LocationId=@L;", ("@Id", item), ("@L", location)));
+
+        // A second issue from the page as it was loaded takes from the stock left now.
+        browser.Post(form, "IssueButton", values: Values(("Quantity", "2"), ("LocationComboBox", location)));
+        Assert.Equal(0.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
     }
 
     [Fact]

@@ -19,8 +19,9 @@ public class MobileAppsSmsTests(ProgramFixture program)
         var browser = program.SignIn();
         var page = browser.Get($"/Sites/MobileApps/{table}.aspx");
 
-        string first = browser.Post(page, "SaveButton", values: new Dictionary<string, string> { [editor] = text }).Script;
-        Assert.True(first.Contains(message + " दाखीला गरीएको छ") || first.Contains(message + " सम्पादन गरिएको छ"), first);
+        var saved = browser.Post(page, "SaveButton", values: new Dictionary<string, string> { [editor] = text });
+        Assert.True(saved.Script.Contains(message + " दाखीला गरीएको छ") || saved.Script.Contains(message + " सम्पादन गरिएको छ"), saved.Script);
+        Assert.Contains(message + " सम्पादन गरिएको छ", browser.Post(saved, "SaveButton", values: new Dictionary<string, string> { [editor] = text }).Script);
         page = browser.Get($"/Sites/MobileApps/{table}.aspx");
         Assert.Equal(text, page.Value(editor));
 

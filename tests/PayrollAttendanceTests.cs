@@ -210,6 +210,9 @@ public class PayrollAttendanceTests(ProgramFixture program)
         values["CheckInField"] = "10:00";
         Assert.Contains(shift, browser.Post(settings, "SaveShiftSettingsButton", values: values).Value("ShiftStore"));
         string shiftId = program.Scalar("SELECT AttendanceShiftId FROM AttendanceShifts WHERE ShiftName=@Name;", ("@Name", shift)).ToString();
+        var edit = browser.Post(settings, "EditButton", values: new Dictionary<string, string> { ["SelectedDataIdHiddenField"] = shiftId });
+        browser.Post(edit, "SaveShiftSettingsButton", values: new Dictionary<string, string> { ["LatestOutField"] = "19:00" });
+        Assert.Equal(true, program.Scalar("SELECT Status FROM AttendanceShifts WHERE AttendanceShiftId=@Id;", ("@Id", shiftId)));
 
         var page = browser.Get("/Sites/Attendance/SmartShiftManagement.aspx");
         var selected = browser.Post(page, "StaffsComboBox", "select", new Dictionary<string, string> { ["StaffsComboBox"] = staffId.ToString() });
