@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SupplierLedgerAccounts.aspx.cs.cs" Inherits="IxtaBex.Sites.Accounts.SupplierLedgerAccounts" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SupplierLedgerAccounts.aspx.cs" Inherits="IxtaBex.Sites.Accounts.SupplierLedgerAccounts" %>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server"><meta charset="utf-8" />
