@@ -146,8 +146,8 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
                 // The PDF gets one column per field of the first table read from the grid data.
                 // Header cells use the column names.
                 if (ds.Tables.Count == 0) { return; }
-                int chart = ds.Tables[0].Columns.Count; // Count the Number of Columns in DataSet
-                PdfPTable table = new PdfPTable(chart);
+                int columnCount = ds.Tables[0].Columns.Count; // Count the Number of Columns in DataSet
+                PdfPTable table = new PdfPTable(columnCount);
 
                 table.DefaultCell.Padding = 4;
                 table.WidthPercentage = 100;
@@ -163,7 +163,7 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
                 table.DefaultCell.BackgroundColor = new BaseColor(255, 255, 255);
 
                 //TableHeader
-                for (int i = 0; i <= chart - 1; i++)
+                for (int i = 0; i <= columnCount - 1; i++)
                 {
                     table.AddCell(new Phrase(ds.Tables[0].Columns[i].ColumnName, FontFactory.GetFont("Tahoma", 10, Font.BOLD, new BaseColor(21, 66, 157))));
                 }
@@ -171,7 +171,7 @@ namespace IxtaBex.Sites.FAMS.SuppliersInfo
                 //TableData
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    for (int i = 0; i <= chart - 1; i++)
+                    for (int i = 0; i <= columnCount - 1; i++)
                     {
                         table.DefaultCell.BorderColor = new BaseColor(193, 211, 236);
                         table.AddCell(new Phrase(dr[i].ToString(), FontFactory.GetFont("Tahoma", 9, Font.NORMAL, new BaseColor(80, 80, 80))));
