@@ -190,7 +190,13 @@ namespace IxtaBex.Sites.Accounts.Vouchers
             {
                 // Setting Date Par:
                 string valueDateNP = FormProcessingClass.FormatedDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
-                valueDateEN = Convert.ToDateTime(FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text));
+                string englishDate = FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
+                if (englishDate == "")
+                {
+                    MessageBoxClass.ShowInvalidNepaliDateMessage("NepaliDateBSDate");
+                    return;
+                }
+                valueDateEN = Convert.ToDateTime(englishDate);
 
                 if (valueDateEN > serverDate)
                 {

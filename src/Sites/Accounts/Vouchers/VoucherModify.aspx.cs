@@ -52,7 +52,13 @@ namespace IxtaBex.Sites.Accounts.Vouchers
             {
                 string valueDateBS = FormProcessingClass.FormatedDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
 
-                DateTime valueDateAD = Convert.ToDateTime(FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text));
+                string englishDate = FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
+                if (englishDate == "")
+                {
+                    MessageBoxClass.ShowInvalidNepaliDateMessage("NepaliDateBSDate");
+                    return;
+                }
+                DateTime valueDateAD = Convert.ToDateTime(englishDate);
 
                 int currentFiscalYearId = DataExtractionClass.GetCurrentFiscalYearId();
 

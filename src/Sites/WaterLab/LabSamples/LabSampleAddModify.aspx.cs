@@ -57,7 +57,13 @@ namespace IxtaBex.Sites.WaterLab.LabSamples
                 DateTime dateEng;
 
                 string dateNep = FormProcessingClass.FormatedDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
-                dateEng = Convert.ToDateTime(FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text));
+                string englishDate = FormProcessingClass.ConvertToEnglishDate(NepaliDateBSMonth.Text, NepaliDateBSDate.Text, NepaliDateBSYear.Text);
+                if (englishDate == "")
+                {
+                    MessageBoxClass.ShowInvalidNepaliDateMessage("NepaliDateBSDate");
+                    return;
+                }
+                dateEng = Convert.ToDateTime(englishDate);
 
                 if (!DataExtractionClass.IsinValidDateRange(dateEng, FiscalYearsComboBox.SelectedItem.Value))
                 {
