@@ -305,7 +305,7 @@ namespace IxtaBex.Sites.Billing
 
             SQL = @"UPDATE AdditionalCashReceipt SET IsCancelled=1, CancelledDateAD=@CancelledDateAD, 
                         CancelledDateBS=@CancelledDateBS, CancelRemarks=@CancelRemarks, CancelledByUserId=@CancelledByUserId 
-                    WHERE FiscalYearId=@FiscalYearId AND ReceiptNumber=@ReceiptNumber;";
+                    WHERE FiscalYearId=@FiscalYearId AND ReceiptNumber=@ReceiptNumber AND IsCancelled=0;";
             using (SqlCommand scmd = new SqlCommand(SQL))
             {
                 scmd.Parameters.AddWithValue("@CancelledDateAD", Convert.ToDateTime(ServerDate));
