@@ -50,6 +50,31 @@ namespace IxtaBex.ApplicationLogic
             }
         }
 
+        /// <summary>
+        /// Copies a stored document into /Resources/TempFiles for preview. The copy is stamped
+        /// now, so another user's DeleteOldFiles leaves it for the session timeout.
+        /// </summary>
+        protected void CopyToTempFiles(string sourcePath, string fileName)
+        {
+            string targetPath = Server.MapPath("/Resources/TempFiles/" + fileName);
+            System.IO.File.Copy(sourcePath, targetPath, true);
+            System.IO.File.SetLastWriteTimeUtc(targetPath, DateTime.UtcNow);
+        }
+
+        /// <summary>
+        /// Deletes the preview copies in /Resources/TempFiles older than the session timeout; a
+        /// file in use is left in place.
+        /// </summary>
+        protected void DeleteOldFiles()
+        {
+            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
+            foreach (System.IO.FileInfo file in new System.IO.DirectoryInfo(Server.MapPath("/Resources/TempFiles")).GetFiles())
+            {
+                if (file.LastWriteTimeUtc >= cutoff) continue;
+                try { file.Delete(); } catch (System.IO.IOException) { } catch (UnauthorizedAccessException) { }
+            }
+        }
+
         private void LogOut(string type)
         {
             // Cleanup is keyed by UserLoggedIn, not UserId, and is skipped when that value is

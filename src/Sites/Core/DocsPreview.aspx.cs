@@ -37,12 +37,7 @@ namespace IxtaBex.Sites.Core
 
             try
             {
-                System.IO.File.Copy(
-                                        string.Format(@"{0}\{1}", strFolderPath, strPath), 
-                                        string.Format(Server.MapPath("/Resources/TempFiles/{0}"), strPath),
-                                        true
-                                     );
-                System.IO.File.SetLastWriteTimeUtc(string.Format(Server.MapPath("/Resources/TempFiles/{0}"), strPath), DateTime.UtcNow);
+                CopyToTempFiles(string.Format(@"{0}\{1}", strFolderPath, strPath), strPath);
             }
             catch (System.IO.FileNotFoundException)
             {
@@ -56,30 +51,6 @@ namespace IxtaBex.Sites.Core
             }
 
             this.DocsImage.ImageUrl = string.Format("~/Resources/TempFiles/{0}?T=0000", strPath);
-        }
-        protected void DeleteOldFiles()
-        {
-            string strPath = Server.MapPath("/Resources/TempFiles");
-
-            System.IO.DirectoryInfo downloadedMessageInfo = new System.IO.DirectoryInfo(strPath);
-
-            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
-
-            foreach (System.IO.FileInfo file in downloadedMessageInfo.GetFiles())
-            {
-                if (file.LastWriteTimeUtc >= cutoff) continue;
-
-                try
-                {
-                    file.Delete();
-                }
-                catch (System.IO.IOException)
-                {
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
-            }
         }
     }
 }

@@ -31,9 +31,7 @@ namespace IxtaBex.Sites.CustomersInfo
             }
             try
             {
-                File.Copy($@"{backUpFolderLocation}\{fileName}",
-                    Server.MapPath($"/Resources/TempFiles/{fileName}"), true);
-                File.SetLastWriteTimeUtc(Server.MapPath($"/Resources/TempFiles/{fileName}"), DateTime.UtcNow);
+                CopyToTempFiles($@"{backUpFolderLocation}\{fileName}", fileName);
             }
             catch (FileNotFoundException)
             {
@@ -47,18 +45,6 @@ namespace IxtaBex.Sites.CustomersInfo
             }
 
             DocsImage.ImageUrl = $"~/Resources/TempFiles/{fileName}?T=0001";
-        }
-
-        protected void DeleteOldFiles()
-        {
-            string localSavingPath = Server.MapPath($"/Resources/TempFiles");
-            DirectoryInfo directory = new DirectoryInfo(localSavingPath);
-            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
-            foreach (FileInfo file in directory.GetFiles())
-            {
-                if (file.LastWriteTimeUtc >= cutoff) continue;
-                try { file.Delete(); } catch (IOException) { } catch (UnauthorizedAccessException) { }
-            }
         }
     }
 }

@@ -83,8 +83,7 @@ namespace IxtaBex.Sites.Accounts.Vouchers {
 
             //S007: Try extracting the file...
             try {
-                File.Copy(path + String.Format(@"\JVID-{0}.jpg", str_JVID), Server.MapPath(String.Format(@"/Resources/TempFiles/JVID-{0}.jpg", str_JVID)), true);
-                File.SetLastWriteTimeUtc(Server.MapPath(String.Format(@"/Resources/TempFiles/JVID-{0}.jpg", str_JVID)), DateTime.UtcNow);
+                CopyToTempFiles(path + String.Format(@"\JVID-{0}.jpg", str_JVID), String.Format(@"JVID-{0}.jpg", str_JVID));
             }
             catch (FileNotFoundException) {
                 MessageBoxClass.ShowWarningMessage("तपाईले छान्नुभएको कागजात फेला परेन ।", false, "");
@@ -114,23 +113,6 @@ namespace IxtaBex.Sites.Accounts.Vouchers {
                 return true;
             } else {
                 return false;
-            }
-        }
-
-        /// <summary>
-        /// Files copied within the session timeout stay; a file in use is left in place.
-        /// </summary>
-        protected void DeleteOldFiles() {
-            //S001: Clears files from TempFiles folder...
-            string path = Server.MapPath("/Resources/TempFiles");
-            DirectoryInfo info = new DirectoryInfo(path);
-            FileInfo[] files = info.GetFiles();
-            DateTime cutoff = DateTime.UtcNow.AddMinutes(-Session.Timeout);
-            for (int i = 0; i < files.Length; i++) {
-                FileInfo file = files[i];
-                if (file.LastWriteTimeUtc >= cutoff) continue;
-                //delete file 
-                try { file.Delete(); } catch (IOException) { } catch (UnauthorizedAccessException) { }
             }
         }
     }
