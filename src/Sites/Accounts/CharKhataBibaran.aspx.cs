@@ -353,7 +353,6 @@ namespace IxtaBex.Sites.Accounts
                                 catch (SqlException ex)
                                 {
                                     MessageBoxClass.ShowErrorMessage(ex.Message, false, "NP");
-                                    prepareReportFailed = true;
                                     return;
                                 }
                             }

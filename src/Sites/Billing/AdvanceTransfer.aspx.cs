@@ -115,14 +115,14 @@ namespace IxtaBex.Sites.Billing
                                                         if (atTotalAmountToPay <= atRestOfAdvanceAmount)
                                                         {
                                                             queryString = @"UPDATE MeterReadingEntries SET PaymentStatus=2, 
-                                                        PaidAmountFromAdvance=ISNULL(PaidAmountFromAdvance, 0) + @PaidAmountFromAdvance
+                                                        PaidAmountFromAdvance=PaidAmountFromAdvance + @PaidAmountFromAdvance
                                                     WHERE MeterReadingEntryId=@MeterReadingEntryId;";
                                                             atRestOfAdvanceAmount = atRestOfAdvanceAmount - atTotalAmountToPay;
                                                         }
                                                         else
                                                         {
                                                             queryString = @"UPDATE MeterReadingEntries SET PaymentStatus=0, 
-                                                        PaidAmountFromAdvance=ISNULL(PaidAmountFromAdvance, 0) + @PaidAmountFromAdvance
+                                                        PaidAmountFromAdvance=PaidAmountFromAdvance + @PaidAmountFromAdvance
                                                     WHERE MeterReadingEntryId=@MeterReadingEntryId;";
                                                             atTotalAmountToPay = atRestOfAdvanceAmount;
                                                             atRestOfAdvanceAmount = 0;

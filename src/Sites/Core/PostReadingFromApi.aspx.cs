@@ -33,7 +33,7 @@ namespace IxtaBex.Sites.Core
 
             bool blnHasError = false;
 
-            string strGet = @"SELECT * FROM TempReadingPostFromApi WHERE ISNULL(IsPosted, 0) = 0;";
+            string strGet = @"SELECT * FROM TempReadingPostFromApi WHERE IsPosted=0;";
             using (SqlCommand cmdGet = new SqlCommand(strGet))
             {
                 // SELECT READINGS TO POST

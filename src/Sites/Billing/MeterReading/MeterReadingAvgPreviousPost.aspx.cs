@@ -111,7 +111,7 @@ namespace IxtaBex.Sites.Billing.MeterReading
                     DatabaseOperationClass.ClearTempTable("TempReadingPostFromApi");
                     DatabaseOperationClass.ExecuteNonQuery(aCommand);                    
 
-                    Query = "SELECT * FROM TempReadingPostFromApi WHERE IsPosted=0;";
+                    Query = "SELECT * FROM TempReadingPostFromApi;";
                     using (SqlCommand aCommand1 = new SqlCommand(Query))
                     {
                         using (DataTable aDataTable1 = DatabaseOperationClass.GetDataTable(aCommand1))
