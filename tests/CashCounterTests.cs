@@ -194,6 +194,16 @@ public class CashCounterTests(ProgramFixture program)
         Assert.Equal(1L, Convert.ToInt64(program.Scalar("SELECT COUNT(*) FROM FineClearRecords WHERE CustomerId=@Id;", ("@Id", id))));
     }
 
+    // The advance transfer page with both customers loaded by their codes.
+    private (Page Page, Dictionary<string, string> Values) OpenAdvanceTransfer(Browser browser, string fromCode, string toCode)
+    {
+        var page = browser.Get("/Sites/Billing/AdvanceTransfer.aspx");
+        var values = Values(("CustomerCodeTextField", fromCode));
+        page = browser.Post(page, "CustomerCodeTextField", "blur", values);
+        values["TransferToCustomerCodeTextField"] = toCode;
+        return (browser.Post(page, "TransferToCustomerCodeTextField", "blur", values), values);
+    }
+
     [Fact]
     public void AdvanceTransferMovesTheAdvanceAndRefusesMore()
     {
@@ -202,12 +212,8 @@ public class CashCounterTests(ProgramFixture program)
         var (toId, toCode) = AddCustomer(browser);
         program.Execute("INSERT INTO COAR(FiscalYearId, CustomerId, AdvanceAmount, OutstandingAmount, IsClear) VALUES (1, @Id, 500, 0, 0);", ("@Id", fromId));
 
-        var page = browser.Get("/Sites/Billing/AdvanceTransfer.aspx");
-        var values = Values(("CustomerCodeTextField", fromCode));
-        page = browser.Post(page, "CustomerCodeTextField", "blur", values);
+        var (page, values) = OpenAdvanceTransfer(browser, fromCode, toCode);
         Assert.Equal(500, Convert.ToDouble(page.Value("AdvanceAmountTextField")));
-        values["TransferToCustomerCodeTextField"] = toCode;
-        page = browser.Post(page, "TransferToCustomerCodeTextField", "blur", values);
 
         values["AmountField"] = "600";
         values["RemarksTextField"] = "स्थानान्तरण";
@@ -233,11 +239,7 @@ public class CashCounterTests(ProgramFixture program)
 
         foreach (string amount in new[] { "100", "150" })
         {
-            var page = browser.Get("/Sites/Billing/AdvanceTransfer.aspx");
-            var values = Values(("CustomerCodeTextField", fromCode));
-            page = browser.Post(page, "CustomerCodeTextField", "blur", values);
-            values["TransferToCustomerCodeTextField"] = toCode;
-            page = browser.Post(page, "TransferToCustomerCodeTextField", "blur", values);
+            var (page, values) = OpenAdvanceTransfer(browser, fromCode, toCode);
             values["AmountField"] = amount;
             values["RemarksTextField"] = "स्थानान्तरण";
             Assert.Contains("अग्रिम रकम रकमान्तर भएको छ", browser.Post(page, "SaveButton", values: values).Script);
