@@ -12,6 +12,10 @@ public class BillingAnalysisTests(ProgramFixture program)
 {
 
     // An inactive, unclosed year of the test's own.
+    // A second signed-in user.
+    private Browser OtherUser(string tag) => program.SignIn(Convert.ToInt32(program.Scalar(
+        "INSERT INTO Users(RoleId, UserName, Password, FullName) VALUES (1, @Name, 'x', @Name); SELECT SCOPE_IDENTITY();", ("@Name", "अर्को " + tag))));
+
     private int SeedYear(string name) => Convert.ToInt32(program.Scalar(
         @"INSERT INTO FiscalYears(FiscalYearName, StartDateNep, EndDateNep, FiscalYearRank, IsActive, IsClosed)
           SELECT @Name, '2082/04/01', '2083/03/31', 0, 0, 0; SELECT SCOPE_IDENTITY();", ("@Name", name)));
@@ -211,6 +215,12 @@ public class BillingAnalysisTests(ProgramFixture program)
             Assert.Contains("भदौ", Rows(report));
             Assert.Equal(25.0, Convert.ToDouble(program.Scalar("SELECT TotalUnit FROM TempUnitConsumption WHERE FiscalYearId=@Y AND MonthId=2 AND WardAreaNumber=3;", ("@Y", year))));
             Assert.Equal(2, Convert.ToInt32(program.Scalar("SELECT TotalCustomers FROM TempUnitConsumption WHERE FiscalYearId=@Y AND MonthId=2;", ("@Y", year))));
+
+            // Another user's report of another year leaves this user's rows as they were.
+            var other = OtherUser(tag);
+            other.Post(other.Get("/Sites/CustomersInfo/Reports/UnitConsumptionReport.aspx"), "ShowReportButton", values: new Dictionary<string, string>
+                { ["ReportTypeComboBox"] = "2", ["FiscalYearsComboBox"] = "1", ["AllMonthsCheckBox"] = "on" });
+            Assert.Contains("वडा खपत " + tag, Rows(browser.Get(report.Url.PathAndQuery)));
         }
         finally
         {
@@ -371,6 +381,11 @@ public class BillingAnalysisTests(ProgramFixture program)
             Assert.Equal("['भदौ']", (string)series[0]);
             Assert.Equal("[600]", (string)series[1]);
             Assert.Equal("[40]", (string)series[3]);
+
+            // Another user's report of another year leaves this user's report and chart as they were.
+            var other = OtherUser(tag);
+            other.Post(other.Get("/Sites/DataAnalysis/WaterProductionDistribution.aspx"), "ShowReportButton", values: new Dictionary<string, string> { ["FiscalYearsComboBox"] = "1" });
+            Assert.Contains("उत्पादन " + tag, Rows(browser.Get(report.Url.PathAndQuery)));
         }
         finally
         {

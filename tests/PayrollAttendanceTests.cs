@@ -319,6 +319,8 @@ public class PayrollAttendanceTests(ProgramFixture program)
         program.Execute(@"INSERT INTO AttendanceReports(StaffId, LogDateAD, LogDateBS, CheckIn, CheckOut, Remarks) SELECT @S, '2026-10-05', '2083/06/19', '10:05', '17:10', '1';
                           INSERT INTO AttendanceLeaveRecords(FiscalYearId, StaffId, DateAD, DateBS, LeaveName) SELECT 1, @S, '2026-10-06', '2083/06/20', N'बिरामी बिदा';",
             ("@S", staffId));
+        // A row of another user's report that is being prepared at the same time.
+        program.Execute("INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, LogDateAD, LogDateBS) SELECT '2', @S, N'अर्को', '2026-10-05', '2083/06/19';", ("@S", staffId));
         var browser = program.SignIn();
 
         var report = browser.Post(browser.Get("/Sites/Attendance/AttendanceReport.aspx"), "ShowReportButton", values: new Dictionary<string, string>
@@ -332,5 +334,7 @@ public class PayrollAttendanceTests(ProgramFixture program)
         Assert.Contains(rows, r => r.Contains(name) && r.Contains("10:05") && r.Contains("17:10") && r.Contains("Monday"));
         Assert.Contains(rows, r => r.Contains(name) && r.Contains("बिरामी बिदा") && r.Contains("2083/06/20"));
         Assert.Contains(rows, r => r.Contains("2083/06/19") && r.Contains("Monday") && !r.Contains(name));
+        Assert.DoesNotContain(rows, r => r.Contains("अर्को"));
+        Assert.Equal(1, program.Scalar("SELECT COUNT(*) FROM TempAttendanceReports WHERE UserSessionId='2';"));
     }
 }

@@ -30,8 +30,7 @@ namespace IxtaBex.Sites.Attendance
                 string dateTo = Context.Request.QueryString["DT"];
 
 
-                string strQuery = "DELETE FROM TempAttendanceReports;";
-                DataExtractionClass.ExecuteQuery(strQuery);
+                DatabaseOperationClass.ClearTempTable("TempAttendanceReports", Session["UserId"].ToString());
                 PrepareStaffsReport(dateFrom, dateTo);
                 InsertHolidays(dateFrom, dateTo);
                 InsertDays(dateFrom, dateTo);
@@ -44,7 +43,9 @@ namespace IxtaBex.Sites.Attendance
                                                     CONVERT(VARCHAR(5),CheckOut,108) AS CheckOut, Remarks, IsHoliday, 
                                                     DayName, LeaveName 
                                                 FROM TempAttendanceReports
+                                                WHERE UserSessionId=@UserSessionId
                                                 ORDER BY IsHoliday DESC;";
+                SqlDataSource1.SelectParameters.Add("UserSessionId", Session["UserId"].ToString());
                
                           
             }
@@ -135,9 +136,9 @@ namespace IxtaBex.Sites.Attendance
                             staffName = dtStaffsList.Rows[i]["StaffName"].ToString();
                             staffNameEnglish = dtStaffsList.Rows[i]["StaffNameEnglish"].ToString();
 
-                            strQuery = string.Format(@"INSERT INTO TempAttendanceReports(StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, 
+                            strQuery = string.Format(@"INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, 
                                                         CheckIn, CheckOut, Remarks, DayName)
-                                                    SELECT StaffId, StaffNameEnglish, StaffName, LogDateAD, LogDateBS, 
+                                                    SELECT '{3}', StaffId, StaffNameEnglish, StaffName, LogDateAD, LogDateBS, 
                                                         MIN(CONVERT(VARCHAR(5),CheckIn,108)) AS CheckIn, 
                                                         MAX(CONVERT(VARCHAR(5),CheckOut,108)) AS CheckOut,  
                                                         Remarks, DATENAME(weekday, LogDateAD) as DayName
@@ -145,18 +146,19 @@ namespace IxtaBex.Sites.Attendance
                                                     WHERE StaffId='{0}' AND LogDateAD BETWEEN '{1}' AND '{2}' 
                                                     GROUP BY StaffId, StaffName, StaffNameEnglish, LogDateAD, LogDateBS, Remarks
                                                     ORDER BY StaffId, LogDateAd;
-                                                    SELECT SCOPE_IDENTITY();", staffId.Replace("'", "''"), (dateFrom ?? string.Empty).Replace("'", "''"), (dateTo ?? string.Empty).Replace("'", "''"));
+                                                    SELECT SCOPE_IDENTITY();", staffId.Replace("'", "''"), (dateFrom ?? string.Empty).Replace("'", "''"), (dateTo ?? string.Empty).Replace("'", "''"), Session["UserId"].ToString().Replace("'", "''"));
                             resultStatus = DataExtractionClass.ExecuteQuery(strQuery);
 
                             if (resultStatus == "0")
                             {
-                                strQuery = @"INSERT INTO TempAttendanceReports(StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, 
+                                strQuery = @"INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, 
                                             CheckIn, CheckOut, Remarks, DayName)
-                                        SELECT @StaffId, @StaffName, @StaffNameNepali, @LogDateAD, @LogDateBS, @CheckIn, @CheckOut, @Remarks, 
+                                        SELECT @UserSessionId, @StaffId, @StaffName, @StaffNameNepali, @LogDateAD, @LogDateBS, @CheckIn, @CheckOut, @Remarks, 
                                             DATENAME(weekday, @LogDateAD) as DayName;";
 
                                 using (SqlCommand sqlCmd = new SqlCommand(strQuery))
                                 {
+                                    sqlCmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                                     sqlCmd.Parameters.AddWithValue("@StaffId", staffId);
                                     sqlCmd.Parameters.AddWithValue("@StaffNameNepali", staffName);
                                     sqlCmd.Parameters.AddWithValue("@StaffName", staffNameEnglish);
@@ -186,15 +188,16 @@ namespace IxtaBex.Sites.Attendance
 
         protected void InsertHolidays(string dateFrom, string dateTo)
         {
-            string strQuery = @"INSERT INTO TempAttendanceReports(StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
+            string strQuery = @"INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
                             Remarks, IsHoliday, DayName)
-                                SELECT 0, '', '', DateAD, DateBS, '00:00', '00:00', HolidayName, 1,
+                                SELECT @UserSessionId, 0, '', '', DateAD, DateBS, '00:00', '00:00', HolidayName, 1,
                                  DATENAME(weekday, DateAD) as DayName
                             FROM HolidaySetups 
                             WHERE DateAD BETWEEN @DateADFrom AND @DateADTo;";
 
             using (SqlCommand cmd = new SqlCommand(strQuery))
             {
+                cmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                 cmd.Parameters.AddWithValue("@DateADFrom", dateFrom);
                 cmd.Parameters.AddWithValue("@DateADTo", dateTo);
 
@@ -214,9 +217,9 @@ namespace IxtaBex.Sites.Attendance
 
         protected void InsertLeaveRecords(string dateFrom, string dateTo, string staffId, string staffName, string staffNameNepali)
         {
-            string strQuery = @"INSERT INTO TempAttendanceReports(StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
+            string strQuery = @"INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
                             Remarks, IsHoliday, DayName, LeaveName)
-                                SELECT @StaffId, @StaffName, @StaffNameNepali, DateAD, DateBS, '00:00', '00:00', '4', 0,
+                                SELECT @UserSessionId, @StaffId, @StaffName, @StaffNameNepali, DateAD, DateBS, '00:00', '00:00', '4', 0,
                                  DATENAME(weekday, DateAD) as DayName, LeaveName
                             FROM AttendanceLeaveRecords 
                             WHERE StaffId=@StaffId AND DateAD BETWEEN @DateADFrom AND @DateADTo;";
@@ -226,6 +229,7 @@ namespace IxtaBex.Sites.Attendance
                 cmd.Parameters.AddWithValue("@StaffId", staffId);
                 cmd.Parameters.AddWithValue("@StaffName", staffName);
                 cmd.Parameters.AddWithValue("@StaffNameNepali", staffNameNepali);
+                cmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                 cmd.Parameters.AddWithValue("@DateADFrom", dateFrom);
                 cmd.Parameters.AddWithValue("@DateADTo", dateTo);
 
@@ -245,15 +249,16 @@ namespace IxtaBex.Sites.Attendance
 
         protected void InsertDays(string dateFrom, string dateTo)
         {
-            string strQuery = @"INSERT INTO TempAttendanceReports(StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
+            string strQuery = @"INSERT INTO TempAttendanceReports(UserSessionId, StaffId, StaffName, StaffNameNepali, LogDateAD, LogDateBS, CheckIn, CheckOut, 
                             Remarks, IsHoliday, DayName)
-                                SELECT 0, '', '', English, NepaliDate, '00:00', '00:00', '', 0,
+                                SELECT @UserSessionId, 0, '', '', English, NepaliDate, '00:00', '00:00', '', 0,
                                  DATENAME(weekday, English) as DayName
                             FROM DateConversionView 
                             WHERE English BETWEEN @DateADFrom AND @DateADTo;";
 
             using (SqlCommand cmd = new SqlCommand(strQuery))
             {
+                cmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                 cmd.Parameters.AddWithValue("@DateADFrom", dateFrom);
                 cmd.Parameters.AddWithValue("@DateADTo", dateTo);
 

@@ -21,7 +21,7 @@ namespace IxtaBex.Sites.Charts
         {
             if (reportType == "WPD") 
             {
-                return WaterProductionDistribution();
+                return WaterProductionDistribution(userSessionId);
             }
             else
             {
@@ -29,7 +29,7 @@ namespace IxtaBex.Sites.Charts
             }
         }
 
-        public static List<String> WaterProductionDistribution()
+        public static List<String> WaterProductionDistribution(string userSessionId)
         {
             List<String> templist = new List<String>();
 
@@ -40,10 +40,11 @@ namespace IxtaBex.Sites.Charts
 
                 conn.Open();
 
-                string s = "SELECT \r\n\t                            MonthId, MonthName, SUM(TotalUnit) AS TotalUnit, SUM(TotalProductionUnit) AS TotalProductionUnit\r\n                            FROM TempUnitConsumption                            \r\n                            GROUP BY MonthId, MonthName\r\n                            ORDER BY MonthId;";
+                string s = "SELECT \r\n\t                            MonthId, MonthName, SUM(TotalUnit) AS TotalUnit, SUM(TotalProductionUnit) AS TotalProductionUnit\r\n                            FROM TempUnitConsumption                            \r\n                            WHERE UserSessionId=@UserSessionId\r\n                            GROUP BY MonthId, MonthName\r\n                            ORDER BY MonthId;";
 
                 using (SqlCommand comm = new SqlCommand(s, conn))
                 {
+                    comm.Parameters.AddWithValue("@UserSessionId", userSessionId);
 
                     using (SqlDataAdapter da = new SqlDataAdapter(comm))
                     {

@@ -37,10 +37,11 @@ namespace IxtaBex.Sites.DataAnalysis
                 }
                 else
                 {
-                    // The report reads whatever TempUnitConsumption holds, that is, the table as
-                    // last filled by SaveToTable.
-                    sqlText = "SELECT * FROM TempUnitConsumption ORDER BY MonthId;";
+                    // The report reads the user's TempUnitConsumption rows, as last filled by
+                    // SaveToTable.
+                    sqlText = "SELECT * FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId ORDER BY MonthId;";
                     this.SqlDataSource2.SelectCommand = sqlText;
+                    this.SqlDataSource2.SelectParameters.Add("UserSessionId", Session["UserId"].ToString());
 
                     this.ReportViewer1.LocalReport.ReportPath = "Sites/Reports/DataAnalysis/WaterProductionDistribution.rdlc";
                     this.ReportViewer1.Visible = true;
@@ -79,14 +80,14 @@ namespace IxtaBex.Sites.DataAnalysis
         {
             // The line and bar menu items open the same chart page with identical parameters
             // except CT.
-            Response.Redirect("~/Sites/Charts/DualChart.aspx?CT=line&USID=1&RT=WPD&RN=पानी उत्पादन/वितरण&LN1=उत्पादन&LN2=वितरण");
+            Response.Redirect("~/Sites/Charts/DualChart.aspx?CT=line&USID=" + Session["UserId"] + "&RT=WPD&RN=पानी उत्पादन/वितरण&LN1=उत्पादन&LN2=वितरण");
         }
 
 
 
         protected void ChartBarMenuItem_Click(object sender, DirectEventArgs e)
         {
-            Response.Redirect("~/Sites/Charts/DualChart.aspx?CT=bar&USID=1&RT=WPD&RN=पानी उत्पादन/वितरण&LN1=उत्पादन&LN2=वितरण");
+            Response.Redirect("~/Sites/Charts/DualChart.aspx?CT=bar&USID=" + Session["UserId"] + "&RT=WPD&RN=पानी उत्पादन/वितरण&LN1=उत्पादन&LN2=वितरण");
         }
 
 
@@ -110,13 +111,13 @@ namespace IxtaBex.Sites.DataAnalysis
 
                 using (SqlTransaction myTransaction = myConnection.BeginTransaction())
                 {
-                    // The DELETE and INSERT run as one batch, so the table only ever holds the
+                    // The DELETE and INSERT run as one batch, so the user's rows only ever hold the
                     // chosen year. The inner query totals every year and the outer WHERE keeps
                     // one. TotalUnit sums CurrentUnit-PreviousUnit: readings 120 then 150 give 30
                     // units.
-                    strQuery = "DELETE FROM TempUnitConsumption; " +
-                                        "INSERT INTO TempUnitConsumption(FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers) " +
-	                                        "SELECT * FROM (" +
+                    strQuery = "DELETE FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId; " +
+                                        "INSERT INTO TempUnitConsumption(UserSessionId, FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers) " +
+	                                        "SELECT @UserSessionId, * FROM (" +
 		                                        "SELECT FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName,  " +
 		                                        "SUM(CurrentUnit-PreviousUnit) AS TotalUnit, " +
 		                                        "SUM(TotalAmount) AS TotalAmount, COUNT(CustomerId) AS TotalCustomers " +
@@ -127,6 +128,7 @@ namespace IxtaBex.Sites.DataAnalysis
                     using (SqlCommand myCommand = new SqlCommand(strQuery, myConnection, myTransaction))
                     {
                         myCommand.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
+                        myCommand.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                         try
                         {
                             myCommand.ExecuteNonQuery();
@@ -236,7 +238,7 @@ namespace IxtaBex.Sites.DataAnalysis
                                                         tempResult = System.Convert.ToString(myCommand3.ExecuteScalar());
 
                                                         strQuery = "UPDATE TempUnitConsumption SET TotalProductionUnit=@TotalProductionUnit " +
-                                                                        "WHERE MonthId=@MonthId;";
+                                                                        "WHERE MonthId=@MonthId AND UserSessionId=@UserSessionId;";
 
                                                         using (SqlCommand myCommand4 = new SqlCommand(strQuery, myConnection, myTransaction))
                                                         {
@@ -244,6 +246,7 @@ namespace IxtaBex.Sites.DataAnalysis
                                                             // The row is matched on MonthId equal to the loop
                                                             // position i. monthId only selects the pump logs.
                                                             myCommand4.Parameters.AddWithValue("@MonthId", i);
+                                                            myCommand4.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
                                                             try
                                                             {
                                                                 myCommand4.ExecuteNonQuery();

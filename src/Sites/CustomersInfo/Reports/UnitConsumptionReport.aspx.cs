@@ -71,8 +71,9 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
                         }
                         else if (qAllMonths == "1")
                         {
-                            qSQL = "SELECT * FROM TempUnitConsumption ORDER BY MonthId;";
+                            qSQL = "SELECT * FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId ORDER BY MonthId;";
                             SqlDataSource2.SelectCommand = qSQL;
+                            SqlDataSource2.SelectParameters.Add("UserSessionId", Session["UserId"].ToString());
 
                             ReportViewer1.LocalReport.ReportPath = "Sites/Reports/Customers/UnitConsumptionReportYearly.rdlc";
                         }
@@ -83,15 +84,17 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
                     }
                     else if (ReportType == "2")             // Ward wise Unit Consumption Report
                     {
-                        qSQL = "SELECT * FROM TempUnitConsumption ORDER BY MonthId, WardAreaNumber;";
+                        qSQL = "SELECT * FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId ORDER BY MonthId, WardAreaNumber;";
                         SqlDataSource2.SelectCommand = qSQL;
+                        SqlDataSource2.SelectParameters.Add("UserSessionId", Session["UserId"].ToString());
 
                         ReportViewer1.LocalReport.ReportPath = "Sites/Reports/Customers/UnitConsumptionWardAreaWiseReportYearly.rdlc";
                     }
                     else if (ReportType == "3")             // Area wise Unit Consumption Report
                     {
-                        qSQL = "SELECT * FROM TempUnitConsumption ORDER BY MonthId, WardAreaNumber;";
+                        qSQL = "SELECT * FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId ORDER BY MonthId, WardAreaNumber;";
                         SqlDataSource2.SelectCommand = qSQL;
+                        SqlDataSource2.SelectParameters.Add("UserSessionId", Session["UserId"].ToString());
 
                         ReportViewer1.LocalReport.ReportPath = "Sites/Reports/Customers/UnitConsumptionWardAreaWiseReportYearly.rdlc";
                     }
@@ -295,9 +298,9 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
 
             if (reportType == "1")
             {
-                qSQL = String.Format(@"DELETE FROM TempUnitConsumption;
-                                        INSERT INTO TempUnitConsumption(FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers)
-	                                        SELECT * FROM (
+                qSQL = String.Format(@"DELETE FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId;
+                                        INSERT INTO TempUnitConsumption(UserSessionId, FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers)
+	                                        SELECT @UserSessionId, * FROM (
 		                                        SELECT FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName,  
 		                                        SUM(CurrentUnit-PreviousUnit) AS TotalUnit, 
 		                                        SUM(TotalAmount) AS TotalAmount, COUNT(CustomerId) AS TotalCustomers 
@@ -308,9 +311,9 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
             }
             else if (reportType == "2")
             {
-                qSQL = String.Format(@"DELETE FROM TempUnitConsumption;
-                                        INSERT INTO TempUnitConsumption(FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers, WardAreaNumber)
-	                                        SELECT * FROM (
+                qSQL = String.Format(@"DELETE FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId;
+                                        INSERT INTO TempUnitConsumption(UserSessionId, FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers, WardAreaNumber)
+	                                        SELECT @UserSessionId, * FROM (
 		                                        SELECT FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName,  
 		                                        SUM(CurrentUnit-PreviousUnit) AS TotalUnit, 
 		                                        SUM(TotalAmount) AS TotalAmount, COUNT(CustomerId) AS TotalCustomers, WardNumber 
@@ -321,9 +324,9 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
             }
             else
             {
-                qSQL = String.Format(@"DELETE FROM TempUnitConsumption;
-                                        INSERT INTO TempUnitConsumption(FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers, WardAreaNumber)
-	                                        SELECT * FROM (
+                qSQL = String.Format(@"DELETE FROM TempUnitConsumption WHERE UserSessionId=@UserSessionId;
+                                        INSERT INTO TempUnitConsumption(UserSessionId, FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName, TotalUnit, TotalAmount, TotalCustomers, WardAreaNumber)
+	                                        SELECT @UserSessionId, * FROM (
 		                                        SELECT FiscalYearId, FiscalYearName, MonthId, MonthSN, MonthName,  
 		                                        SUM(CurrentUnit-PreviousUnit) AS TotalUnit, 
 		                                        SUM(TotalAmount) AS TotalAmount, COUNT(CustomerId) AS TotalCustomers, AreaNumber 
@@ -333,7 +336,12 @@ namespace IxtaBex.Sites.CustomersInfo.Reports
                                         ", fiscalYearId);
             }
 
-            String qRetVal = DataExtractionClass.ExecuteNoResultQuery(qSQL);
+            String qRetVal;
+            using (SqlCommand qCmd = new SqlCommand(qSQL))
+            {
+                qCmd.Parameters.AddWithValue("@UserSessionId", Session["UserId"].ToString());
+                qRetVal = DatabaseOperationClass.ExecuteNonQuery(qCmd);
+            }
 
             if (qRetVal == "1")
             {
