@@ -128,6 +128,12 @@ public class AccountLedgersTests(ProgramFixture program)
             Assert.Contains("DateTo = 2084/03/31", report.Document.QuerySelector("ul.rv-parameters").TextContent);
             var cells = report.Document.QuerySelectorAll("table.rv-data[data-name='DataSet1'] tr").Skip(1).Single().QuerySelectorAll("td").Select(c => c.TextContent).ToList();
             Assert.Equal(new[] { "100000.00", "4000.00", "20000.00", "30000.00", "4000.00", "90000.00" }, cells.Skip(3));
+
+            // From Asoj on, the Bhadra voucher lies outside the range.
+            report = browser.Post(browser.Get("/Sites/Accounts/LoanReport.aspx"), "Button1", values: new Dictionary<string, string>
+                { ["FiscalYearComboBox"] = "1", ["NepaliDateBSYearFrom"] = "2083", ["NepaliDateBSMonthFrom"] = "6", ["NepaliDateBSDateFrom"] = "1" });
+            cells = report.Document.QuerySelectorAll("table.rv-data[data-name='DataSet1'] tr").Skip(1).Single().QuerySelectorAll("td").Select(c => c.TextContent).ToList();
+            Assert.Equal(new[] { "100000.00", "0.00", "0.00", "0.00", "0.00", "100000.00" }, cells.Skip(3));
         }
         finally
         {

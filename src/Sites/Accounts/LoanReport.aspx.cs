@@ -148,14 +148,16 @@ namespace IxtaBex.Sites.Accounts
                     {
                         accountHeadId = dt.Rows[0]["AccountHeadId"].ToString();
                         openingPrincipals = Convert.ToDouble(dt.Rows[0]["OpeningBalance"]);
-                        // The sums cover the whole fiscal year, so the date range chosen on the
-                        // page does not limit them.
-                        sqlCommand = "SELECT SUM(DebitAmount) AS DebitAmount, SUM(CreditAmount) AS CreditAmount FROM JournalVoucherView \r\n                                    WHERE FiscalYearId=@FiscalYearId AND AccountHeadId=@AccountHeadId;";
+                        // The sums cover the date range chosen on the page, as in the payable
+                        // report; the opening stays the year's.
+                        sqlCommand = "SELECT SUM(DebitAmount) AS DebitAmount, SUM(CreditAmount) AS CreditAmount FROM JournalVoucherView \r\n                                    WHERE FiscalYearId=@FiscalYearId AND AccountHeadId=@AccountHeadId AND \r\n                                        ValueDateAD BETWEEN CONVERT(date, @DateFrom) AND CONVERT(date, @DateTo);";
 
                         using (SqlCommand cmd1 = new SqlCommand(sqlCommand))
                         {
                             cmd1.Parameters.AddWithValue("@FiscalYearId", selectedFiscalYear);
                             cmd1.Parameters.AddWithValue("@AccountHeadId", accountHeadId);
+                            cmd1.Parameters.AddWithValue("@DateFrom", englishDateFrom);
+                            cmd1.Parameters.AddWithValue("@DateTo", englishDateTo);
                             using (DataTable dt1 = DatabaseOperationClass.GetDataTable(cmd1))
                             {
                                 if (dt1.Rows.Count > 0)
@@ -199,12 +201,14 @@ namespace IxtaBex.Sites.Accounts
                         // Only the first interest head is used. The principal debit and credit
                         // variables are reused from here on and now hold the interest head's sums.
                         accountHeadId = dt.Rows[0]["AccountHeadId"].ToString();
-                        sqlCommand = "SELECT SUM(DebitAmount) AS DebitAmount, SUM(CreditAmount) AS CreditAmount FROM JournalVoucherView \r\n                                    WHERE FiscalYearId=@FiscalYearId AND AccountHeadId=@AccountHeadId;";
+                        sqlCommand = "SELECT SUM(DebitAmount) AS DebitAmount, SUM(CreditAmount) AS CreditAmount FROM JournalVoucherView \r\n                                    WHERE FiscalYearId=@FiscalYearId AND AccountHeadId=@AccountHeadId AND \r\n                                        ValueDateAD BETWEEN CONVERT(date, @DateFrom) AND CONVERT(date, @DateTo);";
 
                         using (SqlCommand cmd1 = new SqlCommand(sqlCommand))
                         {
                             cmd1.Parameters.AddWithValue("@FiscalYearId", selectedFiscalYear);
                             cmd1.Parameters.AddWithValue("@AccountHeadId", accountHeadId);
+                            cmd1.Parameters.AddWithValue("@DateFrom", englishDateFrom);
+                            cmd1.Parameters.AddWithValue("@DateTo", englishDateTo);
                             using (DataTable dt1 = DatabaseOperationClass.GetDataTable(cmd1))
                             {
                                 if (dt1.Rows.Count > 0)
