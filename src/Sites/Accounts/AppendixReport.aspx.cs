@@ -165,7 +165,10 @@ namespace IxtaBex.Sites.Accounts
             // the chosen head's account type is "2".
             if (MasterAccountHeadComboBox.SelectedItem.Value == "1")
             {
-                PrepareBalanceSheet(FiscalYearComboBox.SelectedItem.Value, englishDateFrom, englishDateTo);
+                if (!PrepareBalanceSheet(FiscalYearComboBox.SelectedItem.Value, englishDateFrom, englishDateTo))
+                {
+                    return;
+                }
                 if (AccountType == "2")
                 {
                     // Cheque rows are cleared only on this path; every other path leaves this
@@ -181,7 +184,10 @@ namespace IxtaBex.Sites.Accounts
             }
             else if (MasterAccountHeadComboBox.SelectedItem.Value == "2")
             {
-                PrepareBalanceSheet(FiscalYearComboBox.SelectedItem.Value, englishDateFrom, englishDateTo);
+                if (!PrepareBalanceSheet(FiscalYearComboBox.SelectedItem.Value, englishDateFrom, englishDateTo))
+                {
+                    return;
+                }
 
                 strSQL = @"SELECT AccountHeadName, TotalAmount AS Amount, ReportSN  
                                         FROM TempBalanceSheet 
@@ -308,9 +314,10 @@ namespace IxtaBex.Sites.Accounts
         /// <summary>
         /// Fills TempBalanceSheet with one row per non-system head under masters 1 and 2 whose
         /// balance is nonzero, plus one surplus or loss row. Heads are processed in name order,
-        /// which fixes the TempId each one receives.
+        /// which fixes the TempId each one receives. It returns false when it stops, and the
+        /// caller then does not redirect.
         /// </summary>
-        protected void PrepareBalanceSheet(string selectedFiscalYear, string englishDateFrom, string englishDateTo)
+        protected bool PrepareBalanceSheet(string selectedFiscalYear, string englishDateFrom, string englishDateTo)
         {
             DatabaseOperationClass.ClearTempTable("TempBalanceSheet", LoggedUserIdHiddenField.Value.ToString());
             string errorMsg = string.Empty;
@@ -600,7 +607,7 @@ namespace IxtaBex.Sites.Accounts
                                             if (errorMsg != "1")
                                             {
                                                 MessageBoxClass.ShowUserFriendlyErrorMessage(errorMsg);
-                                                return;
+                                                return false;
                                             }
                                             else
                                             {
@@ -613,7 +620,7 @@ namespace IxtaBex.Sites.Accounts
                                         catch (SqlException ex)
                                         {
                                             MessageBoxClass.ShowErrorMessage(ex.Message, false, "NP");
-                                            return;
+                                            return false;
                                         }
                                     }
                                 }
@@ -625,7 +632,7 @@ namespace IxtaBex.Sites.Accounts
                         // With no account heads, nothing is inserted. The method returns before
                         // the surplus row and the final cleanup.
                         MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b> <br/> वासलात बनाउनु अघि लेखा शिर्षक बनाएर, भौचर दाखिला गर्नुहोस् ।");
-                        return;
+                        return false;
                     }
                 }
             }
@@ -666,19 +673,20 @@ namespace IxtaBex.Sites.Accounts
                         if (errorMsg != "1")
                         {
                             MessageBoxClass.ShowUserFriendlyErrorMessage(errorMsg);
-                            return;
+                            return false;
                         }
                     }
                     catch (SqlException ex)
                     {
                         MessageBoxClass.ShowUserFriendlyErrorMessage((string.Format("{0} ~ {1}", ex.Number.ToString(), ex.Message)));
-                        return;
+                        return false;
                     }
                 }
             }
 
             // Drops rows whose debit and credit are both zero.
             DataExtractionClass.ExecuteNoResultQuery("DELETE FROM TempBalanceSheet WHERE DebitAmount = 0.00 AND CreditAmount = 0.00;");
+            return true;
         }
 
         /// <summary>

@@ -281,7 +281,10 @@ namespace IxtaBex.Sites.Accounts
                     // Input is valid
                     selectedFiscalYear = Convert.ToInt32(FiscalYearComboBox.SelectedItem.Value);
 
-                    PrepareBalanceSheet(selectedFiscalYear, englishDateFrom, englishDateTo, showEnglishReport);
+                    if (!PrepareBalanceSheet(selectedFiscalYear, englishDateFrom, englishDateTo, showEnglishReport))
+                    {
+                        return;
+                    }
 
                     // Date Range
                     string dateFrom = FormProcessingClass.FormatedDate(NepaliDateBSMonthFrom.Text, NepaliDateBSDateFrom.Text, NepaliDateBSYearFrom.Text);
@@ -326,7 +329,10 @@ namespace IxtaBex.Sites.Accounts
             // Get previsou fiscal year value
             string previousFiscalYearId = DataExtractionClass.GetPreviousFiscalYearId(selectedFiscalYearId);
 
-            PrepareJointBalanceSheet(selectedFiscalYearId, previousFiscalYearId, showEnglishReport);
+            if (!PrepareJointBalanceSheet(selectedFiscalYearId, previousFiscalYearId, showEnglishReport))
+            {
+                return;
+            }
             
             // Date Range
             string dateFrom = FormProcessingClass.FormatedDate(NepaliDateBSMonthFrom.Text, NepaliDateBSDateFrom.Text, NepaliDateBSYearFrom.Text);
@@ -351,9 +357,10 @@ namespace IxtaBex.Sites.Accounts
         /// Fills TempBalanceSheet for one fiscal year and AD date range. It writes one row per
         /// non-system head under master heads 1 and 2 with a nonzero balance, then one
         /// operating-position row at TempId 2 when credits and debits in IncomeStatementView
-        /// differ. englishDateFrom and englishDateTo must parse with Convert.ToDateTime.
+        /// differ. englishDateFrom and englishDateTo must parse with Convert.ToDateTime. It returns
+        /// false after showing why it stopped, and the caller then does not redirect.
         /// </summary>
-        protected void PrepareBalanceSheet(int selectedFiscalYear, string englishDateFrom, string englishDateTo, int showEnglishReport)
+        protected bool PrepareBalanceSheet(int selectedFiscalYear, string englishDateFrom, string englishDateTo, int showEnglishReport)
         {
             // User Id
             LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
@@ -690,7 +697,7 @@ namespace IxtaBex.Sites.Accounts
                                         if (status != "1")
                                         {
                                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                                            return;
+                                            return false;
                                         }
                                         else
                                         {
@@ -701,7 +708,7 @@ namespace IxtaBex.Sites.Accounts
                                     catch (SqlException sqlEx)
                                     {
                                         MessageBoxClass.ShowErrorMessage(sqlEx.Message, false, "NP");
-                                        return;
+                                        return false;
                                     }
                                 }
                             }
@@ -714,7 +721,7 @@ namespace IxtaBex.Sites.Accounts
                     MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b> <br/> वासलात बनाउनु अघि लेखा शिर्षक बनाएर, भौचर दाखिला गर्नुहोस् ।", false);
                     // Returning here also skips the operating-position row and the closing delete
                     // of zero-amount rows.
-                    return;
+                    return false;
                 }
             }
                  
@@ -768,19 +775,20 @@ namespace IxtaBex.Sites.Accounts
                         if (status != "1")
                         {
                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                            return;
+                            return false;
                         }
                     }
                     catch (SqlException sqlEx)
                     {
                         MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", sqlEx.Number.ToString(), sqlEx.Message), false);
-                        return;
+                        return false;
                     }
                 }
             }
 
             // Remove Data with 0 Debit And Credit Amount from BalanceSheet
             DataExtractionClass.ExecuteNoResultQuery(@"DELETE FROM TempBalanceSheet WHERE DebitAmount = 0.00 AND CreditAmount = 0.00;");
+            return true;
         }
 
         #endregion
@@ -791,9 +799,9 @@ namespace IxtaBex.Sites.Accounts
         /// Fills TempJointBalanceSheet in two passes over the same heads, first with the selected
         /// year's figures and then with the previous year's. Both years' operating positions go
         /// onto the TempId 2 row. Unlike PrepareBalanceSheet, it uses whole-year figures from
-        /// TrialBalanceView.
+        /// TrialBalanceView. Like PrepareBalanceSheet, it returns false when it stops.
         /// </summary>
-        protected void PrepareJointBalanceSheet(string selectedFiscalYearId, string previousFiscalYearId, int showEnglishReport)
+        protected bool PrepareJointBalanceSheet(string selectedFiscalYearId, string previousFiscalYearId, int showEnglishReport)
         {
             // User Id
             LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
@@ -1116,7 +1124,7 @@ namespace IxtaBex.Sites.Accounts
                                         if (status != "1")
                                         {
                                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                                            return;
+                                            return false;
                                         }
                                         else
                                         {
@@ -1127,7 +1135,7 @@ namespace IxtaBex.Sites.Accounts
                                     catch (SqlException sqlEx)
                                     {
                                         MessageBoxClass.ShowErrorMessage(sqlEx.Message, false, "NP");
-                                        return;
+                                        return false;
                                     }
                                 }
                             }
@@ -1138,7 +1146,7 @@ namespace IxtaBex.Sites.Accounts
                 {
                     // No Entry found  !
                     MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b> <br/> वासलात बनाउनु अघि लेखा शिर्षक बनाएर, भौचर दाखिला गर्नुहोस् ।", false);
-                    return;
+                    return false;
                 }
             }
 
@@ -1216,13 +1224,13 @@ namespace IxtaBex.Sites.Accounts
                         if (status != "1")
                         {
                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                            return;
+                            return false;
                         }
                     }
                     catch (SqlException sqlEx)
                     {
                         MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", sqlEx.Number.ToString(), sqlEx.Message), false);
-                        return;
+                        return false;
                     }
                 }
             }
@@ -1487,7 +1495,7 @@ namespace IxtaBex.Sites.Accounts
                                         if (status != "1")
                                         {
                                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                                            return;
+                                            return false;
                                         }
                                         else
                                         {
@@ -1498,7 +1506,7 @@ namespace IxtaBex.Sites.Accounts
                                     catch (SqlException sqlEx)
                                     {
                                         MessageBoxClass.ShowErrorMessage(sqlEx.Message, false, "NP");
-                                        return;
+                                        return false;
                                     }
                                 }
 
@@ -1510,7 +1518,7 @@ namespace IxtaBex.Sites.Accounts
                 {
                     // No Entry found  !
                     MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b> <br/> वासलात बनाउनु अघि लेखा शिर्षक बनाएर, भौचर दाखिला गर्नुहोस् ।", false);
-                    return;
+                    return false;
                 }
             }
 
@@ -1548,13 +1556,13 @@ namespace IxtaBex.Sites.Accounts
                         if (status != "1")
                         {
                             MessageBoxClass.ShowUserFriendlyErrorMessage(status, false);
-                            return;
+                            return false;
                         }
                     }
                     catch (SqlException sqlEx)
                     {
                         MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", sqlEx.Number.ToString(), sqlEx.Message), false);
-                        return;
+                        return false;
                     }
                 }
             }
@@ -1563,6 +1571,7 @@ namespace IxtaBex.Sites.Accounts
             DataExtractionClass.ExecuteNoResultQuery(@"DELETE FROM TempJointBalanceSheet 
                                                         WHERE CurrentDebitAmount = 0.00 AND CurrentCreditAmount = 0.00 AND 
                                                             PreviousDebitAmount = 0.00 AND PreviousCreditAmount = 0.00;");
+            return true;
         }
 
         #endregion

@@ -181,7 +181,10 @@ namespace IxtaBex.Sites.Accounts
                 DatabaseOperationClass.ClearTempTable("TempTrialBalance", Session["UserId"].ToString());
 
                 //Get Trial Balance From Journal Voucher (Cash Table)
-                this.PrepareTrialBalance(selectedFiscalYear, englishDateFrom, englishDateTo);
+                if (!this.PrepareTrialBalance(selectedFiscalYear, englishDateFrom, englishDateTo))
+                {
+                    return;
+                }
 
                 // The redirect turns this DirectEvent into a fresh first-load request. Page_Load
                 // then reads RT and binds the report to the rows just written for this user. DFBS
@@ -201,9 +204,9 @@ namespace IxtaBex.Sites.Accounts
         /// Writes one row per account head with journal activity in the range into TempTrialBalance
         /// for the current user. Heads with no journal lines, or whose debit and credit add to
         /// zero, get no row. It stops at the first failed insert, and rows already inserted stay in
-        /// the table.
+        /// the table; it then returns false and the caller does not redirect.
         /// </summary>
-        protected void PrepareTrialBalance(int selectedFiscalYear, string englishDateFrom, string englishDateTo)
+        protected bool PrepareTrialBalance(int selectedFiscalYear, string englishDateFrom, string englishDateTo)
         {
             int TotalRow;
 
@@ -373,13 +376,13 @@ namespace IxtaBex.Sites.Accounts
                                     if (msg != "1")
                                     {
                                         MessageBoxClass.ShowUserFriendlyErrorMessage(msg);
-                                        return;
+                                        return false;
                                     }
                                 }
                                 catch (SqlException ex)
                                 {
                                     MessageBoxClass.ShowErrorMessage(ex.Message, false, "NP");
-                                    return;
+                                    return false;
                                 }
                             }
                             finally
@@ -393,10 +396,10 @@ namespace IxtaBex.Sites.Accounts
                     }
                     else
                     {
-                        // Reached only when no head passes the filter above. The temporary table
-                        // was already cleared, so the report after the redirect is empty.
+                        // Reached only when no head passes the filter above. The warning stays
+                        // and the page does not redirect.
                         MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b>");
-                        return;
+                        return false;
                     }
                 }
             }
@@ -407,6 +410,7 @@ namespace IxtaBex.Sites.Accounts
                 if (cmd != null)
                     cmd.Dispose();
             }
+            return true;
         }
 
         protected void LoadFiscalYearDateRange(string fiscalYearId)

@@ -95,7 +95,10 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                 BackupDatabase();
                 DatabaseOperationClass.ClearTempTable("TempBalanceSheet", Session["UserId"].ToString());
                 //Prepare balance sheet, run here method which stores data on TempBalanceSheet table
-                PrepareBalanceSheet(fiscalYearId);
+                if (!PrepareBalanceSheet(fiscalYearId))
+                {
+                    return;
+                }
                 //get fiscal year id which is active
                 int currentFiscalYearId = DataExtractionClass.GetCurrentFiscalYearId();
                 //get fiscal year start date of currently active fiscal year
@@ -329,7 +332,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
         }
         #endregion
         #region Method for Preparing Balance Sheet
-        protected void PrepareBalanceSheet(int selectedFiscalYear)
+        protected bool PrepareBalanceSheet(int selectedFiscalYear)
         {
             #region Local Variables
             string accountHeadId, accountHeadName, drCrId, masterAccountHeadId,
@@ -563,13 +566,18 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                                         #region Execute Command and Clear Fields
                                         try
                                         {
-                                            DatabaseOperationClass.ExecuteNonQuery(sqlCommandInsert);
+                                            string result = DatabaseOperationClass.ExecuteNonQuery(sqlCommandInsert);
+                                            if (result != "1")
+                                            {
+                                                MessageBoxClass.ShowUserFriendlyErrorMessage(result, false, "");
+                                                return false;
+                                            }
                                             OpeningBalanceHiddenField.Clear();
                                         }
                                         catch (SqlException ex)
                                         {
                                             MessageBoxClass.ShowErrorMessage(ex.Message, false, "NP");
-                                            return;
+                                            return false;
                                         }
                                         #endregion
                                     }
@@ -581,7 +589,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                     else
                     {
                         MessageBoxClass.ShowWarningMessage("<b>कुनैपनी लेखा शिर्षक भेटिएन ।</b> <br/> वासलात बनाउनु अघि लेखा शिर्षक बनाएर, भौचर दाखिला गर्नुहोस् ।", false, "");
-                        return;
+                        return false;
                     }
                 }
             }
@@ -619,12 +627,17 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
                     #region Execute Command
                     try
                     {
-                        DatabaseOperationClass.ExecuteNonQuery(sqlCommand);
+                        string result = DatabaseOperationClass.ExecuteNonQuery(sqlCommand);
+                        if (result != "1")
+                        {
+                            MessageBoxClass.ShowUserFriendlyErrorMessage(result, false, "");
+                            return false;
+                        }
                     }
                     catch (SqlException ex)
                     {
                         MessageBoxClass.ShowUserFriendlyErrorMessage(String.Format("{0} ~ {1}", ex.Number.ToString(), ex.Message), false, "");
-                        return;
+                        return false;
                     }
                     #endregion
                 }
@@ -635,6 +648,7 @@ namespace IxtaBex.Sites.Accounts.FiscalYears
             DataExtractionClass.ExecuteNoResultQuery(@"DELETE FROM TempBalanceSheet WHERE DebitAmount = 0.00 AND CreditAmount = 0.00;");
 
             #endregion
+            return true;
         }
         #endregion
         #region Method: Fiscal Year Closing
