@@ -111,6 +111,11 @@ public class FamsTests(ProgramFixture program)
         var values = Values(("FiscalYearComboBox", "1"), ("StockItemsComboBox", item.ToString()));
         ledger = browser.Post(ledger, "SearchButton", values: values);
         Assert.Contains("\"CumulativeBalanceQuantity\":15,\"CumulativeBalanceAmount\":1600", ledger.Value("Store1"));
+        Assert.Contains("कृपया आर्थिक वर्ष छान्नुहोस्", browser.Post(ledger, "SearchButton", values: Values(("FiscalYearComboBox", ""), ("StockItemsComboBox", item.ToString()))).Script);
+        // From Asar on, today's purchase is carried into the opening row.
+        var fromAsar = browser.Post(ledger, "SearchButton", values: Values(("FiscalYearComboBox", "1"), ("StockItemsComboBox", item.ToString()),
+            ("NepaliDateBSYearFrom", "2084"), ("NepaliDateBSMonthFrom", "3"), ("NepaliDateBSDateFrom", "1")));
+        Assert.Contains("\"CumulativeBalanceQuantity\":15,\"CumulativeBalanceAmount\":1600", fromAsar.Value("Store1"));
         var print = browser.Post(ledger, "PrintPreviewButton", values: values);
         Assert.Contains("RT=IL", print.Url.Query);
         string rows = print.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent;
@@ -200,12 +205,20 @@ public class FamsTests(ProgramFixture program)
         program.Execute("INSERT INTO CustomersInfo(CustomerCode, CustomerName, MeterReadingSN) SELECT @C, @N, 1;", ("@C", long.Parse(tag) * 10), ("@N", "Grahak " + tag));
         var browser = program.SignIn();
         var form = browser.Get(Fams + "EstimateForms/EstimateFormAddModify.aspx?formType=AddForm");
+        Assert.Equal(1, program.Scalar("SELECT COUNT(*) FROM TempEstimateForms WHERE UserSessionId='1' AND ItemId=@Id;", ("@Id", item)));
         form = browser.Post(form, "CustomerCodeTextField", "blur", Values(("FiscalYearComboBox", "1"), ("CustomerCodeTextField", tag + "0")));
         Assert.Equal("Grahak " + tag, form.Value("CustomerNameTextField"));
         Assert.Contains("Pipe " + tag, form.Value("EstimateFormStore"));
         Assert.Contains("इष्टिमेट फारम भरिएको छ", browser.Post(form, "SaveButton", values: Values(("FiscalYearComboBox", "1"))).Script);
         Assert.Equal(100.0, program.Scalar("SELECT Amount FROM EstimateFormView WHERE StockItemId=@Id AND CustomerName=@N AND Quantity=2;", ("@Id", item), ("@N", "Grahak " + tag)));
         Assert.Equal(8.0, program.Scalar("SELECT StockQuantity FROM StockItemsOB WHERE StockItemId=@Id;", ("@Id", item)));
+
+        // Opened for editing, the form shows its customer and saves a new remark without re-entry.
+        object id = program.Scalar("SELECT EstimateFormId FROM EstimateFormView WHERE StockItemId=@Id;", ("@Id", item));
+        var edit = browser.Get(Fams + $"EstimateForms/EstimateFormAddModify.aspx?formType=EditForm&selectedId={id}");
+        Assert.Equal(tag + "0", edit.Value("CustomerCodeTextField"));
+        Assert.Contains("इष्टिमेट फारम सम्पादन गरीएको छ", browser.Post(edit, "SaveButton", values: Values(("RemarksTextArea", "edited " + tag))).Script);
+        Assert.Equal("Grahak " + tag, program.Scalar("SELECT CustomerName FROM EstimateFormView WHERE EstimateFormId=@F AND Remarks=@R;", ("@F", id), ("@R", "edited " + tag)));
     }
 
     [Fact]
@@ -275,6 +288,14 @@ public class FamsTests(ProgramFixture program)
         var print = browser.Get($"/Sites/Reports/PrintWindow.aspx?FN={number}&FYID=1&FT=MDF");
         Assert.Contains("Pipe " + tag, print.Document.QuerySelector("table.rv-data[data-name='DataSet1']").TextContent);
         Assert.Contains("washer " + tag, print.Document.QuerySelector("table.rv-data[data-name='DataSet2']").TextContent);
+
+        // Editing the form changes its topic.
+        string formId = program.Scalar("SELECT MaintenanceDemandFormId FROM MaintenanceDemandFormFullView WHERE StockItemId=@Id;", ("@Id", asset)).ToString();
+        string pump = program.Scalar("INSERT INTO MaintenanceTopics(MaintenanceTopicName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "pump " + tag)).ToString();
+        var edit = browser.Get(Fams + $"ItemMaintenance/MaintenanceDemandFormAddModify.aspx?formType=EditForm&selectedId={formId}");
+        Assert.Equal(topicId, edit.Value("MaintenanceTopicsComboBox"));
+        Assert.Contains("मर्मत माग फारम सम्पादन गरीएको छ", browser.Post(edit, "SaveButton", values: Values(("MaintenanceTopicsComboBox", pump))).Script);
+        Assert.Equal("pump " + tag, program.Scalar("SELECT MaintenanceTopicName FROM MaintenanceDemandFormShortView WHERE MaintenanceDemandFormId=@F;", ("@F", formId)));
     }
 
     [Fact]
@@ -314,6 +335,15 @@ public class FamsTests(ProgramFixture program)
         form = browser.Post(form, "AssetsComboBox", "select", Values(("AssetsComboBox", asset.ToString())));
         Assert.Contains("सम्पत्तिको स्थानान्तरण गरिएको छ", browser.Post(form, "SaveButton", values: Values(("LocationComboBox", location))).Script);
         Assert.Equal("Kotha " + tag, program.Scalar("SELECT LocationName FROM StockItemsView WHERE StockItemId=@Id;", ("@Id", asset)));
+
+        // An asset counted as items, moved to a location removed meanwhile, is not reported as moved.
+        program.Execute("UPDATE StockItems SET AssetTreastAsItem=1 WHERE StockItemId=@Id;", ("@Id", asset));
+        string removed = program.Scalar("INSERT INTO Locations(LocationName) SELECT @N; SELECT SCOPE_IDENTITY();", ("@N", "Bhandar " + tag)).ToString();
+        form = browser.Post(browser.Get(Fams + "Locations/AssetsLocationChange.aspx"), "AssetsGroupComboBox", "select", Values(("AssetsGroupComboBox", group.ToString())));
+        form = browser.Post(form, "AssetsComboBox", "select", Values(("AssetsComboBox", asset.ToString())));
+        program.Execute("DELETE FROM Locations WHERE LocationId=@L;", ("@L", removed));
+        Assert.DoesNotContain("सम्पत्तिको स्थानान्तरण गरिएको छ", browser.Post(form, "SaveButton", values: Values(("LocationComboBox", removed), ("QuantityField", "1"))).Script);
+        Assert.Equal(0, program.Scalar("SELECT COUNT(*) FROM AssetsAsItemLocations WHERE StockItemId=@Id;", ("@Id", asset)));
     }
 
     [Fact]
@@ -327,6 +357,15 @@ public class FamsTests(ProgramFixture program)
         Assert.Contains("RType=1", report.Url.Query);
         Assert.Equal("600", Cell(report, "Pipe " + tag, "BalanceAmount"));
         Assert.Equal("6", Cell(report, "Pipe " + tag, "BalanceQuantity"));
+
+        // The expenses report counts the months chosen: today's demand lies outside Shrawan to Kartik.
+        Page Expenses(string to)
+        {
+            var page = browser.Post(browser.Get(Fams + "Reports/ReportPreview.aspx"), "ReportTypeComboBox", "select", Values(("FiscalYearComboBox", "1"), ("ReportTypeComboBox", "12")));
+            return browser.Post(page, "Button1", values: Values(("FiscalYearComboBox", "1"), ("ReportTypeComboBox", "12"), ("MonthsFromComboBox", "04"), ("MonthsToComboBox", to)));
+        }
+        Assert.Equal("4", Cell(Expenses("03"), "Pipe " + tag, "BalanceQuantity"));
+        Assert.Equal("0", Cell(Expenses("07"), "Pipe " + tag, "BalanceQuantity"));
     }
 
     [Fact]

@@ -34,6 +34,8 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
                 // is keyed by it.
                 LoggedUserIdHiddenField.Value = Session["UserId"].ToString();
                 int currentFiscalYearId = DataExtractionClass.GetCurrentFiscalYearId();
+                // The form starts from an empty staging list for this user, then the defaults.
+                DatabaseOperationClass.ClearTempTable("TempEstimateForms", GetLoggedUserId());
                 LoadDefaultEstimateItems(currentFiscalYearId.ToString());
 
                 string formType = Request["formType"];
@@ -49,8 +51,6 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
                 else
                 {
                     CustomerCodeTextField.Focus();
-                    // A new form starts from an empty staging list for this user.
-                    DatabaseOperationClass.ClearTempTable("TempEstimateForms", GetLoggedUserId());
                 }
             }
         }
@@ -681,8 +681,9 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
                 string nepaliDate;
                 string[] arrNepaliDate = new string[3];
 
-                string query = @"SELECT * FROM EstimateForms  
-                                    WHERE EstimateFormId=@EstimateFormId;";
+                string query = @"SELECT e.*, c.CustomerCode FROM EstimateForms e
+                                    LEFT JOIN CustomersInfo c ON c.CustomerId = e.CustomerId
+                                    WHERE e.EstimateFormId=@EstimateFormId;";
                 using (SqlCommand cmd = new SqlCommand(query))
                 {
                     cmd.Parameters.AddWithValue("@EstimateFormId", SelectedId.Value);
@@ -694,6 +695,11 @@ namespace IxtaBex.Sites.FAMS.EstimateForms
                             nepaliDate = dt.Rows[0]["DateBS"].ToString();
 
                             RemarksTextArea.Text = dt.Rows[0]["Remarks"].ToString();
+                            FiscalYearComboBox.SelectedItem.Value = dt.Rows[0]["FiscalYearId"].ToString();
+                            CustomerIdHiddenField.Value = dt.Rows[0]["CustomerId"].ToString();
+                            CustomerCodeTextField.Text = dt.Rows[0]["CustomerCode"].ToString();
+                            CustomerNameTextField.Text = DataExtractionClass.GetCustomerName(CustomerCodeTextField.Text);
+                            CustomerAddressTextField.Text = DataExtractionClass.GetCustomerAddress(CustomerCodeTextField.Text);
 
                             // DateBS is read back as year/month/day, in that order, the same
                             // layout LoadCurrentNepaliDate expects.

@@ -248,12 +248,6 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
 
             SqlTransaction objSQLTransaction;
 
-            //...get the fiscal year id...
-            intFiscalYearId = System.Convert.ToInt32(FiscalYearComboBox.SelectedItem.Value);
-
-            //...get the fiscal year - string format eg 2069/2070...
-            strFiscalYearName = DataExtractionClass.GetFiscalYearName(intFiscalYearId.ToString());
-
             //...change the title of the panel to the selected stock item name...
             GridPanel1.Title = StockItemsComboBox.SelectedItem.Text;
 
@@ -265,6 +259,12 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
             }
             else
             {
+                //...get the fiscal year id...
+                intFiscalYearId = System.Convert.ToInt32(FiscalYearComboBox.SelectedItem.Value);
+
+                //...get the fiscal year - string format eg 2069/2070...
+                strFiscalYearName = DataExtractionClass.GetFiscalYearName(intFiscalYearId.ToString());
+
                 // These start dates are used only for the opening row.
                 dtFiscalYearStartDateAD = DataExtractionClass.GetFiscalYearStartDateAD(FiscalYearComboBox.SelectedItem.Value);
                 strDescription = DataExtractionClass.GetFiscalYearStartDateBS(FiscalYearComboBox.SelectedItem.Value);
@@ -366,6 +366,31 @@ namespace IxtaBex.Sites.FAMS.InventoryItems
 
                                         //...get the entry date...
                                         strTempEntryDate = System.Convert.ToString(dtOpeningQuantity.Rows[0]["EntryDate"]);
+
+                                        // Movements from the year's start up to the day before the
+                                        // from date are carried into the opening row, so the running
+                                        // balances start from the stock held on the from date.
+                                        strCommand = "SELECT " +
+                                                "(SELECT ISNULL(SUM(Quantity), 0) FROM PurchaseRecordsView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND DateAD < @DateFrom) - " +
+                                                "(SELECT ISNULL(SUM(Quantity), 0) FROM DemandFormView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND ItemUsageId<>3 AND DateAD < @DateFrom) - " +
+                                                "(SELECT ISNULL(SUM(Quantity), 0) FROM EstimateFormView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND DateAD < @DateFrom) AS Quantity, " +
+                                                "(SELECT ISNULL(SUM(Quantity * Rate), 0) FROM PurchaseRecordsView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND DateAD < @DateFrom) - " +
+                                                "(SELECT ISNULL(SUM(Amount), 0) FROM DemandFormView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND ItemUsageId<>3 AND DateAD < @DateFrom) - " +
+                                                "(SELECT ISNULL(SUM(Amount), 0) FROM EstimateFormView WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND DateAD < @DateFrom) AS Amount;";
+                                        using (SqlCommand myEarlierCommand = new SqlCommand(strCommand, con, objSQLTransaction))
+                                        {
+                                            myEarlierCommand.Parameters.AddWithValue("@FiscalYearId", FiscalYearComboBox.SelectedItem.Value);
+                                            myEarlierCommand.Parameters.AddWithValue("@StockItemId", strStockItemID);
+                                            myEarlierCommand.Parameters.AddWithValue("@DateFrom", strDateFrom);
+
+                                            using (SqlDataAdapter earlierAdapter = new SqlDataAdapter(myEarlierCommand))
+                                            using (DataTable dtEarlier = new DataTable())
+                                            {
+                                                earlierAdapter.Fill(dtEarlier);
+                                                dblOpeningQuantity += System.Convert.ToDouble(dtEarlier.Rows[0]["Quantity"]);
+                                                dblOpeningAmount += System.Convert.ToDouble(dtEarlier.Rows[0]["Amount"]);
+                                            }
+                                        }
 
                                         // A fixed label marks the opening row in the Particulars
                                         // column.

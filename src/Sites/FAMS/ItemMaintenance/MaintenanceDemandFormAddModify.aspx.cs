@@ -446,9 +446,14 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                 Utility.MessageBoxClass.ShowStaffNameEmptyMessage();
                 return;
             }
+            else if (MaintenanceTopicsComboBox.SelectedItem.Text == "")
+            {
+                Utility.MessageBoxClass.ShowWarningMessage("कृपया मर्मत शीर्षक छान्नुहोस् ।", false, "MaintenanceTopicsComboBox");
+                return;
+            }
 
             string sqlCommandText = @"UPDATE MaintenanceDemandForms SET DateBS=@DateBS, DateAD=@DateAD, StaffId=@StaffId, 
-                                Remarks=@Remarks, EntryDate=GETDATE(), EntryByUserId=@EntryByUserId 
+                                MaintenanceTopicId=@MaintenanceTopicId, Remarks=@Remarks, EntryDate=GETDATE(), EntryByUserId=@EntryByUserId 
                             WHERE MaintenanceDemandFormId=@MaintenanceDemandFormId;";
 
             using (SqlCommand dbCommand = new SqlCommand(sqlCommandText))
@@ -456,6 +461,7 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                 dbCommand.Parameters.AddWithValue("@DateBS", nepaliDate);
                 dbCommand.Parameters.AddWithValue("@DateAD", engDate);
                 dbCommand.Parameters.AddWithValue("@StaffId", StaffNameComboBox.SelectedItem.Value);
+                dbCommand.Parameters.AddWithValue("@MaintenanceTopicId", MaintenanceTopicsComboBox.SelectedItem.Value);
                 dbCommand.Parameters.AddWithValue("@Remarks", RemarksTextArea.Text.Trim());
                 dbCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
                 dbCommand.Parameters.AddWithValue("@MaintenanceDemandFormId", SelectedId.Value.ToString());
@@ -521,12 +527,17 @@ namespace IxtaBex.Sites.FAMS.ItemMaintenance
                             // Common fields
                             StaffNameComboBox.SelectedItem.Value = dbTable.Rows[0]["StaffId"].ToString();
                             RemarksTextArea.Text = dbTable.Rows[0]["Remarks"].ToString();
-                            MaintenanceTopicsComboBox.SelectedItem.Value = dbTable.Rows[0]["MaintenanceTopicName"].ToString();
+                            MaintenanceTopicsComboBox.SelectedItem.Value = dbTable.Rows[0]["MaintenanceTopicId"].ToString();
 
                             serverDate = currentDate.Split(new char[] { '/' }, 3);
                             NepaliDateBSYear.Text = serverDate[0];
                             NepaliDateBSMonth.Text = serverDate[1];
                             NepaliDateBSDate.Text = serverDate[2];
+
+                            // Only header fields are changed on edit, so the asset inputs and grid
+                            // are disabled, as on the estimate form.
+                            AssetsCompositeField.Disabled = true;
+                            GridPanel1.Disabled = true;
                         }
                     }
                 }

@@ -96,9 +96,14 @@ namespace IxtaBex.Sites.FAMS.Locations
                         {
                             UpdateCommand.Parameters.AddWithValue("@LocationId", LocationComboBox.SelectedItem.Value);
                             UpdateCommand.Parameters.AddWithValue("@StockItemId", AssetsComboBox.SelectedItem.Value);
-                            // The returned result is not inspected here. Only a SqlException stops
-                            // the success message below.
-                            DatabaseOperationClass.ExecuteNonQuery(UpdateCommand);
+                            // The helper returns its error text instead of throwing, and that
+                            // text stops the success message below.
+                            string result = DatabaseOperationClass.ExecuteNonQuery(UpdateCommand);
+                            if (result != "1")
+                            {
+                                MessageBoxClass.ShowUserFriendlyErrorMessage(result, false, "");
+                                return;
+                            }
                         }
                         catch (SqlException SqlEx)
                         {
@@ -141,7 +146,12 @@ namespace IxtaBex.Sites.FAMS.Locations
                             InsertCommand.Parameters.AddWithValue("@UnitId", UnitIdHiddenField.Value.ToString());
                             InsertCommand.Parameters.AddWithValue("@EntryByUserId", Session["UserId"].ToString());
 
-                            DatabaseOperationClass.ExecuteNonQuery(InsertCommand);
+                            string result = DatabaseOperationClass.ExecuteNonQuery(InsertCommand);
+                            if (result != "1")
+                            {
+                                MessageBoxClass.ShowUserFriendlyErrorMessage(result, false, "");
+                                return;
+                            }
                         }
                         catch (SqlException SqlEx)
                         {

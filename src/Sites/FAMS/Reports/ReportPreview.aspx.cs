@@ -621,7 +621,9 @@ namespace IxtaBex.Sites.FAMS.Reports
                 DatabaseOperationClass.ClearTempTable("TempStockItemsExpenses", this.LoggedUserIdHiddenField.Value.ToString());
 
                 PrepareStockItemsExpensesReport(this.LoggedUserIdHiddenField.Value.ToString(),
-                                                    FiscalYearComboBox.SelectedItem.Value, FiscalYearComboBox.SelectedItem.Text);
+                                                    FiscalYearComboBox.SelectedItem.Value, FiscalYearComboBox.SelectedItem.Text,
+                                                    DataExtractionClass.GetNepaliMonthId(MonthsFromComboBox.SelectedItem.Value),
+                                                    DataExtractionClass.GetNepaliMonthId(MonthsToComboBox.SelectedItem.Value));
                 Response.Redirect(string.Format(@"~/Sites/FAMS/Reports/ReportPreview.aspx?RType={0}&FYID={1}",
                                                     ReportTypeComboBox.SelectedItem.Value, FiscalYearComboBox.SelectedItem.Value));
             }
@@ -812,7 +814,7 @@ namespace IxtaBex.Sites.FAMS.Reports
             }
         }
         
-        public static string PrepareStockItemsExpensesReport(string loggedUserId, string fiscalYearId, string fiscalYearName)
+        public static string PrepareStockItemsExpensesReport(string loggedUserId, string fiscalYearId, string fiscalYearName, string monthIdFrom, string monthIdTo)
         {
             string sqlCommand, stockItemId, stockItemName, parentStockItemName;
             double shrQty = 0, shrAmt = 0, bhdrQty = 0, bhdrAmt = 0,
@@ -860,11 +862,14 @@ namespace IxtaBex.Sites.FAMS.Reports
                                                                 FROM DemandFormView 
                                                                 WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND 
                                                                     ItemUsageId<>3 AND 
-                                                                    DateBS LIKE '%/{0:00}/%'", j);
+                                                                    DateBS LIKE '%/{0:00}/%' AND
+                                                                    (SELECT MonthId FROM NepaliMonths WHERE MonthSN='{0:00}') BETWEEN @MonthIdFrom AND @MonthIdTo", j);
                                             using (SqlCommand cmd = new SqlCommand(sqlCommand, sqlCon, sqlTran))
                                             {
                                                 cmd.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
                                                 cmd.Parameters.AddWithValue("@StockItemId", stockItemId);
+                                                cmd.Parameters.AddWithValue("@MonthIdFrom", Convert.ToInt32(monthIdFrom));
+                                                cmd.Parameters.AddWithValue("@MonthIdTo", Convert.ToInt32(monthIdTo));
                                                 using (SqlDataAdapter dat = new SqlDataAdapter(cmd))
                                                 {
                                                     using (DataTable dtab = new DataTable())
@@ -948,11 +953,14 @@ namespace IxtaBex.Sites.FAMS.Reports
                                             sqlCommand = string.Format(@"SELECT ISNULL(SUM(Quantity),0) AS Quantity, ISNULL(SUM(Amount),0) AS Amount 
                                                                 FROM EstimateFormView 
                                                                 WHERE FiscalYearId=@FiscalYearId AND StockItemId=@StockItemId AND 
-                                                                    DateBS LIKE '%/{0:00}/%'", j);
+                                                                    DateBS LIKE '%/{0:00}/%' AND
+                                                                    (SELECT MonthId FROM NepaliMonths WHERE MonthSN='{0:00}') BETWEEN @MonthIdFrom AND @MonthIdTo", j);
                                             using (SqlCommand cmd = new SqlCommand(sqlCommand, sqlCon, sqlTran))
                                             {
                                                 cmd.Parameters.AddWithValue("@FiscalYearId", fiscalYearId);
                                                 cmd.Parameters.AddWithValue("@StockItemId", stockItemId);
+                                                cmd.Parameters.AddWithValue("@MonthIdFrom", Convert.ToInt32(monthIdFrom));
+                                                cmd.Parameters.AddWithValue("@MonthIdTo", Convert.ToInt32(monthIdTo));
                                                 using (SqlDataAdapter dat = new SqlDataAdapter(cmd))
                                                 {
                                                     using (DataTable dtab = new DataTable())
