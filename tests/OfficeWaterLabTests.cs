@@ -295,6 +295,13 @@ public class OfficeWaterLabTests(ProgramFixture program)
         var tested = new Dictionary<string, string> { ["SelectedDataIdHiddenField"] = sample.ToString(), ["TestStatusHiddenField"] = "true" };
         Assert.Contains("परिक्षण भईसकेको नमुनालाई सम्पादन गर्न मिल्दैन", browser.Post(list, "EditButton", values: tested).Script);
         Assert.Contains("FT: 'LabReport'", browser.Post(list, "ShowButton", values: tested).Script);
+
+        // The test page opened from a list loaded before the test saves nothing more and says why.
+        var again = browser.Get($"/Sites/WaterLab/LabTest/LabTestAddModify.aspx?formType=LabTest&selectedId={sample}");
+        again = browser.Post(again, "__DirectMethod", "AddToTable", new Dictionary<string, string>
+            { ["ParameterComboBox"] = parameter.ToString(), ["LabAnalyzeMethodComboBox"] = method.ToString(), ["ResultTextField"] = "3" }, new object[0]);
+        Assert.Contains("पहिले नै दर्ता भइसकेको", browser.Post(again, "SaveButton").Script);
+        Assert.Equal(1, program.Scalar("SELECT COUNT(*) FROM LabTestReports WHERE LabTestSampleId=@Id;", ("@Id", sample)));
     }
 
     private static int Unique() => Random.Shared.Next(100000, 1000000);

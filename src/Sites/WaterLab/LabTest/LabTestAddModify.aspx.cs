@@ -156,6 +156,10 @@ namespace IxtaBex.Sites.WaterLab.LabTest
                 {
                     AddNew(reportDateAD, reportDateBS, analysisDateAD, analysisDateBS, completionDateAD, completionDateBS);
                 }
+                else
+                {
+                    MessageBoxClass.ShowWarningMessage("यस नमुनाको परिक्षण रिपोर्ट पहिले नै दर्ता भइसकेको छ ।", false);
+                }
             }
         }
        
